@@ -1,0 +1,9 @@
+namespace BRIRARIA.Utils.Service
+{
+    public enum AutomaticAdjustDateTime
+    {
+        Off,
+        UseServerDateTime,
+        UseMajorityClockDateTime
+    }
+}

@@ -1,0 +1,16 @@
+using Briraria.Utils;
+
+namespace BRIRARIA.Parking
+{
+    public class ParkingUtil
+    {
+    }
+
+   
+
+    public enum RollType
+    {
+        ConstantValue=0,
+        Timely = 1
+    }
+}
