@@ -7,10 +7,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
 using BRIRARIA.DataAccessLayer.Hardware.Entity_Framework;
-using BRIRARIA.Values;
-using HardwareType = BRIRARIA.Values.HardwareType;
 using LogHistory = BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.LogHistory;
-using UserType = BRIRARIA.Values.UserType;
 
 namespace BRIRARIA.DataAccessLayer.Hardware
 {
@@ -36,7 +33,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// <summary>
         /// Gets the Hardwares of main service.
         /// </summary>
-        public Table<Values.Hardware> Hardwares;
+        public Table<Hardware> Hardwares;
 
         /// <summary>
         /// Gets the connections of main service.
@@ -3012,7 +3009,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
 
             if (hg != null)
             {
-                foreach (Values.Hardware h in hg.Hardwares)
+                foreach (Hardware h in hg.Hardwares)
                 {
                     foreach (Connection h_cnn in h.Connections)
                         Connections.DeleteOnSubmit(h_cnn);
@@ -3068,7 +3065,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         #region Hardware
 
         /// <returns>The specified hardware.</returns>
-        public Values.Hardware GetHardware(int hardwareId)
+        public Hardware GetHardware(int hardwareId)
         {
             try
             {
@@ -3127,7 +3124,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         }
 
         /// <returns>The Hardware By HardwareGroupId .</returns>
-        public List<Values.Hardware> GetHardwareByHardwareGroupId(int hardwareGroupId)
+        public List<Hardware> GetHardwareByHardwareGroupId(int hardwareGroupId)
         {
             try
             {
@@ -3135,7 +3132,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
                         where c.HardwareGroupId == hardwareGroupId
                         select c).ToList();
             }
-            catch { return new List<Values.Hardware>(); }
+            catch { return new List<Hardware>(); }
         }
 
         /// <returns>The Hardware Serial Port .</returns>
@@ -3294,7 +3291,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// <returns>Is delete.</returns>
         public bool DeleteHardware(int hardwareId)
         {
-            Values.Hardware h = GetHardware(hardwareId);
+            Hardware h = GetHardware(hardwareId);
 
             if (h != null)
             {
@@ -3374,7 +3371,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
 
         /// <param name="active">The hardware is active.</param>
         /// <returns>The specified hardwares.</returns>
-        public IQueryable<Values.Hardware> GetHardwares(bool active, int serviceId)
+        public IQueryable<Hardware> GetHardwares(bool active, int serviceId)
         {
             if (serviceId > 0)
             {

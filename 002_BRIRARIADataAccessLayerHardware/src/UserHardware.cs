@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
-using BRIRARIA.DataAccessLayer.Users;
 
 namespace BRIRARIA.DataAccessLayer.Hardware
 {

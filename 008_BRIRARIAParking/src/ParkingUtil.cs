@@ -1,5 +1,3 @@
-using Briraria.Utils;
-
 namespace BRIRARIA.Parking
 {
     public class ParkingUtil

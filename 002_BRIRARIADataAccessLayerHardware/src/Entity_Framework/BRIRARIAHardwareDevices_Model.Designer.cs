@@ -2,8 +2,8 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 {
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="PrivalinTimeAttendance")]
-    public partial class PrivalinTimeAttendance : global::System.Data.Objects.DataClasses.EntityObject
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="PrivalinTimeAttendance")]
+    public partial class PrivalinTimeAttendance : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         #region Factory Method
 
@@ -29,7 +29,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         #endregion
         #region Simple Properties
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 id
         {
@@ -42,14 +42,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
                 if (_id != value)
                 {
                     ReportPropertyChanging("id");
-                    _id = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    _id = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                     ReportPropertyChanged("id");
                 }
             }
         }
         private global::System.Int32 _id;
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareGroupId
         {
@@ -61,7 +61,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareGroupIdChanging(value);
                 ReportPropertyChanging("HardwareGroupId");
-                _HardwareGroupId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareGroupId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareGroupId");
                 OnHardwareGroupIdChanged();
             }
@@ -70,7 +70,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareGroupIdChanging(global::System.Int32 value);
         partial void OnHardwareGroupIdChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsActive
         {
@@ -82,7 +82,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsActiveChanging(value);
                 ReportPropertyChanging("IsActive");
-                _IsActive = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsActive = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsActive");
                 OnIsActiveChanged();
             }
@@ -91,7 +91,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsActiveChanging(global::System.Int32 value);
         partial void OnIsActiveChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String EndPointIP
         {
@@ -103,7 +103,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnEndPointIPChanging(value);
                 ReportPropertyChanging("EndPointIP");
-                _EndPointIP = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _EndPointIP = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("EndPointIP");
                 OnEndPointIPChanged();
             }
@@ -112,7 +112,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnEndPointIPChanging(global::System.String value);
         partial void OnEndPointIPChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 Port
         {
@@ -124,7 +124,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnPortChanging(value);
                 ReportPropertyChanging("Port");
-                _Port = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _Port = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("Port");
                 OnPortChanged();
             }
@@ -133,7 +133,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnPortChanging(global::System.Int32 value);
         partial void OnPortChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String UserName
         {
@@ -145,7 +145,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnUserNameChanging(value);
                 ReportPropertyChanging("UserName");
-                _UserName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _UserName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("UserName");
                 OnUserNameChanged();
             }
@@ -154,7 +154,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnUserNameChanging(global::System.String value);
         partial void OnUserNameChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Password
         {
@@ -166,7 +166,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnPasswordChanging(value);
                 ReportPropertyChanging("Password");
-                _Password = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _Password = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("Password");
                 OnPasswordChanged();
             }
@@ -181,31 +181,31 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup")]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup")]
         public global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup HardwareGroup
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup").Value;
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup").Value = value;
+                ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup").Value = value;
             }
         }
         [global::System.ComponentModel.BrowsableAttribute(false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        public global::System.Data.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup> HardwareGroupReference
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup> HardwareGroupReference
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK_PrivalinTimeAttendance_PrivalinTimeAttendance", "HardwareGroup", value);
                 }
             }
         }
@@ -216,8 +216,8 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
     
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="Hardware")]
-    public partial class Hardware : global::System.Data.Objects.DataClasses.EntityObject
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="Hardware")]
+    public partial class Hardware : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         #region Factory Method
 
@@ -281,7 +281,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         #endregion
         #region Simple Properties
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareId
         {
@@ -294,14 +294,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
                 if (_HardwareId != value)
                 {
                     ReportPropertyChanging("HardwareId");
-                    _HardwareId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    _HardwareId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                     ReportPropertyChanged("HardwareId");
                 }
             }
         }
         private global::System.Int32 _HardwareId;
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareGroupId
         {
@@ -313,7 +313,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareGroupIdChanging(value);
                 ReportPropertyChanging("HardwareGroupId");
-                _HardwareGroupId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareGroupId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareGroupId");
                 OnHardwareGroupIdChanged();
             }
@@ -322,7 +322,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareGroupIdChanging(global::System.Int32 value);
         partial void OnHardwareGroupIdChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String HardwareName
         {
@@ -334,7 +334,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareNameChanging(value);
                 ReportPropertyChanging("HardwareName");
-                _HardwareName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _HardwareName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("HardwareName");
                 OnHardwareNameChanged();
             }
@@ -343,7 +343,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareNameChanging(global::System.String value);
         partial void OnHardwareNameChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String HardwareSerialNumber
         {
@@ -355,7 +355,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareSerialNumberChanging(value);
                 ReportPropertyChanging("HardwareSerialNumber");
-                _HardwareSerialNumber = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _HardwareSerialNumber = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("HardwareSerialNumber");
                 OnHardwareSerialNumberChanged();
             }
@@ -364,7 +364,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareSerialNumberChanging(global::System.String value);
         partial void OnHardwareSerialNumberChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareType
         {
@@ -376,7 +376,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareTypeChanging(value);
                 ReportPropertyChanging("HardwareType");
-                _HardwareType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareType");
                 OnHardwareTypeChanged();
             }
@@ -385,7 +385,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareTypeChanging(global::System.Int32 value);
         partial void OnHardwareTypeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 ProtocolType
         {
@@ -397,7 +397,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnProtocolTypeChanging(value);
                 ReportPropertyChanging("ProtocolType");
-                _ProtocolType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ProtocolType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ProtocolType");
                 OnProtocolTypeChanged();
             }
@@ -406,7 +406,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnProtocolTypeChanging(global::System.Int32 value);
         partial void OnProtocolTypeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 Address
         {
@@ -418,7 +418,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnAddressChanging(value);
                 ReportPropertyChanging("Address");
-                _Address = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _Address = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("Address");
                 OnAddressChanged();
             }
@@ -427,7 +427,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnAddressChanging(global::System.Int32 value);
         partial void OnAddressChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareCode
         {
@@ -439,7 +439,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareCodeChanging(value);
                 ReportPropertyChanging("HardwareCode");
-                _HardwareCode = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareCode = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareCode");
                 OnHardwareCodeChanged();
             }
@@ -448,7 +448,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareCodeChanging(global::System.Int32 value);
         partial void OnHardwareCodeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsActive
         {
@@ -460,7 +460,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsActiveChanging(value);
                 ReportPropertyChanging("IsActive");
-                _IsActive = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsActive = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsActive");
                 OnIsActiveChanged();
             }
@@ -469,7 +469,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsActiveChanging(global::System.Int32 value);
         partial void OnIsActiveChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsScheduled
         {
@@ -481,7 +481,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsScheduledChanging(value);
                 ReportPropertyChanging("IsScheduled");
-                _IsScheduled = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsScheduled = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsScheduled");
                 OnIsScheduledChanged();
             }
@@ -490,7 +490,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsScheduledChanging(global::System.Int32 value);
         partial void OnIsScheduledChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 GetIoImagesState
         {
@@ -502,7 +502,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnGetIoImagesStateChanging(value);
                 ReportPropertyChanging("GetIoImagesState");
-                _GetIoImagesState = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _GetIoImagesState = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("GetIoImagesState");
                 OnGetIoImagesStateChanged();
             }
@@ -511,7 +511,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnGetIoImagesStateChanging(global::System.Int32 value);
         partial void OnGetIoImagesStateChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 GetIoImagesInIdle
         {
@@ -523,7 +523,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnGetIoImagesInIdleChanging(value);
                 ReportPropertyChanging("GetIoImagesInIdle");
-                _GetIoImagesInIdle = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _GetIoImagesInIdle = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("GetIoImagesInIdle");
                 OnGetIoImagesInIdleChanged();
             }
@@ -532,7 +532,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnGetIoImagesInIdleChanging(global::System.Int32 value);
         partial void OnGetIoImagesInIdleChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 InOutState
         {
@@ -544,7 +544,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnInOutStateChanging(value);
                 ReportPropertyChanging("InOutState");
-                _InOutState = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _InOutState = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("InOutState");
                 OnInOutStateChanged();
             }
@@ -553,7 +553,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnInOutStateChanging(global::System.Int32 value);
         partial void OnInOutStateChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsCheckRepeatCount
         {
@@ -565,7 +565,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsCheckRepeatCountChanging(value);
                 ReportPropertyChanging("IsCheckRepeatCount");
-                _IsCheckRepeatCount = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsCheckRepeatCount = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsCheckRepeatCount");
                 OnIsCheckRepeatCountChanged();
             }
@@ -574,7 +574,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsCheckRepeatCountChanging(global::System.Int32 value);
         partial void OnIsCheckRepeatCountChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 CheckRepeatCountValue
         {
@@ -586,7 +586,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnCheckRepeatCountValueChanging(value);
                 ReportPropertyChanging("CheckRepeatCountValue");
-                _CheckRepeatCountValue = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _CheckRepeatCountValue = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("CheckRepeatCountValue");
                 OnCheckRepeatCountValueChanged();
             }
@@ -595,7 +595,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnCheckRepeatCountValueChanging(global::System.Int32 value);
         partial void OnCheckRepeatCountValueChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsClientRequester
         {
@@ -607,7 +607,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsClientRequesterChanging(value);
                 ReportPropertyChanging("IsClientRequester");
-                _IsClientRequester = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsClientRequester = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsClientRequester");
                 OnIsClientRequesterChanged();
             }
@@ -616,7 +616,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsClientRequesterChanging(global::System.Int32 value);
         partial void OnIsClientRequesterChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Face120_160DeleteRecTime
         {
@@ -628,7 +628,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnFace120_160DeleteRecTimeChanging(value);
                 ReportPropertyChanging("Face120_160DeleteRecTime");
-                _Face120_160DeleteRecTime = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _Face120_160DeleteRecTime = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("Face120_160DeleteRecTime");
                 OnFace120_160DeleteRecTimeChanged();
             }
@@ -637,7 +637,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnFace120_160DeleteRecTimeChanging(global::System.String value);
         partial void OnFace120_160DeleteRecTimeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean SupportDumpingWithRange
         {
@@ -649,7 +649,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnSupportDumpingWithRangeChanging(value);
                 ReportPropertyChanging("SupportDumpingWithRange");
-                _SupportDumpingWithRange = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _SupportDumpingWithRange = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("SupportDumpingWithRange");
                 OnSupportDumpingWithRangeChanged();
             }
@@ -658,7 +658,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnSupportDumpingWithRangeChanging(global::System.Boolean value);
         partial void OnSupportDumpingWithRangeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.DateTime> LastDeleteRecordDateTime
         {
@@ -670,7 +670,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnLastDeleteRecordDateTimeChanging(value);
                 ReportPropertyChanging("LastDeleteRecordDateTime");
-                _LastDeleteRecordDateTime = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _LastDeleteRecordDateTime = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("LastDeleteRecordDateTime");
                 OnLastDeleteRecordDateTimeChanged();
             }
@@ -679,7 +679,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnLastDeleteRecordDateTimeChanging(global::System.Nullable<global::System.DateTime> value);
         partial void OnLastDeleteRecordDateTimeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String LoginPassword
         {
@@ -691,7 +691,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnLoginPasswordChanging(value);
                 ReportPropertyChanging("LoginPassword");
-                _LoginPassword = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _LoginPassword = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("LoginPassword");
                 OnLoginPasswordChanged();
             }
@@ -700,7 +700,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnLoginPasswordChanging(global::System.String value);
         partial void OnLoginPasswordChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 Face120_160DeleteRecDayOfMonth
         {
@@ -712,7 +712,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnFace120_160DeleteRecDayOfMonthChanging(value);
                 ReportPropertyChanging("Face120_160DeleteRecDayOfMonth");
-                _Face120_160DeleteRecDayOfMonth = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _Face120_160DeleteRecDayOfMonth = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("Face120_160DeleteRecDayOfMonth");
                 OnFace120_160DeleteRecDayOfMonthChanged();
             }
@@ -721,7 +721,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnFace120_160DeleteRecDayOfMonthChanging(global::System.Int32 value);
         partial void OnFace120_160DeleteRecDayOfMonthChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean IsInPcCheckMode
         {
@@ -733,7 +733,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsInPcCheckModeChanging(value);
                 ReportPropertyChanging("IsInPcCheckMode");
-                _IsInPcCheckMode = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsInPcCheckMode = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsInPcCheckMode");
                 OnIsInPcCheckModeChanged();
             }
@@ -742,7 +742,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsInPcCheckModeChanging(global::System.Boolean value);
         partial void OnIsInPcCheckModeChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String PcCheckFailMessage
         {
@@ -754,7 +754,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnPcCheckFailMessageChanging(value);
                 ReportPropertyChanging("PcCheckFailMessage");
-                _PcCheckFailMessage = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _PcCheckFailMessage = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("PcCheckFailMessage");
                 OnPcCheckFailMessageChanged();
             }
@@ -763,7 +763,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnPcCheckFailMessageChanging(global::System.String value);
         partial void OnPcCheckFailMessageChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean IsVirtual
         {
@@ -775,7 +775,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsVirtualChanging(value);
                 ReportPropertyChanging("IsVirtual");
-                _IsVirtual = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsVirtual = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsVirtual");
                 OnIsVirtualChanged();
             }
@@ -784,7 +784,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsVirtualChanging(global::System.Boolean value);
         partial void OnIsVirtualChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean NotUseRangeDumping
         {
@@ -796,7 +796,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnNotUseRangeDumpingChanging(value);
                 ReportPropertyChanging("NotUseRangeDumping");
-                _NotUseRangeDumping = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _NotUseRangeDumping = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("NotUseRangeDumping");
                 OnNotUseRangeDumpingChanged();
             }
@@ -805,7 +805,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnNotUseRangeDumpingChanging(global::System.Boolean value);
         partial void OnNotUseRangeDumpingChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean SoftwareIOControl
         {
@@ -817,7 +817,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnSoftwareIOControlChanging(value);
                 ReportPropertyChanging("SoftwareIOControl");
-                _SoftwareIOControl = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _SoftwareIOControl = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("SoftwareIOControl");
                 OnSoftwareIOControlChanged();
             }
@@ -826,7 +826,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnSoftwareIOControlChanging(global::System.Boolean value);
         partial void OnSoftwareIOControlChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.Int32> MultiServiceSettingId
         {
@@ -838,7 +838,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnMultiServiceSettingIdChanging(value);
                 ReportPropertyChanging("MultiServiceSettingId");
-                _MultiServiceSettingId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _MultiServiceSettingId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("MultiServiceSettingId");
                 OnMultiServiceSettingIdChanged();
             }
@@ -847,7 +847,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnMultiServiceSettingIdChanging(global::System.Nullable<global::System.Int32> value);
         partial void OnMultiServiceSettingIdChanged();
     
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DeviceId
         {
@@ -859,7 +859,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnDeviceIdChanging(value);
                 ReportPropertyChanging("DeviceId");
-                _DeviceId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _DeviceId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("DeviceId");
                 OnDeviceIdChanged();
             }
@@ -874,18 +874,18 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__Connectio__Hardw__0425A276", "Connection")]
-        public global::System.Data.Objects.DataClasses.EntityCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Connection> Connection
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__Connectio__Hardw__0425A276", "Connection")]
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Connection> Connection
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Connection>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Connection");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Connection>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Connection");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Connection>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Connection", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Connection>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Connection", value);
                 }
             }
         }
@@ -893,31 +893,31 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__Hardware__Hardwa__014935CB", "HardwareGroup")]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__Hardware__Hardwa__014935CB", "HardwareGroup")]
         public global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup HardwareGroup
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup").Value;
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup").Value = value;
+                ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup").Value = value;
             }
         }
         [global::System.ComponentModel.BrowsableAttribute(false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        public global::System.Data.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup> HardwareGroupReference
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup> HardwareGroupReference
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareGroup>("EOSDBModel.FK__Hardware__Hardwa__014935CB", "HardwareGroup", value);
                 }
             }
         }
@@ -925,31 +925,31 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting")]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting")]
         public global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting HardwareParkingSetting
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting").Value;
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting").Value = value;
+                ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting").Value = value;
             }
         }
         [global::System.ComponentModel.BrowsableAttribute(false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        public global::System.Data.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting> HardwareParkingSettingReference
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting> HardwareParkingSettingReference
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareParkingSetting>("EOSDBModel.FK__HardwareP__Hardw__09DE7BCC", "HardwareParkingSetting", value);
                 }
             }
         }
@@ -957,18 +957,18 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__HardwareR__Hardw__07020F21", "HardwareReadSchedule")]
-        public global::System.Data.Objects.DataClasses.EntityCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareReadSchedule> HardwareReadSchedule
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__HardwareR__Hardw__07020F21", "HardwareReadSchedule")]
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareReadSchedule> HardwareReadSchedule
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareReadSchedule>("EOSDBModel.FK__HardwareR__Hardw__07020F21", "HardwareReadSchedule");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareReadSchedule>("EOSDBModel.FK__HardwareR__Hardw__07020F21", "HardwareReadSchedule");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareReadSchedule>("EOSDBModel.FK__HardwareR__Hardw__07020F21", "HardwareReadSchedule", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareReadSchedule>("EOSDBModel.FK__HardwareR__Hardw__07020F21", "HardwareReadSchedule", value);
                 }
             }
         }

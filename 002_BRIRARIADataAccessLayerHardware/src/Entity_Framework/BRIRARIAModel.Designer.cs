@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
-using System.Data.Objects.DataClasses;
+using System.Data.Entity.Core.Objects.DataClasses;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
 namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
     #region Entities
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="HardwareUpdateType")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="HardwareUpdateType")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class HardwareUpdateType : EntityObject {
@@ -147,7 +147,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="IOApprovedlist")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="IOApprovedlist")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class IOApprovedlist : EntityObject {
@@ -227,7 +227,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="LogHistory")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="LogHistory")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class LogHistory : EntityObject {
@@ -329,7 +329,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="MultiServiceSetting")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="MultiServiceSetting")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class MultiServiceSetting : EntityObject {
@@ -511,7 +511,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="OfficialHoliday")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="OfficialHoliday")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class OfficialHoliday : EntityObject {
@@ -611,7 +611,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="PersonItem")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="PersonItem")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class PersonItem : EntityObject {
@@ -737,7 +737,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="SendJobsCardsList")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="SendJobsCardsList")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class SendJobsCardsList : EntityObject {
@@ -847,7 +847,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
         #endregion
     }
     
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="SendJobsCLocksList")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="SendJobsCLocksList")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public partial class SendJobsCLocksList : EntityObject {

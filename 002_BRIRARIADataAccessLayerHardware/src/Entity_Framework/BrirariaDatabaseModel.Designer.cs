@@ -14,10 +14,10 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="Connection")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="Connection")]
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    public class Connection : global::System.Data.Objects.DataClasses.EntityObject
+    public class Connection : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         #region Factory Method
         
@@ -53,7 +53,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 ConnectionId
         {
@@ -66,7 +66,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
                 if (_ConnectionId != value)
                 {
                     ReportPropertyChanging("ConnectionId");
-                    _ConnectionId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    _ConnectionId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                     ReportPropertyChanged("ConnectionId");
                 }
             }
@@ -76,7 +76,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 ConnectionType
         {
@@ -87,7 +87,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("ConnectionType");
-                _ConnectionType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ConnectionType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ConnectionType");
             }
         }
@@ -96,7 +96,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareId
         {
@@ -107,7 +107,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("HardwareId");
-                _HardwareId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareId");
             }
         }
@@ -116,7 +116,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 ReadTimeout
         {
@@ -127,7 +127,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("ReadTimeout");
-                _ReadTimeout = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ReadTimeout = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ReadTimeout");
             }
         }
@@ -136,7 +136,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 WriteTimeout
         {
@@ -147,7 +147,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("WriteTimeout");
-                _WriteTimeout = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _WriteTimeout = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("WriteTimeout");
             }
         }
@@ -156,7 +156,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 WaitBeforRead
         {
@@ -167,7 +167,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("WaitBeforRead");
-                _WaitBeforRead = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _WaitBeforRead = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("WaitBeforRead");
             }
         }
@@ -176,7 +176,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 PortNumber
         {
@@ -187,7 +187,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("PortNumber");
-                _PortNumber = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _PortNumber = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("PortNumber");
             }
         }
@@ -196,7 +196,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String IPAddress
         {
@@ -207,7 +207,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IPAddress");
-                _IPAddress = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _IPAddress = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("IPAddress");
             }
         }
@@ -216,7 +216,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.Int32> BaudRate
         {
@@ -227,7 +227,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("BaudRate");
-                _BaudRate = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _BaudRate = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("BaudRate");
             }
         }
@@ -236,7 +236,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.Int32> Parity
         {
@@ -247,7 +247,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("Parity");
-                _Parity = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _Parity = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("Parity");
             }
         }
@@ -256,7 +256,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String TelephoneNumber
         {
@@ -267,7 +267,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("TelephoneNumber");
-                _TelephoneNumber = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _TelephoneNumber = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("TelephoneNumber");
             }
         }
@@ -276,7 +276,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.Int32> IsPulseDialing
         {
@@ -287,7 +287,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IsPulseDialing");
-                _IsPulseDialing = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsPulseDialing = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsPulseDialing");
             }
         }
@@ -296,7 +296,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.Int32> ModuleType
         {
@@ -307,7 +307,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("ModuleType");
-                _ModuleType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ModuleType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ModuleType");
             }
         }
@@ -316,7 +316,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Nullable<global::System.Int32> IsProtected
         {
@@ -327,7 +327,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IsProtected");
-                _IsProtected = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsProtected = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsProtected");
             }
         }
@@ -336,7 +336,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Login
         {
@@ -347,7 +347,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("Login");
-                _Login = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _Login = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("Login");
             }
         }
@@ -356,7 +356,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Password
         {
@@ -367,7 +367,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("Password");
-                _Password = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _Password = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("Password");
             }
         }
@@ -376,7 +376,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 WaitForReadHardware
         {
@@ -387,7 +387,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("WaitForReadHardware");
-                _WaitForReadHardware = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _WaitForReadHardware = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("WaitForReadHardware");
             }
         }
@@ -396,7 +396,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String DnsAddress
         {
@@ -407,7 +407,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DnsAddress");
-                _DnsAddress = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _DnsAddress = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("DnsAddress");
             }
         }
@@ -422,16 +422,16 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__Connectio__Hardw__0425A276", "Hardware")]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__Connectio__Hardw__0425A276", "Hardware")]
         public global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware Hardware
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware").Value;
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware").Value = value;
+                ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware").Value = value;
             }
         }
         /// <summary>
@@ -439,17 +439,17 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// </summary>
         [global::System.ComponentModel.BrowsableAttribute(false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        public global::System.Data.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware> HardwareReference
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware> HardwareReference
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.Hardware>("EOSDBModel.FK__Connectio__Hardw__0425A276", "Hardware", value);
                 }
             }
         }
@@ -460,10 +460,10 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="DBExport")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="DBExport")]
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    public class DBExport : global::System.Data.Objects.DataClasses.EntityObject
+    public class DBExport : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         #region Factory Method
         
@@ -497,7 +497,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DBExportId
         {
@@ -510,7 +510,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
                 if (_DBExportId != value)
                 {
                     ReportPropertyChanging("DBExportId");
-                    _DBExportId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    _DBExportId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                     ReportPropertyChanged("DBExportId");
                 }
             }
@@ -520,7 +520,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 HardwareGroupId
         {
@@ -531,7 +531,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("HardwareGroupId");
-                _HardwareGroupId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareGroupId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareGroupId");
             }
         }
@@ -540,7 +540,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 ConnectionType
         {
@@ -551,7 +551,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("ConnectionType");
-                _ConnectionType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ConnectionType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ConnectionType");
             }
         }
@@ -560,7 +560,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String ConnectionString
         {
@@ -571,7 +571,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("ConnectionString");
-                _ConnectionString = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _ConnectionString = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("ConnectionString");
             }
         }
@@ -580,7 +580,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 ConnectionTimeout
         {
@@ -591,7 +591,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("ConnectionTimeout");
-                _ConnectionTimeout = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ConnectionTimeout = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ConnectionTimeout");
             }
         }
@@ -600,7 +600,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String TableName
         {
@@ -611,7 +611,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("TableName");
-                _TableName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _TableName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("TableName");
             }
         }
@@ -620,7 +620,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 UseNewTable
         {
@@ -631,7 +631,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("UseNewTable");
-                _UseNewTable = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _UseNewTable = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("UseNewTable");
             }
         }
@@ -640,7 +640,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsActive
         {
@@ -651,7 +651,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IsActive");
-                _IsActive = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsActive = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsActive");
             }
         }
@@ -660,7 +660,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Delimited
         {
@@ -671,7 +671,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("Delimited");
-                _Delimited = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _Delimited = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("Delimited");
             }
         }
@@ -680,7 +680,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Boolean IsVirtual
         {
@@ -691,7 +691,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IsVirtual");
-                _IsVirtual = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsVirtual = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsVirtual");
             }
         }
@@ -706,18 +706,18 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__DBExportF__DBExp__1CF15040", "DBExportField")]
-        public global::System.Data.Objects.DataClasses.EntityCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExportField> DBExportField
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__DBExportF__DBExp__1CF15040", "DBExportField")]
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExportField> DBExportField
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExportField>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExportField");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExportField>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExportField");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExportField>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExportField", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExportField>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExportField", value);
                 }
             }
         }
@@ -728,10 +728,10 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="DBExportField")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="DBExportField")]
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
     [global::System.Serializable()]
-    public class DBExportField : global::System.Data.Objects.DataClasses.EntityObject
+    public class DBExportField : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         #region Factory Method
         
@@ -771,7 +771,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DBExportFieldId
         {
@@ -784,7 +784,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
                 if (_DBExportFieldId != value)
                 {
                     ReportPropertyChanging("DBExportFieldId");
-                    _DBExportFieldId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    _DBExportFieldId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                     ReportPropertyChanged("DBExportFieldId");
                 }
             }
@@ -794,7 +794,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DBExportId
         {
@@ -805,7 +805,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DBExportId");
-                _DBExportId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _DBExportId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("DBExportId");
             }
         }
@@ -814,7 +814,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String DBFieldName
         {
@@ -825,7 +825,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DBFieldName");
-                _DBFieldName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _DBFieldName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("DBFieldName");
             }
         }
@@ -834,7 +834,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String DBFieldDataType
         {
@@ -845,7 +845,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DBFieldDataType");
-                _DBFieldDataType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _DBFieldDataType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("DBFieldDataType");
             }
         }
@@ -854,7 +854,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DBFieldSize
         {
@@ -865,7 +865,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DBFieldSize");
-                _DBFieldSize = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _DBFieldSize = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("DBFieldSize");
             }
         }
@@ -874,7 +874,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DBFieldIsReadOnly
         {
@@ -885,7 +885,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DBFieldIsReadOnly");
-                _DBFieldIsReadOnly = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _DBFieldIsReadOnly = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("DBFieldIsReadOnly");
             }
         }
@@ -894,7 +894,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 DBFieldIsKey
         {
@@ -905,7 +905,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("DBFieldIsKey");
-                _DBFieldIsKey = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _DBFieldIsKey = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("DBFieldIsKey");
             }
         }
@@ -914,7 +914,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 FieldType
         {
@@ -925,7 +925,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("FieldType");
-                _FieldType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _FieldType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("FieldType");
             }
         }
@@ -934,7 +934,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Data
         {
@@ -945,7 +945,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("Data");
-                _Data = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+                _Data = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
                 ReportPropertyChanged("Data");
             }
         }
@@ -954,7 +954,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsCompound
         {
@@ -965,7 +965,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IsCompound");
-                _IsCompound = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsCompound = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsCompound");
             }
         }
@@ -974,7 +974,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.String Delimited
         {
@@ -985,7 +985,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("Delimited");
-                _Delimited = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _Delimited = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("Delimited");
             }
         }
@@ -994,7 +994,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// <summary>
         /// No Metadata Documentation available.
         /// </summary>
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.Int32 IsUniqueId
         {
@@ -1005,7 +1005,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             set
             {
                 ReportPropertyChanging("IsUniqueId");
-                _IsUniqueId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsUniqueId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsUniqueId");
             }
         }
@@ -1020,16 +1020,16 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         [global::System.Xml.Serialization.XmlIgnoreAttribute()]
         [global::System.Xml.Serialization.SoapIgnoreAttribute()]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__DBExportF__DBExp__1CF15040", "DBExport")]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__DBExportF__DBExp__1CF15040", "DBExport")]
         public global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport DBExport
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport").Value;
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport").Value;
             }
             set
             {
-                ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport").Value = value;
+                ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport").Value = value;
             }
         }
         /// <summary>
@@ -1037,17 +1037,17 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         /// </summary>
         [global::System.ComponentModel.BrowsableAttribute(false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
-        public global::System.Data.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport> DBExportReference
+        public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport> DBExportReference
         {
             get
             {
-                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport");
+                return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport");
             }
             set
             {
                 if ((value != null))
                 {
-                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport", value);
+                    ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<global::BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.DBExport>("EOSDBModel.FK__DBExportF__DBExp__1CF15040", "DBExport", value);
                 }
             }
         }

@@ -1,14 +1,14 @@
 namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework {
     using System;
     using System.ComponentModel;
-    using System.Data.EntityClient;
-    using System.Data.Objects;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.EntityClient;
+    using System.Data.Entity.Core.Objects;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
     
     
-    [System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="SendValidCardsJobs")]
+    [System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="SendValidCardsJobs")]
     [Serializable()]
     [DataContractAttribute(IsReference=true)]
     public class SendValidCardsJobs : EntityObject {

@@ -1,9 +1,9 @@
 namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 {
     [global::System.Serializable()]
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName = "EOSDBModel", Name = "ClockRecordForUnsuccessful")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName = "EOSDBModel", Name = "ClockRecordForUnsuccessful")]
     [global::System.Runtime.Serialization.DataContractAttribute(IsReference = true)]
-    public partial class ClockRecordForUnsuccessful : global::System.Data.Objects.DataClasses.EntityObject
+    public partial class ClockRecordForUnsuccessful : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
     {
         #region Fabrikna Metodu
         /// <summary>
@@ -53,7 +53,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         #endregion
 
         #region İlkel Özellikler
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = true, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = true, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int ClockRecordId
         {
@@ -67,7 +67,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
                 {
                     OnClockRecordIdChanging(value);
                     ReportPropertyChanging("ClockRecordId");
-                    _ClockRecordId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    _ClockRecordId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                     ReportPropertyChanged("ClockRecordId");
                     OnClockRecordIdChanged();
                 }
@@ -77,7 +77,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnClockRecordIdChanging(int value);
         partial void OnClockRecordIdChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int HardwareGroupId
         {
@@ -89,7 +89,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareGroupIdChanging(value);
                 ReportPropertyChanging("HardwareGroupId");
-                _HardwareGroupId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareGroupId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareGroupId");
                 OnHardwareGroupIdChanged();
             }
@@ -98,7 +98,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareGroupIdChanging(int value);
         partial void OnHardwareGroupIdChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int HardwareId
         {
@@ -110,7 +110,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareIdChanging(value);
                 ReportPropertyChanging("HardwareId");
-                _HardwareId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareId");
                 OnHardwareIdChanged();
             }
@@ -119,7 +119,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareIdChanging(int value);
         partial void OnHardwareIdChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int HardwareAddress
         {
@@ -131,7 +131,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareAddressChanging(value);
                 ReportPropertyChanging("HardwareAddress");
-                _HardwareAddress = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareAddress = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareAddress");
                 OnHardwareAddressChanged();
             }
@@ -140,7 +140,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareAddressChanging(int value);
         partial void OnHardwareAddressChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int HardwareCode
         {
@@ -152,7 +152,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnHardwareCodeChanging(value);
                 ReportPropertyChanging("HardwareCode");
-                _HardwareCode = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _HardwareCode = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("HardwareCode");
                 OnHardwareCodeChanged();
             }
@@ -161,7 +161,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnHardwareCodeChanging(int value);
         partial void OnHardwareCodeChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public long RecordId
         {
@@ -173,7 +173,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnRecordIdChanging(value);
                 ReportPropertyChanging("RecordId");
-                _RecordId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _RecordId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("RecordId");
                 OnRecordIdChanged();
             }
@@ -182,7 +182,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnRecordIdChanging(long value);
         partial void OnRecordIdChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public global::System.DateTime RecordDateTime
         {
@@ -194,7 +194,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnRecordDateTimeChanging(value);
                 ReportPropertyChanging("RecordDateTime");
-                _RecordDateTime = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _RecordDateTime = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("RecordDateTime");
                 OnRecordDateTimeChanged();
             }
@@ -203,7 +203,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnRecordDateTimeChanging(global::System.DateTime value);
         partial void OnRecordDateTimeChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public string RecordRawData
         {
@@ -215,7 +215,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnRecordRawDataChanging(value);
                 ReportPropertyChanging("RecordRawData");
-                _RecordRawData = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                _RecordRawData = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
                 ReportPropertyChanged("RecordRawData");
                 OnRecordRawDataChanged();
             }
@@ -224,7 +224,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnRecordRawDataChanging(string value);
         partial void OnRecordRawDataChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int ReadPointer
         {
@@ -236,7 +236,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnReadPointerChanging(value);
                 ReportPropertyChanging("ReadPointer");
-                _ReadPointer = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _ReadPointer = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("ReadPointer");
                 OnReadPointerChanged();
             }
@@ -245,7 +245,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnReadPointerChanging(int value);
         partial void OnReadPointerChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int WinKartIISP1
         {
@@ -257,7 +257,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnWinKartIISP1Changing(value);
                 ReportPropertyChanging("WinKartIISP1");
-                _WinKartIISP1 = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _WinKartIISP1 = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("WinKartIISP1");
                 OnWinKartIISP1Changed();
             }
@@ -266,7 +266,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnWinKartIISP1Changing(int value);
         partial void OnWinKartIISP1Changed();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public int WinKartIISP2
         {
@@ -278,7 +278,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnWinKartIISP2Changing(value);
                 ReportPropertyChanging("WinKartIISP2");
-                _WinKartIISP2 = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _WinKartIISP2 = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("WinKartIISP2");
                 OnWinKartIISP2Changed();
             }
@@ -287,7 +287,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnWinKartIISP2Changing(int value);
         partial void OnWinKartIISP2Changed();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public byte RecordSource
         {
@@ -299,7 +299,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnRecordSourceChanging(value);
                 ReportPropertyChanging("RecordSource");
-                _RecordSource = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _RecordSource = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("RecordSource");
                 OnRecordSourceChanged();
             }
@@ -308,7 +308,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnRecordSourceChanging(byte value);
         partial void OnRecordSourceChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public byte IoType
         {
@@ -320,7 +320,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIoTypeChanging(value);
                 ReportPropertyChanging("IoType");
-                _IoType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IoType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IoType");
                 OnIoTypeChanged();
             }
@@ -329,7 +329,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIoTypeChanging(byte value);
         partial void OnIoTypeChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public bool IsMission
         {
@@ -341,7 +341,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsMissionChanging(value);
                 ReportPropertyChanging("IsMission");
-                _IsMission = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsMission = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsMission");
                 OnIsMissionChanged();
             }
@@ -350,7 +350,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsMissionChanging(bool value);
         partial void OnIsMissionChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public bool IsVacation
         {
@@ -362,7 +362,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnIsVacationChanging(value);
                 ReportPropertyChanging("IsVacation");
-                _IsVacation = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _IsVacation = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("IsVacation");
                 OnIsVacationChanged();
             }
@@ -371,7 +371,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnIsVacationChanging(bool value);
         partial void OnIsVacationChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public byte AbsenceType
         {
@@ -383,7 +383,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnAbsenceTypeChanging(value);
                 ReportPropertyChanging("AbsenceType");
-                _AbsenceType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _AbsenceType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("AbsenceType");
                 OnAbsenceTypeChanged();
             }
@@ -392,7 +392,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnAbsenceTypeChanging(byte value);
         partial void OnAbsenceTypeChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public bool Limited
         {
@@ -404,7 +404,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnLimitedChanging(value);
                 ReportPropertyChanging("Limited");
-                _Limited = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _Limited = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("Limited");
                 OnLimitedChanged();
             }
@@ -413,7 +413,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
         partial void OnLimitedChanging(bool value);
         partial void OnLimitedChanged();
 
-        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
+        [global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty = false, IsNullable = false)]
         [global::System.Runtime.Serialization.DataMemberAttribute()]
         public bool Source
         {
@@ -425,7 +425,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
             {
                 OnSourceChanging(value);
                 ReportPropertyChanging("Source");
-                _Source = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                _Source = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
                 ReportPropertyChanged("Source");
                 OnSourceChanged();
             }

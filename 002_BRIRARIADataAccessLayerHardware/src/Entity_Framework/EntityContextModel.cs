@@ -1,7 +1,7 @@
 namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 {
-    using System.Data.EntityClient;
-    using System.Data.Objects;
+    using System.Data.Entity.Core.EntityClient;
+    using System.Data.Entity.Core.Objects;
     using System.Data.SqlClient;
 
     public static class EntityContextModel

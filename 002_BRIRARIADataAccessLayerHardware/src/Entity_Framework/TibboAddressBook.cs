@@ -1,7 +1,7 @@
 namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 {
     using System;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Runtime.Serialization;
     
     [EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="TibboAddressBook")]

@@ -4,10 +4,10 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 {
 	#region Сущности
 
-	[global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="WinKart")]
+	[global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="WinKart")]
 	[global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
 	[global::System.Serializable()]
-	public class WinKart : global::System.Data.Objects.DataClasses.EntityObject
+	public class WinKart : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
 	{
 		#region Фабричный метод
 		
@@ -47,7 +47,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		#endregion
 		#region Простые свойства
 	
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int WinKartId
 		{
@@ -60,7 +60,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_WinKartId != value)
 				{
 					ReportPropertyChanging("WinKartId");
-					_WinKartId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_WinKartId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("WinKartId");
 				}
 			}
@@ -68,7 +68,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _WinKartId;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int HardwareGroupId
 		{
@@ -79,14 +79,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("HardwareGroupId");
-				_HardwareGroupId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_HardwareGroupId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("HardwareGroupId");
 			}
 		}
 		private int _HardwareGroupId;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String ServerName
 		{
@@ -97,14 +97,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("ServerName");
-				_ServerName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+				_ServerName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 				ReportPropertyChanged("ServerName");
 			}
 		}
 		private global::System.String _ServerName;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int LoginType
 		{
@@ -115,14 +115,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("LoginType");
-				_LoginType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_LoginType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("LoginType");
 			}
 		}
 		private int _LoginType;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String Login
 		{
@@ -133,14 +133,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("Login");
-				_Login = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+				_Login = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 				ReportPropertyChanged("Login");
 			}
 		}
 		private global::System.String _Login;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String Password
 		{
@@ -151,14 +151,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("Password");
-				_Password = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+				_Password = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 				ReportPropertyChanged("Password");
 			}
 		}
 		private global::System.String _Password;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String DatabaseName
 		{
@@ -169,14 +169,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("DatabaseName");
-				_DatabaseName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+				_DatabaseName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 				ReportPropertyChanged("DatabaseName");
 			}
 		}
 		private global::System.String _DatabaseName;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int IntelligentIOStateProcessing
 		{
@@ -187,14 +187,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("IntelligentIOStateProcessing");
-				_IntelligentIOStateProcessing = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_IntelligentIOStateProcessing = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("IntelligentIOStateProcessing");
 			}
 		}
 		private int _IntelligentIOStateProcessing;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int IsActive
 		{
@@ -205,14 +205,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("IsActive");
-				_IsActive = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_IsActive = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("IsActive");
 			}
 		}
 		private int _IsActive;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public bool IsActiveFiltering
 		{
@@ -223,14 +223,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("IsActiveFiltering");
-				_IsActiveFiltering = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_IsActiveFiltering = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("IsActiveFiltering");
 			}
 		}
 		private bool _IsActiveFiltering;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public bool IsActiveIOApproved
 		{
@@ -241,14 +241,14 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("IsActiveIOApproved");
-				_IsActiveIOApproved = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_IsActiveIOApproved = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("IsActiveIOApproved");
 			}
 		}
 		private bool _IsActiveIOApproved;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int LastWinkartDatabaseSyncYear
 		{
@@ -259,7 +259,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("LastWinkartDatabaseSyncYear");
-				_LastWinkartDatabaseSyncYear = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+				_LastWinkartDatabaseSyncYear = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 				ReportPropertyChanged("LastWinkartDatabaseSyncYear");
 			}
 		}
@@ -270,32 +270,32 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		[global::System.Xml.Serialization.XmlIgnoreAttribute()]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		[global::System.Xml.Serialization.SoapIgnoreAttribute()]
-		[global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup")]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("EOSDBModel", "FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup")]
 		public HardwareGroup HardwareGroup
 		{
 			get
 			{
-				return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup").Value;
+				return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup").Value;
 			}
 			set
 			{
-				((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup").Value = value;
+				((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup").Value = value;
 			}
 		}
 	
 		[global::System.ComponentModel.Browsable(false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
-		public global::System.Data.Objects.DataClasses.EntityReference<HardwareGroup> HardwareGroupReference
+		public global::System.Data.Entity.Core.Objects.DataClasses.EntityReference<HardwareGroup> HardwareGroupReference
 		{
 			get
 			{
-				return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup");
+				return ((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup");
 			}
 			set
 			{
 				if ((value != null))
 				{
-					((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup", value);
+					((global::System.Data.Entity.Core.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedReference<HardwareGroup>("EOSDBModel.FK__WinKart__Hardwar__1FCDBCEB", "HardwareGroup", value);
 				}
 			}
 		}

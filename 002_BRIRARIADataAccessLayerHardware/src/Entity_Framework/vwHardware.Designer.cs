@@ -4,10 +4,10 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 {
 	#region Сущности
 
-	[global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="vwHardware")]
+	[global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EOSDBModel", Name="vwHardware")]
 	[global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
 	[global::System.Serializable()]
-	public class vwHardware : global::System.Data.Objects.DataClasses.EntityObject
+	public class vwHardware : global::System.Data.Entity.Core.Objects.DataClasses.EntityObject
 	{
 		#region Фабричный метод
 		
@@ -55,7 +55,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		#endregion
 		#region Простые свойства
 	
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int HardwareId
 		{
@@ -68,7 +68,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareId != value)
 				{
 					ReportPropertyChanging("HardwareId");
-					_HardwareId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_HardwareId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("HardwareId");
 				}
 			}
@@ -76,7 +76,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _HardwareId;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int HardwareGroupId
 		{
@@ -89,7 +89,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareGroupId != value)
 				{
 					ReportPropertyChanging("HardwareGroupId");
-					_HardwareGroupId = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_HardwareGroupId = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("HardwareGroupId");
 				}
 			}
@@ -97,7 +97,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _HardwareGroupId;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String HardwareName
 		{
@@ -110,7 +110,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareName != value)
 				{
 					ReportPropertyChanging("HardwareName");
-					_HardwareName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+					_HardwareName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 					ReportPropertyChanged("HardwareName");
 				}
 			}
@@ -118,7 +118,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private global::System.String _HardwareName;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String HardwareSerialNumber
 		{
@@ -131,7 +131,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareSerialNumber != value)
 				{
 					ReportPropertyChanging("HardwareSerialNumber");
-					_HardwareSerialNumber = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+					_HardwareSerialNumber = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 					ReportPropertyChanged("HardwareSerialNumber");
 				}
 			}
@@ -139,7 +139,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private global::System.String _HardwareSerialNumber;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int HardwareType
 		{
@@ -152,7 +152,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareType != value)
 				{
 					ReportPropertyChanging("HardwareType");
-					_HardwareType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_HardwareType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("HardwareType");
 				}
 			}
@@ -160,7 +160,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _HardwareType;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int ProtocolType
 		{
@@ -173,7 +173,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_ProtocolType != value)
 				{
 					ReportPropertyChanging("ProtocolType");
-					_ProtocolType = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_ProtocolType = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("ProtocolType");
 				}
 			}
@@ -181,7 +181,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _ProtocolType;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int Address
 		{
@@ -194,7 +194,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_Address != value)
 				{
 					ReportPropertyChanging("Address");
-					_Address = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_Address = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("Address");
 				}
 			}
@@ -202,7 +202,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _Address;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int HardwareCode
 		{
@@ -215,7 +215,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareCode != value)
 				{
 					ReportPropertyChanging("HardwareCode");
-					_HardwareCode = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_HardwareCode = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("HardwareCode");
 				}
 			}
@@ -223,7 +223,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _HardwareCode;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int IsActive
 		{
@@ -236,7 +236,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_IsActive != value)
 				{
 					ReportPropertyChanging("IsActive");
-					_IsActive = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_IsActive = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("IsActive");
 				}
 			}
@@ -244,7 +244,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _IsActive;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int IsScheduled
 		{
@@ -257,7 +257,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_IsScheduled != value)
 				{
 					ReportPropertyChanging("IsScheduled");
-					_IsScheduled = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_IsScheduled = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("IsScheduled");
 				}
 			}
@@ -265,7 +265,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _IsScheduled;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int GetIoImagesState
 		{
@@ -278,7 +278,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_GetIoImagesState != value)
 				{
 					ReportPropertyChanging("GetIoImagesState");
-					_GetIoImagesState = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_GetIoImagesState = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("GetIoImagesState");
 				}
 			}
@@ -286,7 +286,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _GetIoImagesState;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int GetIoImagesInIdle
 		{
@@ -299,7 +299,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_GetIoImagesInIdle != value)
 				{
 					ReportPropertyChanging("GetIoImagesInIdle");
-					_GetIoImagesInIdle = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_GetIoImagesInIdle = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("GetIoImagesInIdle");
 				}
 			}
@@ -307,7 +307,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _GetIoImagesInIdle;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int InOutState
 		{
@@ -320,7 +320,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_InOutState != value)
 				{
 					ReportPropertyChanging("InOutState");
-					_InOutState = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_InOutState = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("InOutState");
 				}
 			}
@@ -328,7 +328,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _InOutState;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int IsCheckRepeatCount
 		{
@@ -341,7 +341,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_IsCheckRepeatCount != value)
 				{
 					ReportPropertyChanging("IsCheckRepeatCount");
-					_IsCheckRepeatCount = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_IsCheckRepeatCount = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("IsCheckRepeatCount");
 				}
 			}
@@ -349,7 +349,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _IsCheckRepeatCount;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public int CheckRepeatCountValue
 		{
@@ -362,7 +362,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_CheckRepeatCountValue != value)
 				{
 					ReportPropertyChanging("CheckRepeatCountValue");
-					_CheckRepeatCountValue = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+					_CheckRepeatCountValue = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value);
 					ReportPropertyChanged("CheckRepeatCountValue");
 				}
 			}
@@ -370,7 +370,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private int _CheckRepeatCountValue;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String HardwareGroupName
 		{
@@ -383,7 +383,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 				if (_HardwareGroupName != value)
 				{
 					ReportPropertyChanging("HardwareGroupName");
-					_HardwareGroupName = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+					_HardwareGroupName = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
 					ReportPropertyChanged("HardwareGroupName");
 				}
 			}
@@ -391,7 +391,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 		private global::System.String _HardwareGroupName;
 
 		
-		[global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
+		[global::System.Data.Entity.Core.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=true)]
 		[global::System.Runtime.Serialization.DataMemberAttribute()]
 		public global::System.String LoginPassword
 		{
@@ -402,7 +402,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware.Entity_Framework
 			set
 			{
 				ReportPropertyChanging("LoginPassword");
-				_LoginPassword = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
+				_LoginPassword = global::System.Data.Entity.Core.Objects.DataClasses.StructuralObject.SetValidValue(value, true);
 				ReportPropertyChanged("LoginPassword");
 			}
 		}
