@@ -150,7 +150,22 @@ namespace Briraria.LockAdaptor
         Rocky = 2,
         HardwareCheck = 3,
         LicenseCheck = 4,
-        Safe = 5
+        Safe = 5,
+        MultiUserClient = 6,
+        HardwareBaseClient = 7
+    }
+
+    /// <summary>
+    /// Clock model code before '$' in a lock's clock serial list (LockAdaptor.GetValidClockType).
+    /// </summary>
+    public enum ClockType
+    {
+        STFace_710_110 = 1,
+        STFace_120_160 = 2,
+        STFace_120_160_1 = 3,
+        STVision = 4,
+        STShine = 5,
+        STP = 6
     }
 
     public delegate void OnDongleErrorEventHandler(DongleErrorEventArgs dongleErrorEventArgs);
