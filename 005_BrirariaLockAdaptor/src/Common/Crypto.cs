@@ -26,6 +26,47 @@ namespace Briraria.LockAdaptor.Common
             var finalTransForm = cryptoTransForm.TransformFinalBlock(cipherTextByte, 0, cipherTextByte.Length);
             return Encoding.UTF8.GetString(finalTransForm);
         }
+        // String-key forms called by parts 003 and 004: the pass-phrase's MD5 hash is the 128-bit key.
+        public static string RijndaelEncrypt(string clearText, string password)
+        {
+            return RijndaelEncrypt(clearText, PassPhraseKey(password));
+        }
+
+        public static string RijndaelDecrypt(string cipherText, string password)
+        {
+            return RijndaelDecrypt(cipherText, PassPhraseKey(password));
+        }
+
+        private static byte[] PassPhraseKey(string password)
+        {
+            using (var md5 = MD5.Create())
+                return md5.ComputeHash(Encoding.UTF8.GetBytes(password));
+        }
+
+        // The cipher of part 004's socket records of types 0-5 (export applications): each UTF-8 byte is
+        // XORed with the cipher byte before it and its position, and the result written as Base64.
+        public static string BRIRARIACustomEncrypt(string clearText)
+        {
+            var bytes = Encoding.UTF8.GetBytes(clearText);
+            byte previous = 0x5A;
+            for (var i = 0; i < bytes.Length; i++)
+                previous = bytes[i] = (byte)(bytes[i] ^ previous ^ (i * 31));
+            return Convert.ToBase64String(bytes);
+        }
+
+        public static string BRIRARIACustomDecrypt(string cipherText)
+        {
+            var bytes = Convert.FromBase64String(cipherText);
+            byte previous = 0x5A;
+            for (var i = 0; i < bytes.Length; i++)
+            {
+                var cipherByte = bytes[i];
+                bytes[i] = (byte)(cipherByte ^ previous ^ (i * 31));
+                previous = cipherByte;
+            }
+            return Encoding.UTF8.GetString(bytes);
+        }
+
         /// <summary>
         /// تابعی جهت دیکود کردن اطلاعات قفل متناسب با نسخه به عنوان مثال:
         /// ایجاد شده در نسخه1.0.1 <c>RijendaelDecrypt کمتر از 1.0.1 مربوط به نسخه</c>
