@@ -16,7 +16,11 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// <summary>
         /// مودم
         /// </summary>
-        Modem
+        Modem,
+
+        // names used by parts 003 and 004 for the same links
+        TCPIP = TcpIp,
+        Serial = SerialPort
     }
 
     /// <summary>
@@ -42,7 +46,47 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         Biostation,
         BioLiteNet,
         Face122,
-        EClock_E500
+        EClock_E500,
+
+        // types named by parts 003 and 004 that the list above lacks
+        StFaceZ,
+        StClockH,
+        StSmart,
+        Finger,
+        Face,
+        All,
+        EClock,
+        StShine,
+        StFace160,
+        Face100,
+        StFace710,
+        StFace110,
+        StFace_S1_S2,
+        StFace_F1_F2,
+        StFace_12F,
+        WebControl,
+        SIRIT2000,
+        KintechT9,
+        ControllerVX8,
+        FingerTec,
+        ZK9500,
+        Leopard,
+
+        // other names of the types above (parts 003 and 004); stored values stay as they are
+        StElite_119 = Clock,
+        Classic = Clock,
+        HandReaderParking = Parking,
+        St_Face = StFace,
+        StFace_3500 = StFace,
+        StFace_3500_Z = StFaceZ,
+        StFace120 = Face120,
+        DP = PW1500,
+        PwClock = PW1500,
+        Suprema = Biostation,
+        BioStation = Biostation,
+        SupremaBioLiteNet = BioLiteNet,
+        ESeye = Face122,
+        StESeye = Face122
     }
 
     /// <summary>
@@ -199,7 +243,10 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// <summary>
         /// هر ماه در روز مشخصی وضعیت ویزا را چک میکند
         /// </summary>
-        Monthly
+        Monthly,
+
+        // part 003's name of the hourly (every N hours, for a duration) schedule
+        DurationInterval = Hourly
     }
 
     /// <summary>
@@ -225,7 +272,19 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// <summary>
         /// سطح 3 - ترکیب دو سطح فوق
         /// </summary>
-        Level3
+        Level3,
+
+        // names used by parts 003 and 004 for the levels above
+        None = Off,
+        Disabled = Off,
+        IISPLevel1 = Level1,
+        IISPLevel2 = Level2,
+        IISPLevel3 = Level3,
+        ProcessingLevel1First = Level1,
+        ProcessingLevel2First = Level2,
+        EachThereIsOwnIO = Level1,
+        FirstIn_LastOut = Level2,
+        OneWay = Level3
     }
 
     /// <summary>
@@ -235,6 +294,9 @@ namespace BRIRARIA.DataAccessLayer.Hardware
     {
         ServiceAdministrator,
         ServiceManager,
-        ServiceMonitor
+        ServiceMonitor,
+
+        // part 003's name of the user limited to his own hardwares
+        Clerk = ServiceMonitor
     }
 }
