@@ -19,6 +19,8 @@ using BRIRARIA.DataAccessLayer.Hardware;
 
 namespace BRIRARIA.Utils
 {
+    using Crypto = Briraria.LockAdaptor.Common.Crypto;
+
     public class Common
     {
         public const string Encryptpass = "ENCRYPTION_PASSPHRASE";
@@ -817,7 +819,7 @@ namespace BRIRARIA.Utils
             int.TryParse(DateTimeUtils.ToPersianDateString(DateTime.Now, PersianDateFormat.yyyymmdd8).Substring(0, 4), out year);
             return year;
         }
-        public static bool NeedWinkartDatabaseChange(WinKart winKart)
+        public static bool NeedWinkartDatabaseChange(DataAccessLayer.Hardware.WinKart winKart)
         {
             try
             {

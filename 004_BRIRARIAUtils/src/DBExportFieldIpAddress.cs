@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using BRIRARIA.DataAccessLayer.Hardware;
 using BrirariaClocks;
+using ClockRecord = BrirariaClocks.ClockRecord;
 
 namespace BRIRARIA.Utils
 {

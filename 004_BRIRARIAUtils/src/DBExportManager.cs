@@ -2,6 +2,7 @@ namespace BRIRARIA.Utils
 {
     using BRIRARIA.DataAccessLayer.Hardware;
     using BrirariaClocks;
+    using ClockRecord = BrirariaClocks.ClockRecord;
     using Microsoft.Win32;
     using System;
     using System.Collections.Generic;
@@ -395,10 +396,10 @@ namespace BRIRARIA.Utils
                 DataTable tables = connection.GetSchema("Tables");
                 if (connectionType == ConnectionType.Access || connectionType == ConnectionType.MySQL || connectionType == ConnectionType.SQLServer)
                 {
-                    string chemaName = ConnectionType == ConnectionType.MySQL ? "TABLE_SCHEM" : "TABLE_SCHEMA";
+                    string chemaName = connectionType == ConnectionType.MySQL ? "TABLE_SCHEM" : "TABLE_SCHEMA";
                     return tables.AsEnumerable().OrderBy(result => result.Field<string>("TABLE_NAME")).Select(result => !string.IsNullOrEmpty(result.Field<string>(chemaName)) ? result.Field<string>(chemaName) + "." + result.Field<string>("TABLE_NAME") : result.Field<string>("TABLE_NAME")).Where(m => !m.StartsWith("MSys"));
                 }
-                else if (ConnectionType == ConnectionType.Oracle)
+                else if (connectionType == ConnectionType.Oracle)
                 {
                     return tables.Rows.Cast<DataRow>().Select(row => (string)row["TABLE_NAME"]).AsEnumerable<string>();
                 }

@@ -48,5 +48,10 @@ namespace BRIRARIA.Utils
                 ? serviceId
                 : string.Empty;
         }
+
+        // the extension forms of Common's helpers that parts 003 and 006 call
+        public static string TrimAll(this string str, System.Collections.Generic.List<string> charToTrim, bool toUpperResult = false) => Common.TrimAll(str, charToTrim, toUpperResult);
+
+        public static long GetNumericChars(this string inputString) => Common.GetNumericChars(inputString);
     }
 }

@@ -81,14 +81,14 @@ namespace BRIRARIA.WinKart
                 { command.Parameters.AddWithValue("@PERNO", PerNo); }
 
                 command.Parameters.AddWithValue("@IO_TYPE", IoType);
-                command.Parameters.AddWithValue("@Status", 0);
+                command.Parameters.AddWithValue("@Status", Status);
                 command.Parameters.AddWithValue("RequestDate", RequestDate);
-                command.Parameters.AddWithValue("RequestTime", ClockTime);
-                command.Parameters.AddWithValue("ApprovedBy", PerNo);
+                command.Parameters.AddWithValue("RequestTime", RequestTime);
+                command.Parameters.AddWithValue("ApprovedBy", ApprovedBy);
 
                 command.Parameters.AddWithValue("@ComCode", ComCode);
                 command.Parameters.AddWithValue("@ClockCode", ClockCode);
-                command.Parameters.AddWithValue("@EvacuationSystem", 1);
+                command.Parameters.AddWithValue("@EvacuationSystem", EvacuationSystem);
                 command.Parameters.AddWithValue("@SystemName", SystemName);
                 command.Parameters.AddWithValue("@IsTransfer", 0);
                 command.Parameters.AddWithValue("@lastChangeDate", LastChangeDate);

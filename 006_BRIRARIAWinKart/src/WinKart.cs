@@ -5,8 +5,6 @@ using System.IO;
 using System.Data.SqlClient;
 using System.Linq;
 using BRIRARIA.Utils;
-using BRIRARIA.Utils.Models;
-using BRIRARIA.Utils.Models.Settings.Base;
 using BrirariaClocks;
 
 namespace BRIRARIA.WinKart
@@ -107,7 +105,7 @@ namespace BRIRARIA.WinKart
 
         public string Query { get; set; } = string.Empty;
 
-        public string StartupPath { get; set; } = string.Empty;
+        public string StartupPath { get; set; } = GetStartupPath();
 
         #endregion
 
@@ -177,6 +175,7 @@ namespace BRIRARIA.WinKart
             _ioApprovedlist = ioApprovedlist;
             ErrorMesages = string.Empty;
             _registerExtraLogs = registerExtraLogs;
+            RegisterExtraLogs = registerExtraLogs;
             _has1400Compatibility = has1400Compatibility;
 
         }
@@ -614,6 +613,7 @@ End";
         {
             message = string.Empty;
             result = string.Empty;
+            HardwareId = hardwareId;
             if (RegisterExtraLogs)
             {
                 LogMessage($"record.ID : {record.ID}");
@@ -789,8 +789,8 @@ End";
                 if (_has1400Compatibility && clockDump.ClockDate.Trim().Length == 8)
                 {
                     var year = int.Parse(clockDump.ClockDate.Trim().Substring(0, 2));
-                    if (year >= 98) clockDump.ClockDate = "13" + year.ToString("00");
-                    else if (year < 98) clockDump.ClockDate = "14" + year.ToString("00");
+                    if (year >= 98) clockDump.ClockDate = "13" + year.ToString("00") + clockDump.ClockDate.Trim().Substring(2);
+                    else if (year < 98) clockDump.ClockDate = "14" + year.ToString("00") + clockDump.ClockDate.Trim().Substring(2);
                 }
 
                 webClockDmp.ClockDate = clockDump.ClockDate;

@@ -2,6 +2,8 @@ using System.Net.Sockets;
 
 namespace BRIRARIA.Utils.Hardware
 {
+    using Crypto = Briraria.LockAdaptor.Common.Crypto;
+
     public class HardwareFactory
     {
         public static string ErrorMessage { get; set; } = string.Empty;

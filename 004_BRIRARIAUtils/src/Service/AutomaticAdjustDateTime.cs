@@ -4,6 +4,10 @@ namespace BRIRARIA.Utils.Service
     {
         Off,
         UseServerDateTime,
-        UseMajorityClockDateTime
+        UseMajorityClockDateTime,
+
+        // part 003's names
+        NotAdjust = Off,
+        AlwaysAdjust = UseServerDateTime
     }
 }

@@ -7,6 +7,8 @@ using System.Xml.Serialization;
 
 namespace BRIRARIA.Utils.Service
 {
+    using Crypto = Briraria.LockAdaptor.Common.Crypto;
+
     #region Events
     public class BRIRARIAWinServiceHardwareMonitorEventArgs : EventArgs
     {

@@ -1,5 +1,3 @@
-using BRIRARIAWinServices.BRIRARIA.Utils.Net;
-
 namespace BRIRARIA.Utils.Service
 {
     public enum HardwareState
@@ -16,7 +14,13 @@ namespace BRIRARIA.Utils.Service
         Error,
         Remove,
         CustomMessage,
-        GetCustomerLastDumpedItems
+        GetCustomerLastDumpedItems,
+
+        // part 003's names of the states above
+        GetFirmware = GetFirmwareVersion,
+        GetRecord = NewRecord,
+        GetLastDumpedItems = GetCustomerLastDumpedItems,
+        StopMe = Remove
     }
 
     #region Events

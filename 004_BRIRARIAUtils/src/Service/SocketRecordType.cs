@@ -45,6 +45,33 @@ namespace BRIRARIA.Utils.Service
         GetCustomerItems = 31,
         GetCustomerLastDumpedRecord = 32,
 
-        SetDayLightSaving = 33
+        SetDayLightSaving = 33,
+
+        // part 003's names of the records above
+        ExportApp = ExportApplicationLogin,
+        StopGetRecord = ExportApplicationIsEmpty,
+        SetStartDateTime = ExportApplicationSetStartDateTime,
+        SetEndDateTime = ExportApplicationSetEndDateTime,
+        GetRecord = ExportApplicationGetRecord,
+        GetHardwares = HardwareList,
+        GetUserActiveHardwares = UserHardwareList,
+        HardwareDataRecord = UpdateState,
+        LogRecord = HardwareError,
+        StopHardware = RemoveHardwareFromList,
+        GetExportAppList = ActiveExportApplicationList,
+        UpdateLogState = SetLogState,
+        RequestServiceLogPath = GetServiceLogPath,
+        RefreshDbExportMngr = RefreshDBExportManager,
+        RefreshPrivalinTmAtndMngr = RefreshPrivalinTimeAtendanceManager,
+        SetAutoAdjustDateTimeState = SetAutoAdjustDateTime,
+        ChangeConnString = SetDatabaseConnection,
+        IISPRecord = WinKartIISP,
+        SendValidWinKartsList = SendValidCardsToClocks,
+        BackupAutoRestoreRealtime = ActivateAutoRecovery,
+        ClockModel = GetCustomerItems,
+        LastDumpedRecord = GetCustomerLastDumpedRecord,
+        SetDaylightSaving = SetDayLightSaving,
+
+        CancelWinKartIISP = 34
     }
 }
