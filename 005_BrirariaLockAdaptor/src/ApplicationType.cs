@@ -140,7 +140,8 @@ namespace Briraria.LockAdaptor
         SendUpdatingData = 29,
         ConfigIsNotBelongsToCustomer = 30,
         IncompatibleCurrentApplicationVersionWithLockPermission = 31,
-        LockFileNotExists = 32
+        LockFileNotExists = 32,
+        SendCustomerItemsOk = 33
     }
 
     public enum LockType

@@ -19,7 +19,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Briraria.LockAdaptor.Common;
 using Briraria.LockAdaptor.Windows_Form;
-using r4nd_class;
 using FormResource = Briraria.LockAdaptor.Windows_Form.FormResource;
 
 namespace Briraria.LockAdaptor
@@ -357,6 +356,24 @@ namespace Briraria.LockAdaptor
             if (rdbSms.Checked)
                 return SmsActivation();
             return DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Activation by phone or SMS goes through the maker's staff: the notice tells the user how, and the
+        /// dialog stays open for the file or product ID they send back.
+        /// </summary>
+        private DialogResult PhoneActivation()
+        {
+            MessageBox.Show(FormResource.lbl_NotifyPhone, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1,
+                _messageBoxOptions);
+            return DialogResult.None;
+        }
+
+        private DialogResult SmsActivation()
+        {
+            MessageBox.Show(FormResource.lbl_NotifySms, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1,
+                _messageBoxOptions);
+            return DialogResult.None;
         }
 
         /// <summary>

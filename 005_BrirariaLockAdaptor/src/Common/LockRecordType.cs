@@ -32,6 +32,7 @@ namespace Briraria.LockAdaptor.Common
         LockServiceVersionRequest = 27,
         LockServiceVersionOk = 28,
         ConfigIsNotBelongsToCustomer = 29,
-        IncompatibleCurrentApplicationVersionWithLockPermission = 30
+        IncompatibleCurrentApplicationVersionWithLockPermission = 30,
+        ApplicationMaximumTabletLicenseExceeded = 31
     }
 }

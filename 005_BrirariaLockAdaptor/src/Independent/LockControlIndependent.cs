@@ -3397,7 +3397,7 @@ namespace Briraria.LockAdaptor.Independent
                 lock (new object())
                 {
                     _lockStatus = lockStatus;
-                    if (_lockStatus == LockStatusIndependent.OK)
+                    if (_lockStatus == LockStatusIndependent.Ok)
                     {
                         _lastVerifyLockTime = DateTime.Now;
                     }
@@ -3418,7 +3418,7 @@ namespace Briraria.LockAdaptor.Independent
             LockStatusIndependent retVal = VerifyLock(releaseDate);
             if (_adaptor.LockType == LockType.LicenseCheck)
             {
-                if (retVal == LockStatusIndependent.LicenseExpirydate || retVal == LockStatusIndependent.OK
+                if (retVal == LockStatusIndependent.LicenseExpirydate || retVal == LockStatusIndependent.Ok
                     || retVal == LockStatusIndependent.OutOfSupportDate || retVal == LockStatusIndependent.ValidAmani)
                 {
                     try
@@ -3434,7 +3434,7 @@ namespace Briraria.LockAdaptor.Independent
                 }
             }
 
-            if (retVal != LockStatusIndependent.OK
+            if (retVal != LockStatusIndependent.Ok
                 && _adaptor.LockType == LockType.LicenseCheck
                 && retVal != LockStatusIndependent.ValidTrial)
                 return retVal;
