@@ -40,6 +40,7 @@ namespace BrirariaClocks
                         Stream.Write(payload, 0, payload.Length);
                     Stream.Flush();
                     string reply = ReadLine();
+                    Logger.Log(command + " -> " + reply);
                     if (reply == "OK")
                         return string.Empty;
                     if (reply.StartsWith("OK "))

@@ -38,6 +38,50 @@ namespace BrirariaClocks
         }
 
         public void StzLogOut() => Command("LOGOUT");
+
+        public void SetPCCheckType(PCCheckType pcCheckType) => Command("SET pccheck-type " + pcCheckType);
+
+        /// <summary>Turns PC-check mode on or off on the clock; false when the clock refuses.</summary>
+        public bool SetPCCheckState(bool active)
+        {
+            try
+            {
+                Command("SET pccheck " + (active ? "on" : "off"));
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Takes (true) or releases (false) the clock's control from the PC.</summary>
+        public void WaitForPcControl(bool take) => Command("SET pc-control " + (take ? "on" : "off"));
+
+        /// <summary>Writes a program image to the clock; numOfUpdatedItems is the byte count the clock took.</summary>
+        public bool ProgramDeviceByStream(byte[] data, out int numOfUpdatedItems)
+        {
+            numOfUpdatedItems = Upgrade(this, "program", data);
+            return numOfUpdatedItems == data.Length;
+        }
+
+        /// <summary>Sends an update in packets of packetSize bytes; numOfUpdatedItems is the number of packets taken.</summary>
+        public bool UpgradeDeviceByStream(UpdateType updateType, byte[] data, int packetSize, out int numOfUpdatedItems)
+        {
+            numOfUpdatedItems = 0;
+            for (int offset = 0; offset < data.Length; offset += packetSize)
+            {
+                var packet = new byte[Math.Min(packetSize, data.Length - offset)];
+                Array.Copy(data, offset, packet, 0, packet.Length);
+                if (Upgrade(this, updateType.ToString().ToLowerInvariant(), packet) != packet.Length)
+                    return false;
+                numOfUpdatedItems++;
+            }
+            return true;
+        }
+
+        internal static int Upgrade(Hardware hardware, string kind, byte[] data) =>
+            int.Parse(hardware.Command("UPGRADE " + kind + " " + data.Length, data), CultureInfo.InvariantCulture);
     }
 
     public class StFace : Device
@@ -45,6 +89,8 @@ namespace BrirariaClocks
         public StFace(TCPIPConnection connection) : base(connection)
         {
         }
+
+        public bool DeleteDeviceRecords() => EClock.DeleteAll(this);
 
         /// <summary>Stamps the records with the PC's year instead of the clock's.</summary>
         public bool UseWindowsCurrentYear { get; set; }
@@ -70,6 +116,80 @@ namespace BrirariaClocks
         }
 
         public int DeviceId { get; }
+        public string IpAddress => ((TCPIPConnection)Connection).IP;
+
+        /// <summary>Delete the records once they are read (a setting of the device driver).</summary>
+        public bool ForceDeleteReadRecord { get; set; }
+
+        /// <summary>Fetch each record's photo with the record.</summary>
+        public bool LoadRecordImage { get; set; }
+
+        /// <summary>Records read (NextRecord) since the last delete.</summary>
+        public int DeviceLastReadRecordCount { get; private set; }
+
+        public bool SetDeviceEnable
+        {
+            set { ChangeDeviceAbility(value); }
+        }
+
+        public void ChangeDeviceAbility(bool enable) => Command("SET enabled " + (enable ? "on" : "off"));
+
+        /// <summary>All records the device holds, read or not.</summary>
+        public int GetDeviceRecordCount() => int.Parse(Command("TOTAL"), CultureInfo.InvariantCulture);
+
+        public bool DeleteDeviceRecords()
+        {
+            Command("DELETE all");
+            DeviceLastReadRecordCount = 0;
+            return true;
+        }
+
+        public bool DeleteDeviceImageRecords()
+        {
+            Command("DELETE images");
+            return true;
+        }
+
+        public bool IsFace160(ref bool hasException)
+        {
+            try
+            {
+                return GetModel().Contains("160");
+            }
+            catch
+            {
+                hasException = true;
+                return false;
+            }
+        }
+
+        public bool UpdateFirmware(string fileName)
+        {
+            byte[] data = System.IO.File.ReadAllBytes(fileName);
+            return Clock.Upgrade(this, "firmware", data) == data.Length;
+        }
+
+        protected override ClockRecord ReadRecord(string reply)
+        {
+            ClockRecord record = base.ReadRecord(reply);
+            if (LoadRecordImage)
+            {
+                string image = Command("IMAGE");
+                if (image.Length > 0)
+                    record.ImageData = new System.IO.MemoryStream(Convert.FromBase64String(image));
+            }
+            return record;
+        }
+
+        public override void NextRecord()
+        {
+            bool had = !IsEmpty();
+            base.NextRecord();
+            if (had)
+                DeviceLastReadRecordCount++;
+            if (had && ForceDeleteReadRecord)
+                Command("DELETE read");
+        }
     }
 
     public class EClock : Device
@@ -80,6 +200,14 @@ namespace BrirariaClocks
         }
 
         public int DeviceId { get; }
+
+        public bool DeleteDeviceRecords() => DeleteAll(this);
+
+        internal static bool DeleteAll(Hardware hardware)
+        {
+            hardware.Command("DELETE all");
+            return true;
+        }
     }
 
     public class EClock_E500 : EClock
@@ -108,15 +236,92 @@ namespace BrirariaClocks
         public StESeye(TCPIPConnection connection, int deviceId) : base(connection)
         {
             DeviceId = deviceId;
+            IpAddress = connection.IP;
         }
 
         public int DeviceId { get; }
+        public string IpAddress { get; }
+
+        /// <summary>The terminal's command port. A terminal that connected to us (push) is commanded on this port.</summary>
+        public int NetPort { get; set; }
+
+        public override void Connect()
+        {
+            var connection = (TCPIPConnection)Connection;
+            if (!connection.IsOpen && NetPort > 0 && connection.Port != NetPort)
+                _connection = new TCPIPConnection(IpAddress, NetPort, connection.ReadTimeout, connection.WriteTimeout) { Owner = this };
+            base.Connect();
+        }
+
+        public bool DeleteDeviceRecords() => EClock.DeleteAll(this);
     }
 
     /// <summary>A Suprema device (BioStation, BioLite Net, Face).</summary>
     public class BioDevice : Device
     {
         public BioDevice(TCPIPConnection connection) : base(connection)
+        {
+        }
+
+        /// <summary>The BSSDK handle of the device's connection in client (server-app) mode.</summary>
+        public int Handle { get; set; }
+        public uint DeviceId { get; set; }
+        public bool IsClientMode { get; set; }
+        public bool IsDisConnected { get; set; }
+        public bool IsReadyToWorkClientMode { get; set; }
+        public bool ConnectedClientMode { get; set; }
+
+        /// <summary>Delete the records on the device once they are read.</summary>
+        public bool AutomaticDeleteRecords { get; set; }
+
+        public override bool Connected => IsClientMode ? !IsDisConnected && base.Connected : base.Connected;
+
+        public override void Connect()
+        {
+            if (IsClientMode && !base.Connected)
+            {
+                System.Net.Sockets.Socket socket = BSSDK.GetSocket(Handle);
+                if (socket == null)
+                    throw new Exception("Could not Connect to Device");
+                _connection = new TCPIPConnection(socket) { Owner = this };
+            }
+            base.Connect();
+        }
+
+        public override void NextRecord()
+        {
+            bool had = !IsEmpty();
+            base.NextRecord();
+            if (had && AutomaticDeleteRecords)
+                Command("DELETE read");
+        }
+    }
+
+    public class StShine : Clock
+    {
+        public StShine(Connection connection, ProtocolType protocolType, int address, ProtocolType secondProtocolType)
+            : base(connection, protocolType, address, secondProtocolType)
+        {
+        }
+    }
+
+    public class Face : Device
+    {
+        public Face(TCPIPConnection connection) : base(connection)
+        {
+        }
+    }
+
+    public class ClockKintech : Device
+    {
+        public ClockKintech(TCPIPConnection connection) : base(connection)
+        {
+        }
+    }
+
+    public class Leopard : Device
+    {
+        public Leopard(TCPIPConnection connection) : base(connection)
         {
         }
     }

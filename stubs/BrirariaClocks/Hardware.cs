@@ -28,7 +28,7 @@ namespace BrirariaClocks
         public virtual bool Connected => _connection != null && _connection.IsOpen;
 
         /// <summary>Sends one protocol command, connecting first when needed.</summary>
-        protected string Command(string command, byte[] payload = null)
+        protected internal string Command(string command, byte[] payload = null)
         {
             if (_connection == null)
                 throw new Exception("Could not Connect to Device");
