@@ -606,8 +606,6 @@ namespace BRIRARIA.Utils
                 if (rxBuffer[remania] != 0)
                     break;
             }
-            if (remania != m_RxCount)
-                remania++;
                 consumed = remania;
                 return true;
             }
