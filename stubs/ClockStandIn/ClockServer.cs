@@ -246,6 +246,11 @@ namespace ClockStandIn
                         given = _clock.Records.FirstOrDefault(r => !r.Read && r.Time >= from && r.Time <= to);
                         return given == null ? "OK" : "OK " + given;
                     }
+                case "RECORD":
+                    {
+                        int index = int.Parse(arg, CultureInfo.InvariantCulture);
+                        return index >= 0 && index < _clock.Records.Count ? "OK " + _clock.Records[index] : "OK";
+                    }
                 case "NEXT":
                     if (given != null)
                         given.Read = true;

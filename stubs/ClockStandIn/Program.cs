@@ -33,6 +33,7 @@
 //                                     "id=<id> time=<yyyyMMddHHmmss> io=<in|out|none|virtual>
 //                                      verify=<finger|card|face|none> kind=<normal|mission|leave> absence=<n>"
 //   NEXT                              OK (the record READ gave is marked read)
+//   RECORD <n>                        OK <the n-th record held, from 0, read or not>, or OK alone past the last
 //   IMAGE                             OK <base64 of that record's photo>, or OK alone
 //   DELETE all|read|images            OK <how many records or photos were deleted>
 //   SET <name> <value> | GET <name>   OK | OK <value> (device settings: enabled, pccheck, pccheck-type, pc-control...)
