@@ -109,6 +109,7 @@ namespace ClockStandIn
         private readonly ClockData _clock;
         private TcpListener _listener;
         private volatile bool _stopped;
+        private readonly List<TcpClient> _clients = new List<TcpClient>();
 
         public ClockServer(ClockData clock)
         {
@@ -165,6 +166,8 @@ namespace ClockStandIn
 
         private void Serve(TcpClient client)
         {
+            lock (_clients)
+                _clients.Add(client);
             using (client)
             using (NetworkStream stream = client.GetStream())
             {
@@ -187,13 +190,15 @@ namespace ClockStandIn
                         byte[] bytes = Encoding.UTF8.GetBytes(reply + "\n");
                         stream.Write(bytes, 0, bytes.Length);
                         if (line.Trim().Equals("QUIT", StringComparison.OrdinalIgnoreCase))
-                            return;
+                            break;
                     }
                 }
-                catch (IOException)
+                catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
                 {
                 }
             }
+            lock (_clients)
+                _clients.Remove(client);
         }
 
         private static string ReadLine(Stream stream)
@@ -313,6 +318,8 @@ namespace ClockStandIn
         {
             _stopped = true;
             _listener?.Stop();
+            lock (_clients)
+                _clients.ForEach(c => c.Close());
         }
     }
 }
