@@ -31,7 +31,7 @@ namespace Dialer
         /// <param name="dialString"></param>
         /// <param name="timeOut"></param>
         /// <returns></returns>
-        public short DialWithTimeout(string dialString, ushort timeOut)
+        public short DialNumber(string dialString, ushort timeOut)
         {
             short retCode = 0;
             int tick;

@@ -2,10 +2,14 @@ namespace KeyCardEncoder
 {
     using System.Runtime.CompilerServices;
     using App.Framing;
-    using ixreRel.NetTypes;
+    using static ixreRel.NetTypes;
 
     internal partial class CardDataWriter : FrameEncoder
     {
+        public CardDataWriter(byte channel) : base(channel)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteLinkParamsFrame(string number)
         {
@@ -68,14 +72,14 @@ namespace KeyCardEncoder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteLinkParams(string number)
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
                 WriteLinkParamsBody(number);
             else
                 WriteLinkParamsFrame(number);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public short EncodeLinkParams(LINK_PARAMS_TYPE linkParams, string number)
+        public short SendPassword(LINK_PARAMS_TYPE linkParams, string number)
         {
             LinkParams = linkParams;
             WriteLinkParams(number);
@@ -104,7 +108,7 @@ namespace KeyCardEncoder
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public short EncodeSettings(LINK_PARAMS_TYPE linkParams, bool enabled, byte first, byte second)
+        public short SetCommunicationMode(LINK_PARAMS_TYPE linkParams, bool enabled, byte first, byte second)
         {
             LinkParams = linkParams;
             WriteSettingsFrame(enabled, first, second);
@@ -144,14 +148,14 @@ namespace KeyCardEncoder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteTime(byte value)
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
                 WriteTimeBody(value);
             else
                 WriteTimeFrame(value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public short EncodeTimeResult(LINK_PARAMS_TYPE linkParams, byte value)
+        public short SendIOMode(LINK_PARAMS_TYPE linkParams, byte value)
         {
             LinkParams = linkParams;
             WriteTime(value);
@@ -206,14 +210,14 @@ namespace KeyCardEncoder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteDates(ushort[] dates)
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
                 WriteDateBody(dates);
             else
                 WriteDateFrame(dates);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public short EncodeDateResult(LINK_PARAMS_TYPE linkParams, ushort[] dates)
+        public short SendGroupCodes(LINK_PARAMS_TYPE linkParams, ushort[] dates)
         {
             LinkParams = linkParams;
             WriteDates(dates);
@@ -274,14 +278,14 @@ namespace KeyCardEncoder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteCard(byte first, byte second, byte third, byte fourth, ushort number)
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
                 WriteCardBody(first, second, third, fourth, number);
             else
                 WriteCardFrame(first, second, third, fourth, number);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public short EncodeCardResult(LINK_PARAMS_TYPE linkParams, byte first, byte second, byte third, byte fourth, ushort number)
+        public short SendDaylightSaving(LINK_PARAMS_TYPE linkParams, byte first, byte second, byte third, byte fourth, ushort number)
         {
             LinkParams = linkParams;
             WriteCard(first, second, third, fourth, number);
@@ -324,14 +328,14 @@ namespace KeyCardEncoder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteKeyCards(KEY_CARD_TYPE[] cards)
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
                 JH5Y29OvUK(cards);
             else
                 WriteKeyCardsFrame(cards);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public short EncodeKeyCardResult(LINK_PARAMS_TYPE linkParams, KEY_CARD_TYPE[] cards)
+        public short SendKeyCards(LINK_PARAMS_TYPE linkParams, KEY_CARD_TYPE[] cards)
         {
             LinkParams = linkParams;
             WriteKeyCards(cards);

@@ -6,6 +6,10 @@ namespace LinkFrameCodec
 {
     internal class FrameWriter : App.Framing.FrameEncoder
     {
+        public FrameWriter(byte channel) : base(channel)
+        {
+        }
+
         private const byte LongRecordSize = 8;
         private const byte ShortRecordSize = 4;
 
@@ -26,7 +30,7 @@ namespace LinkFrameCodec
             {
                 case 1:
                     withValue = true;
-                    maxCount = (ushort)(IsHardwareRecognized() ? 400 : 99);
+                    maxCount = (ushort)(CheckHardwareType() ? 400 : 99);
                     break;
 
                 case 2:
@@ -149,8 +153,8 @@ namespace LinkFrameCodec
             ushort checksum = ComputeChecksum2(bodyLength);
             WriteUInt16((short)(offset + bodyLength), checksum);
             ApplyLinkParams();
-            PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 5, 0, (byte)(blockNumber % 256));
-            return ubunlQNNs3;
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 5, 0, (byte)(blockNumber % 256));
+            return LinkState;
         }
 
         private short UploadMemoryImage(string path, byte kind, byte tag)
@@ -174,7 +178,7 @@ namespace LinkFrameCodec
             switch (kind)
             {
                 case 1:
-                    address = acviI1tIiC;
+                    address = WordValue1;
                     recordSize = LongRecordSize;
                     headerTag = 96;
                     break;
@@ -306,8 +310,8 @@ namespace LinkFrameCodec
             output[offset + 3] = 255;
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 51, 0, 1);
-            return ubunlQNNs3;
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 51, 0, 1);
+            return LinkState;
         }
 
         private short SendRecordBlock(ref ushort recordIndex, byte tag, ushort blockNumber, ushort count, bool isLast)
@@ -345,8 +349,8 @@ namespace LinkFrameCodec
             output[offset + 3] = 255;
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 14, 0, 1);
-            return ubunlQNNs3;
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 14, 0, 1);
+            return LinkState;
         }
 
         private short SendEmptyRecordBlock(byte tag)
@@ -370,8 +374,8 @@ namespace LinkFrameCodec
             output[offset + 3] = 255;
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 14, 0, 1);
-            return ubunlQNNs3;
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 14, 0, 1);
+            return LinkState;
         }
 
         private short UploadRecordFrames(string path, byte kind, byte tag)
@@ -466,13 +470,13 @@ namespace LinkFrameCodec
             return result;
         }
 
-        public short ConfigureLink(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParameters, string path, byte kind, byte tag)
+        public short SendRecordIds(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParameters, string path, byte kind, byte tag)
         {
             short result;
 
             LinkParams = linkParameters;
 
-            if (!VReMGkCrf())
+            if (!OpenPort())
             {
                 return 2017;
             }
@@ -487,7 +491,7 @@ namespace LinkFrameCodec
                 return 1003;
             }
 
-            if (IsHardwareRecognized())
+            if (CheckHardwareType())
             {
                 result = UploadMemoryImage(path, kind, tag);
             }
@@ -504,7 +508,7 @@ namespace LinkFrameCodec
         {
             short offset = 0;
 
-            if (IsHardwareRecognized())
+            if (CheckHardwareType())
             {
                 short payloadLength = 1;
 
@@ -514,8 +518,8 @@ namespace LinkFrameCodec
                 ushort checksum = ComputeChecksum2(payloadLength);
                 WriteUInt16((short)(offset + payloadLength), checksum);
                 ApplyLinkParams();
-                PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 4, 0, 1);
-                return ubunlQNNs3;
+                TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 4, 0, 1);
+                return LinkState;
             }
 
             switch (kind)
@@ -531,11 +535,11 @@ namespace LinkFrameCodec
             }
         }
 
-        public short GetLinkStatus(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParameters, byte kind)
+        public short ClearRecordIds(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParameters, byte kind)
         {
             LinkParams = linkParameters;
 
-            if (!VReMGkCrf())
+            if (!OpenPort())
             {
                 return 2017;
             }

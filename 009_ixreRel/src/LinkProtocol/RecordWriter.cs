@@ -7,9 +7,13 @@
  */
 using System;
 using System.Runtime.CompilerServices;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 namespace LinkProtocol {
     internal class RecordWriter : App.Framing.FrameEncoder {
+        public RecordWriter(byte channel) : base(channel)
+        {
+        }
+
         #region != 宣告常數 ==
         private const ushort PacketCode = 35;
         private const byte SwitchDelaySeconds = 5;
@@ -122,7 +126,7 @@ namespace LinkProtocol {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteRecords(ACTIVE_RECORD_TYPE[] sys_data) {
-            if(!IsHardwareRecognized()) {
+            if(!CheckHardwareType()) {
                 this.WriteWeeklyTable(sys_data);
             } else {
                 this.WriteRecordList(sys_data);
@@ -134,12 +138,12 @@ namespace LinkProtocol {
         public Int16 ExecuteLink(LINK_PARAMS_TYPE linkParams, ACTIVE_RECORD_TYPE[] arc) {
             bool isReady;
             // Returns 1003 when feature 204 is set or the channel cannot be configured or is
-            // inactive, and 2017 when VReMGkCrf fails; nothing is sent in those cases.
+            // inactive, and 2017 when OpenPort fails; nothing is sent in those cases.
             if(FeatureFlags.FeatureFlags.HasFeature(204)) {
                 return 1003;
             }
             LinkParams = linkParams;
-            isReady = VReMGkCrf();
+            isReady = OpenPort();
             if(!isReady) {
                 return 2017;
             }
@@ -155,11 +159,11 @@ namespace LinkProtocol {
             // same value as PacketCode.
             this.WriteRecords(arc);
             ApplyLinkParams();
-            PEERF9Gqn(true, LinkParams.maxRetry, 35, 0, 1);
+            TransmitFrame(true, LinkParams.maxRetry, 35, 0, 1);
             // Once the exchange call returns, the port is shut and the result is read from
-            // ubunlQNNs3.
+            // LinkState.
             ShutdownPort();
-            return ubunlQNNs3;
+            return LinkState;
         }
         #endregion
 

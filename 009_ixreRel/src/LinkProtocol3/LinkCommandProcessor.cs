@@ -1,10 +1,10 @@
 /*
  * Builds command packets in the inherited Buffer2 and sends them over a serial link channel,
  * returning a short status code. Each public method runs the same sequence: store pParams in
- * LinkParams, then check VReMGkCrf, ConfigureSerial and IsChannelActive for its sysNo, returning
+ * LinkParams, then check OpenPort, ConfigureSerial and IsChannelActive for its sysNo, returning
  * 2017 or 1003 on the first failure. A private writer then fills Buffer2 from offset 0 with a
- * header, payload and checksum. Finally ApplyLinkParams, PEERF9Gqn and ShutdownPort run, and
- * ubunlQNNs3 is reported. Every writer restarts at offset 0 of the same Buffer2, and all calls
+ * header, payload and checksum. Finally ApplyLinkParams, TransmitFrame and ShutdownPort run, and
+ * LinkState is reported. Every writer restarts at offset 0 of the same Buffer2, and all calls
  * share LinkParams, so one call must finish before the next begins.
  */
 using System;
@@ -22,6 +22,10 @@ namespace LinkProtocol3
     /// </summary>
     internal class LinkCommandProcessor : App.Framing.FrameEncoder 
     {
+        public LinkCommandProcessor(byte channel) : base(channel)
+        {
+        }
+
         /// <summary>
         /// Writes an 8-byte clock payload after a header of type 3. WriteHeader is used when
         /// IsNotTypeSix returns false and BuildHeader otherwise, and WriteUInt16 places the
@@ -142,7 +146,7 @@ namespace LinkProtocol3
         }
 
         /// <summary>
-        /// Sends the current clock to the channel pParams.sysNo names. If VReMGkCrf returns false,
+        /// Sends the current clock to the channel pParams.sysNo names. If OpenPort returns false,
         /// 2017 comes back before ConfigureSerial is ever called.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -151,7 +155,7 @@ namespace LinkProtocol3
             bool isFree = false;
             LinkParams = pParams;
 
-            isFree = VReMGkCrf();
+            isFree = OpenPort();
             if (isFree == false)
             {
                 return 2017;
@@ -169,15 +173,15 @@ namespace LinkProtocol3
                 return 1003;
             }
 
-            // The packet must be in Buffer2 before ApplyLinkParams and PEERF9Gqn run. The 3 passed
-            // to PEERF9Gqn is the same type number the date writers put in their header.
+            // The packet must be in Buffer2 before ApplyLinkParams and TransmitFrame run. The 3 passed
+            // to TransmitFrame is the same type number the date writers put in their header.
             RunPacketWriters();
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 3, 0, Convert.ToInt32(1));
-            // ubunlQNNs3 is returned exactly as PEERF9Gqn and ShutdownPort leave it.
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 3, 0, Convert.ToInt32(1));
+            // LinkState is returned exactly as TransmitFrame and ShutdownPort leave it.
             ShutdownPort();
 
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         /// <summary>
@@ -216,7 +220,7 @@ namespace LinkProtocol3
 
             LinkParams = pParams;
 
-            bIsFree = VReMGkCrf();
+            bIsFree = OpenPort();
             if (bIsFree == false) return 2017;
 
             bIsFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
@@ -228,10 +232,10 @@ namespace LinkProtocol3
             WriteRefIdPacket(nSrcRefId, nDestRefId);
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 1, 0, Convert.ToInt32(1));
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 1, 0, Convert.ToInt32(1));
             ShutdownPort();
 
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         /// <summary>
@@ -302,7 +306,7 @@ namespace LinkProtocol3
 
             LinkParams = pParams;
 
-            bIsFree = VReMGkCrf();
+            bIsFree = OpenPort();
             if (bIsFree == false) return 2017;
 
             bIsFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
@@ -317,24 +321,24 @@ namespace LinkProtocol3
 
             // A zero timout switches to a single try, with a timeout of nRetryInRing times 1000,
             // so 5 gives 5000. The ushort cast wraps above 65: 70 gives 4464. This runs after
-            // ApplyLinkParams, and the maxRetry of 1 is what PEERF9Gqn then receives.
+            // ApplyLinkParams, and the maxRetry of 1 is what TransmitFrame then receives.
             if (timout == 0)
             {
                 ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).timeout = (ushort)(nRetryInRing * 1000);
                 ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry = 1;
             }
 
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 63, 0, Convert.ToInt32(1));
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 63, 0, Convert.ToInt32(1));
             ShutdownPort();
 
-            if (ubunlQNNs3 == 1001) return 1001;
-            if (ubunlQNNs3 == 1002) return 1002;
+            if (LinkState == 1001) return 1001;
+            if (LinkState == 1002) return 1002;
 
-            // Copies Channel2.k1UissMKLs bytes from Buffer, starting 15 bytes past pvenoFWreI.
+            // Copies Channel2.PayloadSize bytes from Buffer, starting 15 bytes past FrameOffset.
             // pBuffer must hold at least that many bytes or the loop throws.
-            for (nIdx = 0; nIdx < Channel2.k1UissMKLs; nIdx++)
+            for (nIdx = 0; nIdx < Channel2.PayloadSize; nIdx++)
             {
-                pBuffer[nIdx] = Buffer[pvenoFWreI + 1 + 14 + nIdx];
+                pBuffer[nIdx] = Buffer[FrameOffset + 1 + 14 + nIdx];
             }
 
             return 0;
@@ -364,7 +368,7 @@ namespace LinkProtocol3
 
             LinkParams = pParams;
 
-            isFree = VReMGkCrf();
+            isFree = OpenPort();
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
@@ -433,10 +437,10 @@ namespace LinkProtocol3
             WriteUInt16(reval, nCrc);
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 63, 0, Convert.ToInt32(1));
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 63, 0, Convert.ToInt32(1));
             ShutdownPort();
 
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         /// <summary>
@@ -462,7 +466,7 @@ namespace LinkProtocol3
 
             LinkParams = pParams;
 
-            isFree = VReMGkCrf();
+            isFree = OpenPort();
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
@@ -516,10 +520,10 @@ namespace LinkProtocol3
             WriteUInt16(reval, nCrc);
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 63, 0, Convert.ToInt32(1));
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 63, 0, Convert.ToInt32(1));
             ShutdownPort();
 
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         /// <summary>
@@ -533,7 +537,7 @@ namespace LinkProtocol3
 
             LinkParams = pParams;
 
-            isFree = VReMGkCrf();
+            isFree = OpenPort();
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
@@ -545,11 +549,11 @@ namespace LinkProtocol3
             WriteStatusRequest();
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 2, 0, Convert.ToInt32(1));
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 2, 0, Convert.ToInt32(1));
             ShutdownPort();
 
-            if (ubunlQNNs3 == 1001) return 1001;
-            if (ubunlQNNs3 == 1002) return 1002;
+            if (LinkState == 1001) return 1001;
+            if (LinkState == 1002) return 1002;
 
             return 0;
         }
@@ -591,7 +595,7 @@ namespace LinkProtocol3
             isFree = wFlag >= 1 && wFlag <= MaxBlockSize;
             if (isFree == false) return 2025;
 
-            isFree = VReMGkCrf();
+            isFree = OpenPort();
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
@@ -603,13 +607,13 @@ namespace LinkProtocol3
             WriteFlagPacket(wFlag);
 
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 24, 0, Convert.ToInt32(1));
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 24, 0, Convert.ToInt32(1));
             ShutdownPort();
 
             // As in CheckLinkStatus, only 1001 and 1002 pass through; any other status is reported
             // as 0.
-            if (ubunlQNNs3 == 1001) return 1001;
-            if (ubunlQNNs3 == 1002) return 1002;
+            if (LinkState == 1001) return 1001;
+            if (LinkState == 1002) return 1002;
 
             return 0;
         }

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkRecords
 {

@@ -15,8 +15,8 @@ namespace LinkRecords
             {
                 waitSeconds = 60;
                 try {
-                    amV4rndeFg = new System.IO.FileStream((string)filePath, System.IO.FileMode.Append);
-                    logWriter = new System.IO.StreamWriter((System.IO.Stream)amV4rndeFg);
+                    outputStream = new System.IO.FileStream((string)filePath, System.IO.FileMode.Append);
+                    logWriter = new System.IO.StreamWriter((System.IO.Stream)outputStream);
                 }
                 catch
                 {
@@ -36,7 +36,7 @@ namespace LinkRecords
                 return;
             }
             CloseTextWriter(logWriter);
-            CloseStream(amV4rndeFg);
+            CloseStream(outputStream);
         }
 
         static LinkSession() => InitializeCore();

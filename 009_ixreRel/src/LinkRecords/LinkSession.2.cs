@@ -160,7 +160,7 @@ namespace LinkRecords
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void StoreIndex(uint value)
         {
-            OV1idxZIfh = value;
+            OverrideSerial = value;
         }
     }
 }

@@ -61,7 +61,7 @@ namespace LinkRecords
                 return status;
             }
 
-            status = PrepareOutputFile(fileName, ".b14");
+            status = CreateRecordFile(fileName, ".b14");
             if (status != 0)
             {
                 ShutdownPort();
@@ -110,7 +110,7 @@ namespace LinkRecords
                 {
                     status = Channel2.Mode;
                 }
-                if (status == 0 && Channel2.ReceivedLength != blockLength + 10)
+                if (status == 0 && Channel2.PayloadSize != blockLength + 10)
                 {
                     status = 1008;
                 }

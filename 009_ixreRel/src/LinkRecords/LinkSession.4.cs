@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkRecords
 {
@@ -87,7 +87,7 @@ namespace LinkRecords
                 return 2002;
             }
 
-            status = OpenOutputFile(fileName, ".g16");
+            status = CreateRecordFile(fileName, ".g16");
             if (status != 0)
             {
                 ShutdownPort();
@@ -118,7 +118,7 @@ namespace LinkRecords
                     status = Channel2.Mode;
                 }
 
-                if (status == 0 && Channel2.ReceivedLength != length + 10)
+                if (status == 0 && Channel2.PayloadSize != length + 10)
                 {
                     status = 1008;
                 }
@@ -129,7 +129,7 @@ namespace LinkRecords
                 }
 
                 byte[] frame = (byte[])Buffer;
-                int recordStart = (ushort)(DataOffset + 1 + 14);
+                int recordStart = (ushort)(FrameOffset + 1 + 14);
                 if (frame == null || recordStart >= frame.Length || recordStart + frame[recordStart] + length > frame.Length)
                 {
                     status = 1008;

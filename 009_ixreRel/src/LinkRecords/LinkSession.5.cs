@@ -16,19 +16,19 @@ namespace LinkRecords
                 LinkParams = linkParams;
                 StoreIndex(index);
                 startDate = fromDate;
-                DCE4AnotcC = toDate;
+                endDate = toDate;
                 if (linkParams.dateType == 1)
                 {
                     startDate = ExpandDate(startDate);
-                    DCE4AnotcC = ExpandDate(DCE4AnotcC);
+                    endDate = ExpandDate(endDate);
                 }
             }
 
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
                 return 0;
 
             startDateCode = PackDateTwoDigitYear(startDate);
-            endDateCode = PackDateTwoDigitYear(DCE4AnotcC);
+            endDateCode = PackDateTwoDigitYear(endDate);
             isOpen = true;
 
             return ReadLinkRecord(linkParams, command, ref recordCount, ref message, ref records, index);
@@ -52,7 +52,7 @@ namespace LinkRecords
                 ((byte[]) Buffer2)[offset + 0] = (byte) (value / 256);
                 ((byte[]) Buffer2)[offset + 1] = (byte) (value % 256);
 
-                value = PackDateTwoDigitYear(DCE4AnotcC);
+                value = PackDateTwoDigitYear(endDate);
                 if (((NetTypes.LINK_PARAMS_TYPE) LinkParams).sysId == 2 && value == 0)
                     value = 65535;
 
@@ -93,8 +93,8 @@ namespace LinkRecords
                 mode = 0;
                 if (((NetTypes.LINK_PARAMS_TYPE) LinkParams).clearPW)
                 {
-                    if (((NetTypes.LINK_PARAMS_TYPE) LinkParams).sysId != 1 || YmSi2kKO9P == 5 || YmSi2kKO9P == 6 ||
-                        YmSi2kKO9P == 7 || YmSi2kKO9P == 8)
+                    if (((NetTypes.LINK_PARAMS_TYPE) LinkParams).sysId != 1 || DeviceType == 5 || DeviceType == 6 ||
+                        DeviceType == 7 || DeviceType == 8)
                         mode = 2;
                 }
             }
@@ -213,7 +213,7 @@ namespace LinkRecords
             Pause(1000);
             ApplyLinkParams();
 
-            if (((NetTypes.LINK_PARAMS_TYPE) LinkParams).chType != 6 && ubunlQNNs3 == 0 && YmSi2kKO9P == 7)
+            if (((NetTypes.LINK_PARAMS_TYPE) LinkParams).chType != 6 && LinkState == 0 && DeviceType == 7)
                 Idle();
         }
 
@@ -231,14 +231,14 @@ namespace LinkRecords
         private byte ReadTableByte()
         {
             parityMode = 25;
-            ubunlQNNs3 = 1001;
+            LinkState = 1001;
 
             if (destinationOffset >= frameLength)
                 return parityMode;
 
             parityMode = ((byte[]) Buffer)[destinationOffset];
             destinationOffset++;
-            ubunlQNNs3 = 0;
+            LinkState = 0;
             return parityMode;
         }
 
@@ -246,11 +246,11 @@ namespace LinkRecords
         private bool VerifyChecksum()
         {
             byte high = ReadTableByte();
-            if (ubunlQNNs3 != 0)
+            if (LinkState != 0)
                 return false;
 
             byte low = ReadTableByte();
-            if (ubunlQNNs3 != 0)
+            if (LinkState != 0)
                 return false;
 
             checksum = (ushort) (high * 256 + low);

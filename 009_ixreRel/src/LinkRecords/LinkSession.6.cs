@@ -1,6 +1,6 @@
 using System;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 using System.Runtime.CompilerServices;
 
 namespace LinkRecords
@@ -21,7 +21,7 @@ namespace LinkRecords
             if (checksum == 0)
             {
                 DeviceType = ReadTableByte();
-                if (FrameState != 0)
+                if (LinkState != 0)
                 {
                     return;
                 }
@@ -42,7 +42,7 @@ namespace LinkRecords
             }
             lastValue = checksum;
             dataBits = ReadTableByte();
-            if (FrameState != 0)
+            if (LinkState != 0)
             {
                 return;
             }
@@ -63,7 +63,7 @@ namespace LinkRecords
             this.Checksum = 0;
             for (i = 3; i < (this.FrameLength - 2); i = (UInt16)(i + 1))
             {
-                this.Checksum += ((Byte[])this.Buffer)[DataOffset + i];
+                this.Checksum += ((Byte[])this.Buffer)[FrameOffset + i];
             }
         }
 
@@ -148,7 +148,7 @@ namespace LinkRecords
                 return;
             }
             Byte[] data = (Byte[])Buffer;
-            int offset = DataOffset + (i - 1) * 10;
+            int offset = FrameOffset + (i - 1) * 10;
             this.SpecialCode = data[offset + 3];
             this.CardNumber = (UInt32)(this.SpecialCode & 15) << 24;
             this.CardNumber += (UInt32)data[offset + 4] << 16;
@@ -208,8 +208,8 @@ namespace LinkRecords
                     }
                     else
                     {
-                        Byte first = ((Byte[])Buffer)[DataOffset + (i - 1) * this.recordSize];
-                        Byte second = ((Byte[])Buffer)[DataOffset + (i - 1) * this.recordSize + 1];
+                        Byte first = ((Byte[])Buffer)[FrameOffset + (i - 1) * this.recordSize];
+                        Byte second = ((Byte[])Buffer)[FrameOffset + (i - 1) * this.recordSize + 1];
                         if ((first | second) != 0)
                         {
                             this.DecodeAndStore(i);

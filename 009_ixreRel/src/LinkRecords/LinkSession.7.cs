@@ -1,5 +1,5 @@
 using System;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 namespace LinkRecords
 {
 internal partial class LinkSession : App.Framing.FrameEncoder
@@ -15,7 +15,7 @@ public void OpenConnection(ushort channel,string name,ref ushort resultLength,re
  ApplyLinkParams();
  SendFrame(channel,ref records);
 
- if(waitSeconds==0 && resultCode==0)
+ if(waitSeconds==0 && LinkState==0)
  {
   if(lastSequence==0)
   {
@@ -34,7 +34,7 @@ public void OpenConnection(ushort channel,string name,ref ushort resultLength,re
    {
     WriteTrailer(channel,true);
    }
-   else if(linkState==5 || linkState==6 || linkState==7 || linkState==8)
+   else if(DeviceType==5 || DeviceType==6 || DeviceType==7 || DeviceType==8)
    {
     WriteTrailer(channel,true);
    }
@@ -103,9 +103,9 @@ public short NegotiateBlockSize(ushort channel,string name,ref ushort resultLeng
 
  OpenConnection(channel,name,ref resultLength,ref resultText,ref records);
 
- if(resultCode!=0)
+ if(LinkState!=0)
  {
-  return resultCode;
+  return LinkState;
  }
 
  return waitSeconds;
@@ -132,7 +132,7 @@ private void SendFrame(ushort channel,ref IN_OUT_RECORD_TYPE[] records)
 
   if(waitSeconds==62)
   {
-   resultCode=1001;
+   LinkState=1001;
   }
   else if(waitSeconds!=0)
   {
@@ -141,7 +141,7 @@ private void SendFrame(ushort channel,ref IN_OUT_RECORD_TYPE[] records)
 
   retriesLeft--;
 
-  if(resultCode!=0 && retriesLeft>0)
+  if(LinkState!=0 && retriesLeft>0)
   {
    WriteBlockData(channel,1);
    ProcessStatus();
@@ -151,7 +151,7 @@ private void SendFrame(ushort channel,ref IN_OUT_RECORD_TYPE[] records)
    continue;
   }
 
-  if(waitSeconds!=0 || resultCode!=0 || dataBits==1)
+  if(waitSeconds!=0 || LinkState!=0 || dataBits==1)
   {
    finished=true;
   }
@@ -166,13 +166,13 @@ private void SendFrame(ushort channel,ref IN_OUT_RECORD_TYPE[] records)
   }
  }
 
- if(resultCode==0 && bytesSent<=frameCount && waitSeconds==0 && isBusy==false)
+ if(LinkState==0 && bytesSent<=frameCount && waitSeconds==0 && isBusy==false)
  {
   errorCode=0;
   waitSeconds=3;
  }
 
- CheckFileNotEmpty((string)fallbackPath);
+ CheckFileNotEmpty((string)recordFilePath);
 
  if(isBusy==true && isOpen==false)
  {
@@ -206,34 +206,34 @@ private void ProcessRecords(byte systemId,ushort channel,ref IN_OUT_RECORD_TYPE[
 
  if(((LINK_PARAMS_TYPE)LinkParams).sysId==1)
  {
-  linkState=1;
+  DeviceType=1;
   frameCount=4;
  }
  else
  {
-  linkState=7;
+  DeviceType=7;
   frameCount=8;
  }
 
  frameLength=0;
  SendPacket(limit,channel,238);
 
- if(resultCode==1001)
+ if(LinkState==1001)
  {
   return;
  }
 
- destinationOffset=(ushort)bufferOffset;
- frameLength=(ushort)bufferLength;
+ destinationOffset=(ushort)FrameOffset;
+ frameLength=(ushort)FrameLength;
 
- if(resultCode!=0)
+ if(LinkState!=0)
  {
   return;
  }
 
  ReadHeaderWord();
 
- if(resultCode!=0)
+ if(LinkState!=0)
  {
   return;
  }
@@ -244,7 +244,7 @@ private void ProcessRecords(byte systemId,ushort channel,ref IN_OUT_RECORD_TYPE[
   return;
  }
 
- FillRecords(ref records);
+ TransferRecords(ref records);
 }
 
 private void ReadHeaderWord()
@@ -256,20 +256,20 @@ private void ReadHeaderWord()
 
  ParseHeaderFields();
 
- if(resultCode!=0)
+ if(LinkState!=0)
  {
   return;
  }
 
  ComputeChecksum();
- ushort receivedChecksum=(ushort)(((byte[])Buffer)[bufferOffset+(bufferLength-2)]*256+((byte[])Buffer)[bufferOffset+(bufferLength-1)]);
+ ushort receivedChecksum=(ushort)(((byte[])Buffer)[FrameOffset+(FrameLength-2)]*256+((byte[])Buffer)[FrameOffset+(FrameLength-1)]);
 
  if(receivedChecksum!=Checksum)
  {
-  resultCode=1002;
+  LinkState=1002;
  }
 
- bufferOffset=10;
+ FrameOffset=10;
 }
 }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkRecords
 {
@@ -100,11 +100,11 @@ namespace LinkRecords
 					status = WriteRequestFrame(4, block, requestAddress, ref length);
 					if (status == 0)
 					{
-						if (ConfigState.Mode != 0)
+						if (Channel2.Mode != 0)
 						{
-							status = (short)ConfigState.Mode;
+							status = (short)Channel2.Mode;
 						}
-						else if (ConfigState.ReceivedLength != length + 10)
+						else if (Channel2.PayloadSize != length + 10)
 						{
 							status = 1008;
 						}
@@ -232,7 +232,7 @@ namespace LinkRecords
 					return 3;
 				}
 
-				status = CheckOutputPath(path, ".p14");
+				status = CreateRecordFile(path, ".p14");
 				if (status != 0)
 				{
 					return status;
@@ -277,7 +277,7 @@ namespace LinkRecords
 				}
 			}
 
-			outputPath = (string)BRjC5nFEWY;
+			outputPath = (string)StoredString;
 			recordCount = pendingCount;
 			return status;
 		}

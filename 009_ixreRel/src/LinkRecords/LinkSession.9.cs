@@ -1,6 +1,6 @@
 using System;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkRecords
 {
@@ -39,16 +39,16 @@ namespace LinkRecords
             StoreIndex(index);
 
             startDate = fromDate;
-            DCE4AnotcC = toDate;
+            endDate = toDate;
 
             if (linkParams.dateType == 1)
             {
                 startDate = ExpandDate(startDate);
-                DCE4AnotcC = ExpandDate(DCE4AnotcC);
+                endDate = ExpandDate(endDate);
             }
 
             startDateCode = PackDateTwoDigitYear(startDate);
-            endDateCode = PackDateTwoDigitYear(DCE4AnotcC);
+            endDateCode = PackDateTwoDigitYear(endDate);
 
             isOpen = false;
             errorCode2 = 0;
@@ -99,18 +99,18 @@ namespace LinkRecords
             WriteUInt16((short)(offset + 4), checksum);
 
             ApplyLinkParams();
-            SendFrame(false, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 23, 0, 1);
+            TransmitFrame(false, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 23, 0, 1);
 
-            if (LastError != 0)
-                return LastError;
+            if (LinkState != 0)
+                return LinkState;
 
-            status = ((byte[])Buffer)[ReadOffset + 1 + 13];
+            status = ((byte[])Buffer)[FrameOffset + 1 + 13];
 
             if (status != 0)
                 return status;
 
-            first = ReadUInt32At((byte)(ReadOffset + 14 + 1));
-            last = ReadUInt32At((byte)(ReadOffset + 14 + 5));
+            first = ReadUInt32At((byte)(FrameOffset + 14 + 1));
+            last = ReadUInt32At((byte)(FrameOffset + 14 + 5));
 
             return 0;
         }
@@ -161,16 +161,16 @@ namespace LinkRecords
             StoreIndex(index);
 
             startDate = fromDate;
-            DCE4AnotcC = toDate;
+            endDate = toDate;
 
             if (linkParams.dateType == 1)
             {
                 startDate = ExpandDate(startDate);
-                DCE4AnotcC = ExpandDate(DCE4AnotcC);
+                endDate = ExpandDate(endDate);
             }
 
             startDateCode = PackDateTwoDigitYear(startDate);
-            endDateCode = PackDateTwoDigitYear(DCE4AnotcC);
+            endDateCode = PackDateTwoDigitYear(endDate);
 
             isOpen = false;
             errorCode2 = 0;
@@ -184,7 +184,7 @@ namespace LinkRecords
 
             NegotiateBlockLength();
 
-            result = CheckFileName(fileName, ".p14");
+            result = CreateRecordFile(fileName, ".p14");
 
             if (result != 0)
             {
@@ -221,7 +221,7 @@ namespace LinkRecords
                 WriteHeader(0u, 7, 6, false, 0);
             }
 
-            recordPath = (string)BRjC5nFEWY;
+            recordPath = (string)StoredString;
 
             recordCount = pendingCount;
 
@@ -273,12 +273,12 @@ namespace LinkRecords
 
                 result = WriteRequestFrame(6, block, address, ref length);
 
-                if (result == 0 && ConfigState.Mode != 0)
+                if (result == 0 && Channel2.Mode != 0)
                 {
-                    result = ConfigState.Mode;
+                    result = Channel2.Mode;
                 }
 
-                if (result == 0 && ConfigState.FrameLength != length + 10)
+                if (result == 0 && Channel2.PayloadSize != length + 10)
                 {
                     result = 1008;
                 }
@@ -286,7 +286,7 @@ namespace LinkRecords
                 if (result != 0)
                     break;
 
-                offset = (ushort)(ReadOffset + 1 + 14);
+                offset = (ushort)(FrameOffset + 1 + 14);
                 offset += ((byte[])Buffer)[offset];
 
                 recordsInBlock = (ushort)(length / StateCode);

@@ -13,7 +13,7 @@ namespace LinkRecords
             LinkParams = linkParams;
             StoreIndex(index);
 
-            result = PrepareFile(path, ".b14");
+            result = CreateRecordFile(path, ".b14");
             if (result != 0)
             {
                 return result;
@@ -25,7 +25,7 @@ namespace LinkRecords
                 return result;
             }
 
-            if (!Connect())
+            if (!OpenPort())
             {
                 return 2017;
             }
@@ -48,7 +48,7 @@ namespace LinkRecords
             result = NegotiateBlockSize(30, path, ref count, ref message, ref records);
             ShutdownPort();
 
-            message = (string)BRjC5nFEWY;
+            message = (string)StoredString;
             count = lastSequence;
             return result;
         }
@@ -62,18 +62,18 @@ namespace LinkRecords
             StoreIndex(index);
 
             startDate = fromDate;
-            DCE4AnotcC = toDate;
+            endDate = toDate;
             if (linkParams.dateType == 1)
             {
                 startDate = ExpandDate(startDate);
-                DCE4AnotcC = ExpandDate(DCE4AnotcC);
+                endDate = ExpandDate(endDate);
             }
             startDateCode = PackDateTwoDigitYear(startDate);
-            endDateCode = PackDateTwoDigitYear(DCE4AnotcC);
+            endDateCode = PackDateTwoDigitYear(endDate);
 
             isOpen = false;
 
-            result = PrepareFile(path, ".b14");
+            result = CreateRecordFile(path, ".b14");
             if (result != 0)
             {
                 return result;
@@ -85,7 +85,7 @@ namespace LinkRecords
                 return result;
             }
 
-            if (!Connect())
+            if (!OpenPort())
             {
                 return 2017;
             }
@@ -107,7 +107,7 @@ namespace LinkRecords
             result = NegotiateBlockSize(41, path, ref count, ref message, ref records);
             ShutdownPort();
 
-            message = (string)BRjC5nFEWY;
+            message = (string)StoredString;
             count = lastSequence;
             return result;
         }
@@ -157,10 +157,10 @@ namespace LinkRecords
             ushort checksum = ComputeChecksum2(headerLength);
             WriteUInt16((short)(position + 2), checksum);
             ApplyLinkParams();
-            SendFrame(false, ((NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 15, 5, 1);
+            TransmitFrame(false, ((NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 15, 5, 1);
             ((NetTypes.LINK_PARAMS_TYPE)LinkParams).timeout = savedTimeout;
 
-            if (LastError != 0)
+            if (LinkState != 0)
             {
                 return false;
             }
@@ -227,13 +227,13 @@ namespace LinkRecords
                 }
 
                 result = WriteRequestFrame(command, block, offset, ref length);
-                if (result == 0 && ConfigState.Mode != 0)
+                if (result == 0 && Channel2.Mode != 0)
                 {
-                    result = ConfigState.Mode;
+                    result = Channel2.Mode;
                 }
                 if (result == 0 && written > limit)
                 {
-                    result = ConfigState.Mode;
+                    result = Channel2.Mode;
                 }
                 if (result != 0)
                 {

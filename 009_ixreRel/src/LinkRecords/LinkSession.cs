@@ -7,6 +7,11 @@ namespace LinkRecords
 {
     internal partial class LinkSession : FrameEncoder
     {
+        public LinkSession(byte channel) : base(channel)
+        {
+            buffer = new byte[70000];
+        }
+
         //link command
         private const byte CommandWrite = 99;
         private const byte CommandRead = 100;
@@ -130,59 +135,59 @@ namespace LinkRecords
             switch (((NetTypes.LINK_PARAMS_TYPE)LinkParams).hwType)
             {
                 case 1:
-                    headerByte = LegacyHeaderByte;
+                    headerByte = DeviceType;
                     blockSize = 1100;
                     break;
                 case 2:
-                    headerByte = LegacyHeaderByte;
+                    headerByte = DeviceType;
                     blockSize = MaxBlockSize;
                     break;
                 case 3:
-                    headerByte = LegacyHeaderByte;
+                    headerByte = DeviceType;
                     blockSize = 1400;
                     break;
                 case 4:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1410;
                     break;
                 case 5:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1500;
                     break;
                 case 7:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1510;
                     break;
                 case 10:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1520;
                     break;
                 case 8:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1600;
                     break;
                 case 13:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1610;
                     break;
                 case 9:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1650;
                     break;
                 case 14:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1660;
                     break;
                 case 11:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1700;
                     break;
                 case 15:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1710;
                     break;
                 case 16:
-                    headerByte = DefaultHeaderByte;
+                    headerByte = ByteValue1;
                     blockSize = 1851;
                     break;
                 default:
@@ -313,8 +318,8 @@ namespace LinkRecords
             crc = ComputeChecksum2(headerLength);
             WriteUInt16((short)(pos + 10), crc);
             ApplyLinkParams();
-            SendFrame(false, ((NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 7, command, (byte)(address % 256));
-            return LastResult;
+            TransmitFrame(false, ((NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 7, command, (byte)(address % 256));
+            return LinkState;
         }
     }
 }

@@ -151,9 +151,9 @@ namespace LinkTransfer
         private ushort ParseDateCode(string text)
         {
             ixreRel.NetTypes.DATE_TYPE date = default(ixreRel.NetTypes.DATE_TYPE);
-            date.y = ParseNumber(SubstringOf(text, 0, 2));
-            date.m = ParseNumber(SubstringOf(text, 2, 2));
-            date.d = ParseNumber(SubstringOf(text, 4, 2));
+            date.y = ParseByte(GetSubstring(text, 0, 2));
+            date.m = ParseByte(GetSubstring(text, 2, 2));
+            date.d = ParseByte(GetSubstring(text, 4, 2));
             date.y = (short)(date.y + 2000);
             return PackDate(date);
         }

@@ -65,7 +65,7 @@ namespace LinkTransfer
 
                     try
                     {
-                        field = (string)SubstringOf(line, 0, 10);
+                        field = (string)GetSubstring(line, 0, 10);
                         timestamp = ParseInt64(field);
                         timestampBytes = (byte[])GetInt64Bytes(timestamp);
                         for (index = 0; index < 5; index++)
@@ -74,40 +74,40 @@ namespace LinkTransfer
                         }
                         offset += 5;
 
-                        field = (string)SubstringOf(line, 11, 3);
+                        field = (string)GetSubstring(line, 11, 3);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 15, 3);
+                        field = (string)GetSubstring(line, 15, 3);
                         word = ParseUInt16(field);
                         packet[offset++] = (byte)(word % 256);
                         packet[offset++] = (byte)(word / 256);
 
-                        field = (string)SubstringOf(line, 19, 5);
+                        field = (string)GetSubstring(line, 19, 5);
                         value = ParseUInt32(field);
                         packet[offset++] = (byte)(value & 255u);
                         packet[offset++] = (byte)(value >> 8 & 255u);
                         packet[offset++] = (byte)(value >> 16 & 255u);
                         packet[offset++] = (byte)(value >> 24 & 255u);
 
-                        field = (string)SubstringOf(line, 25, 2);
+                        field = (string)GetSubstring(line, 25, 2);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 28, 1);
+                        field = (string)GetSubstring(line, 28, 1);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 30, 3);
+                        field = (string)GetSubstring(line, 30, 3);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 34, 3);
+                        field = (string)GetSubstring(line, 34, 3);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 38, 3);
+                        field = (string)GetSubstring(line, 38, 3);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 42, 3);
+                        field = (string)GetSubstring(line, 42, 3);
                         packet[offset++] = ParseByte(field);
 
-                        field = (string)SubstringOf(line, 46, 1);
+                        field = (string)GetSubstring(line, 46, 1);
                         packet[offset++] = ParseByte(field);
                     }
                     catch
@@ -184,7 +184,7 @@ namespace LinkTransfer
 
                 if (loadResult == 0)
                 {
-                    if (IsLinkReady())
+                    if (OpenPort())
                     {
                         ok = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
 
@@ -198,11 +198,11 @@ namespace LinkTransfer
 
                                 ApplyLinkParams();
 
-                                SetRetryPolicy(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 42, 0, 1);
+                                TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 42, 0, 1);
 
                                 ShutdownPort();
 
-                                result = LastResult;
+                                result = LinkState;
                             }
                             else
                             {

@@ -84,7 +84,7 @@ namespace LinkTransfer
             ApplyLinkParams();
             TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 46, 0, 1);
             ShutdownPort();
-            return LastResult;
+            return LinkState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -121,7 +121,7 @@ namespace LinkTransfer
                 }
 
                 UTF8Encoding encoding = new UTF8Encoding();
-                byte[] keyBytes = (byte[])EncodeText(encoding, NormalizeText(keyParts[1]));
+                byte[] keyBytes = (byte[])GetEncodedBytes(encoding, NormalizeText(keyParts[1]));
                 if (keyBytes.Length >= 64)
                 {
                     if (keyBytes.Length == 64)
@@ -150,22 +150,22 @@ namespace LinkTransfer
                 return failure;
             }
 
-            if (!uint.TryParse((string)SliceText(payload, 0, 10), out serial))
+            if (!uint.TryParse((string)GetSubstring(payload, 0, 10), out serial))
             {
                 return failure;
             }
 
-            if (!int.TryParse((string)SliceText(payload, 11, 5), out code))
+            if (!int.TryParse((string)GetSubstring(payload, 11, 5), out code))
             {
                 return failure;
             }
 
-            if (!byte.TryParse((string)SliceText(payload, 17, 3), out version))
+            if (!byte.TryParse((string)GetSubstring(payload, 17, 3), out version))
             {
                 return failure;
             }
 
-            if (!long.TryParse((string)SliceText(payload, 21, 19), out stamp))
+            if (!long.TryParse((string)GetSubstring(payload, 21, 19), out stamp))
             {
                 return failure;
             }

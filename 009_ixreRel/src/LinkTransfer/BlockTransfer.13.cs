@@ -1,7 +1,7 @@
 using ixreRel;
 using System.IO;
 using System.Text;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 using System.Runtime.CompilerServices;
 namespace LinkTransfer
 {
@@ -55,7 +55,7 @@ namespace LinkTransfer
                 length = 0;
                 line = (string) ReadLineFrom(sourceReader);
                 if (line == null) break;
-                if (StringsEqual(line, "")) continue;
+                if (StringEquals(line, "")) continue;
                 if (GetCharAt4(line, 0) == ' ' || GetCharAt4(line, 0) == '/') continue;
                 if (GetCharAt4(line, 0) != '*') continue;
                 field = "";
@@ -69,7 +69,7 @@ namespace LinkTransfer
                     ReleaseResources();
                     result = 2023; return result;
                 }
-                encoded = (byte[]) EncodeBytes(encoding, field);
+                encoded = (byte[]) GetEncodedBytes(encoding, field);
                 for (index = 0; index < 48; index++)
                 {
                     record[length + index] = encoded[index];
@@ -90,19 +90,19 @@ namespace LinkTransfer
                 try
                 {
                     field = (string) GetSubstring(line, 0, 10);
-                    number = ParseLong(field);
-                    numberBytes = (byte[]) GetLongBytes(number);
+                    number = ParseInt64(field);
+                    numberBytes = (byte[]) GetInt64Bytes(number);
                     for (index = 0; index < 5; index++)
                         record[length + index] = numberBytes[index];
                     length += 5;
                     field = (string) GetSubstring(line, 11, 3);
                     record[length++] = ParseByte(field);
                     field = (string) GetSubstring(line, 15, 5);
-                    word = ParseUShort(field);
+                    word = ParseUInt16(field);
                     record[length++] = (byte) (word % 256);
                     record[length++] = (byte) (word / 256);
                     field = (string) GetSubstring(line, 21, 5);
-                    value = ParseUInt(field);
+                    value = ParseUInt32(field);
                     record[length++] = (byte) (value & 255);
                     record[length++] = (byte) ((value >> 8) & 255);
                     record[length++] = (byte) ((value >> 16) & 255);
@@ -116,7 +116,7 @@ namespace LinkTransfer
                     field = (string) GetSubstring(line, 38, 3);
                     record[length++] = ParseByte(field);
                     field = (string) GetSubstring(line, 42, 4);
-                    word = ParseUShort(field);
+                    word = ParseUInt16(field);
                     record[length++] = (byte) (word % 256);
                     record[length++] = (byte) (word / 256);
                 } catch
@@ -126,12 +126,12 @@ namespace LinkTransfer
                 }
                 if (firstRecord)
                 {
-                    WriteBuffer(outputWriter, header, 0, 16);
+                    WriteBytes(outputWriter, header, 0, 16);
                     firstRecord = false;
                 }
                 for (index = 0; index < length; index++)
                     checksum += record[index];
-                WriteBuffer(outputWriter, record, 0, length);
+                WriteBytes(outputWriter, record, 0, length);
                 total += length;
             }
             if (total == 0)
@@ -141,7 +141,7 @@ namespace LinkTransfer
             }
             WriteHeader(ref header, headerKind, checksum, total, 0, 50);
             SeekStream(outputStream, 0L, SeekOrigin.Begin);
-            WriteBuffer(outputWriter, header, 0, 16);
+            WriteBytes(outputWriter, header, 0, 16);
             ReleaseResources();
             result = 0;
             return result;

@@ -46,7 +46,7 @@ namespace LinkTransfer
 
             baseName = "pers";
             extension = "dat";
-            fileName = (string)this.ConcatFourStrings(m, baseName, ".", extension);
+            fileName = (string)ConcatFourStrings(m, baseName, ".", extension);
             y = this.ExecuteTransfer((ixreRel.NetTypes.LINK_PARAMS_TYPE)this.LinkParams, fileName, (byte)30, prefix, folder, baseName, extension, ref o, true);
             return y;
         }
@@ -86,11 +86,11 @@ namespace LinkTransfer
                 return 2003;
             }
 
-            dataLength = (UInt32)this.GetStreamLength(this.outputStream);
+            dataLength = (UInt32)GetStreamLength(this.outputStream);
             dataLength = dataLength > 16 ? dataLength - 16 : 0u;
             for (index = 0; index < 16; index += 1)
             {
-                this.ReadStreamByte(this.outputStream);
+                ReadStreamByte(this.outputStream);
             }
 
             recordSize = this.GetRecordMarker();
@@ -108,7 +108,7 @@ namespace LinkTransfer
             {
                 for (index = 0; index < recordSize; index += 1)
                 {
-                    record[index] = (byte)this.ReadStreamByte(this.outputStream);
+                    record[index] = (byte)ReadStreamByte(this.outputStream);
                 }
                 name = "";
                 for (index = 0; index < 64; index += 1)
@@ -123,7 +123,7 @@ namespace LinkTransfer
                     }
                     nameBytes[index] = record[index];
                 }
-                name = (string)this.DecodeBytes(encoding, nameBytes, 0, 64);
+                name = (string)DecodeBytes(encoding, nameBytes, 0, 64);
                 y[o].name = name;
                 y[o].id = record[64] + ((uint)record[65] << 8) + ((uint)record[66] << 16) + ((uint)record[67] << 24);
                 y[o].id_msb = record[68];
@@ -140,8 +140,8 @@ namespace LinkTransfer
                 o += 1;
             }
 
-            this.CloseReader(this.binaryReader);
-            this.CloseStream(this.outputStream);
+            CloseReader(this.binaryReader);
+            CloseStream(this.outputStream);
             return 0;
         }
 

@@ -33,7 +33,7 @@ namespace LinkTransfer
 			encoding = new UTF8Encoding();
 			firstRecord = true;
 			header = new byte[16];
-			hardware = IsHardwareSupported();
+			hardware = CheckSpecialHardware();
 			if (hardware) {
 				sourcePath = (string)ConcatTwoStrings(folder, "new_pers.txt");
 				targetPath = (string)ConcatTwoStrings(folder, "pers.dat");
@@ -59,7 +59,7 @@ namespace LinkTransfer
 			}
 			catch {
 				CloseStream(sourceStream);
-				DisposeReader(sourceReader);
+				CloseReader(sourceReader);
 				return (short)2000;
 			}
 
@@ -102,7 +102,7 @@ namespace LinkTransfer
 					return (short)2023;
 				}
 
-				nameBytes = (byte[])EncodeString(encoding, text);
+				nameBytes = (byte[])GetEncodedBytes(encoding, text);
 				for (index = 0; index < 64; index++) {
 					record[offset + index] = nameBytes[index];
 					if (nameBytes[index] == 42) {
@@ -118,31 +118,31 @@ namespace LinkTransfer
 				}
 
 				try {
-					text = (string)SubstringOf(line, 0, 10);
-					number = ParseLong(text);
-					valueBytes = (byte[])ToBytes(number);
+					text = (string)GetSubstring(line, 0, 10);
+					number = ParseInt64(text);
+					valueBytes = (byte[])GetInt64Bytes(number);
 					for (index = 0; index < 5; index++) {
 						record[offset + index] = valueBytes[index];
 					}
 					offset += 5;
 
-					text = (string)SubstringOf(line, 11, 3);
+					text = (string)GetSubstring(line, 11, 3);
 					record[offset++] = ParseByte(text);
 
-					text = (string)SubstringOf(line, 15, 6);
+					text = (string)GetSubstring(line, 15, 6);
 					dateCode = ParseDateCode(text);
 					record[offset++] = (byte)(dateCode % 256);
 					record[offset++] = (byte)(dateCode / 256);
 
-					text = (string)SubstringOf(line, 22, 5);
-					value = ParseUInt(text);
+					text = (string)GetSubstring(line, 22, 5);
+					value = ParseUInt32(text);
 					record[offset++] = (byte)(value & 255);
 					record[offset++] = (byte)((value >> 8) & 255);
 					record[offset++] = (byte)((value >> 16) & 255);
 					record[offset++] = (byte)((value >> 24) & 255);
 
 					for (position = 28; position <= 52; position += 4) {
-						text = (string)SubstringOf(line, position, 3);
+						text = (string)GetSubstring(line, position, 3);
 						record[offset++] = ParseByte(text);
 					}
 				}
@@ -151,11 +151,11 @@ namespace LinkTransfer
 					return (short)2004;
 				}
 
-				if (IsHardwareSupported()) {
+				if (CheckSpecialHardware()) {
 					try {
-						text = (string)SubstringOf(line, 56, 10);
-						number = ParseUInt(text);
-						valueBytes = (byte[])ToBytes(number);
+						text = (string)GetSubstring(line, 56, 10);
+						number = ParseUInt32(text);
+						valueBytes = (byte[])GetInt64Bytes(number);
 						for (index = 0; index < 4; index++) {
 							record[offset + index] = valueBytes[index];
 						}
@@ -176,7 +176,7 @@ namespace LinkTransfer
 					checksum += record[index];
 				}
 
-				if (IsHardwareSupported()) {
+				if (CheckSpecialHardware()) {
 					offset = 100;
 				}
 				WriteBytes(outputWriter, record, 0, offset);

@@ -28,7 +28,7 @@ namespace LinkTransfer {
 
 			while ( true ) {
 
-				try { @as = ( string ) ReadLine ( sourceReader ) ; if ( @as == null ) break ;
+				try { @as = ( string ) ReadLineFrom ( sourceReader ) ; if ( @as == null ) break ;
 					if ( GetStringLength4 ( @as ) != 60 ) continue ;
 
 					o = 0 ;
@@ -117,7 +117,7 @@ namespace LinkTransfer {
 			try { outputStream = new System . IO . FileStream ( ( string ) ConcatTwoStrings ( d , @"ticket.dat" ) , System . IO . FileMode . Create ) ;
 				outputWriter = new System . IO . BinaryWriter ( ( System . IO . Stream ) outputStream ); } catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; return 2000 ; }
 
-			be = 0 ; o = 0 ; bh = 0 ; while ( true ) { try { @as = ( string ) ReadLine ( sourceReader ) ; if ( @as == null ) break ;
+			be = 0 ; o = 0 ; bh = 0 ; while ( true ) { try { @as = ( string ) ReadLineFrom ( sourceReader ) ; if ( @as == null ) break ;
 					if ( GetCharAt4 ( @as , 0 ) != '#' ) continue ;
 
 					var a = @as . Split ( '#' ) ; if ( a . Count ( ) < 4 ) continue ;

@@ -71,7 +71,7 @@ namespace LinkTransfer
             field = (string) GetSubstring(line, 7, 2);
             record[position++] = ParseByte(field);
             field = (string) GetSubstring(line, 10, 5);
-            value = ParseUShort(field);
+            value = ParseUInt16(field);
             record[position++] = (byte) (value % 256);
             record[position++] = (byte) (value / 256);
             field = (string) GetSubstring(line, 16, 1);
@@ -79,7 +79,7 @@ namespace LinkTransfer
             field = (string) GetSubstring(line, 18, 3);
             record[position++] = ParseByte(field);
             field = (string) GetSubstring(line, 22, 5);
-            value = ParseUShort(field);
+            value = ParseUInt16(field);
             record[position++] = (byte) (value % 256);
             record[position++] = (byte) (value / 256);
           } catch {
@@ -87,13 +87,13 @@ namespace LinkTransfer
             break;
           }
           if (firstRecord) {
-            WriteBuffer(outputWriter, header, 0, 16);
+            WriteBytes(outputWriter, header, 0, 16);
             firstRecord = false;
           }
           for (byte index = 0; index < 9; index++) {
             checksum += record[index];
           }
-          WriteBuffer(outputWriter, record, 0, 9);
+          WriteBytes(outputWriter, record, 0, 9);
           dataLength += 9;
         }
       } catch {
@@ -104,7 +104,7 @@ namespace LinkTransfer
       }
       WriteHeader(ref header, mode, checksum, dataLength, 0, 41);
       SeekStream(outputStream, 0L, SeekOrigin.Begin);
-      WriteBuffer(outputWriter, header, 0, 16);
+      WriteBytes(outputWriter, header, 0, 16);
       ReleaseResources();
       return status;
     }

@@ -1,5 +1,5 @@
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {
@@ -33,12 +33,12 @@ namespace LinkTransfer
     {
       WriteHeader(command, mode, level, key);
       ApplyLinkParams();
-      PEERF9Gqn(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 82, 0, 1);
-      if (ubunlQNNs3 != 0)
+      TransmitFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 82, 0, 1);
+      if (LinkState != 0)
       {
-        return ubunlQNNs3;
+        return LinkState;
       }
-      ushort pos = (ushort)(pvenoFWreI + 1 + 14);
+      ushort pos = (ushort)(FrameOffset + 1 + 14);
       blkLen = ReadUInt32At((byte)pos);
       ssiLen = ReadUInt32At((byte)(pos + 4));
       baLen = ReadUInt32At((byte)(pos + 8));
@@ -72,7 +72,7 @@ namespace LinkTransfer
         return result;
       }
 
-      result = PrepareBlock(command, mode, level, key, ref totalLength, ref Offset, ref endOffset, ref blockAlign);
+      result = PrepareBlock(command, mode, level, key, ref totalLength, ref Offset, ref EndOffset, ref blockAlign);
       if (result != 0)
       {
         ShutdownPort();
@@ -135,7 +135,7 @@ namespace LinkTransfer
       }
       ((LINK_PARAMS_TYPE)LinkParams).blkLen = (ushort)(((LINK_PARAMS_TYPE)LinkParams).blkLen / align * align);
 
-      if (Offset > endOffset)
+      if (Offset > EndOffset)
       {
         return 2002;
       }
@@ -167,7 +167,7 @@ namespace LinkTransfer
           return result;
         }
 
-        ushort dataPos = (ushort)(pvenoFWreI + 1 + 14 + 10);
+        ushort dataPos = (ushort)(FrameOffset + 1 + 14 + 10);
         ushort recordCount = (ushort)(length / align);
         result = WriteRecordLines(align, dataPos, recordCount);
         if (result != 0)
@@ -179,7 +179,7 @@ namespace LinkTransfer
         recordsRead = (ushort)(recordsRead + recordCount);
         address += recordCount;
         blockNo++;
-        if (address >= endOffset)
+        if (address >= EndOffset)
         {
           break;
         }

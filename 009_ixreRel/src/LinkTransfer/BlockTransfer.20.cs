@@ -1,7 +1,7 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {
@@ -109,27 +109,27 @@ namespace LinkTransfer
 
 					try
 					{
-						field = (string)SubstringOf(line, 0, 2);
-						record[position++] = ParseByteValue(field);
+						field = (string)GetSubstring(line, 0, 2);
+						record[position++] = ParseByte(field);
 
-						field = (string)SubstringOf(line, 3, 2);
-						minutes = (ushort)ParseNumber(field);
+						field = (string)GetSubstring(line, 3, 2);
+						minutes = (ushort)ParseByte(field);
 						minutes *= 60;
-						field = (string)SubstringOf(line, 5, 2);
-						minutes += ParseByteValue(field);
+						field = (string)GetSubstring(line, 5, 2);
+						minutes += ParseByte(field);
 						record[position++] = (byte)(minutes % 256);
 						record[position++] = (byte)(minutes / 256);
 
-						field = (string)SubstringOf(line, 8, 2);
-						minutes = (ushort)ParseNumber(field);
+						field = (string)GetSubstring(line, 8, 2);
+						minutes = (ushort)ParseByte(field);
 						minutes *= 60;
-						field = (string)SubstringOf(line, 10, 2);
-						minutes += ParseByteValue(field);
+						field = (string)GetSubstring(line, 10, 2);
+						minutes += ParseByte(field);
 						record[position++] = (byte)(minutes % 256);
 						record[position++] = (byte)(minutes / 256);
 
-						field = (string)SubstringOf(line, 13, 3);
-						record[position++] = ParseByteValue(field);
+						field = (string)GetSubstring(line, 13, 3);
+						record[position++] = ParseByte(field);
 					}
 					catch
 					{
@@ -152,7 +152,7 @@ namespace LinkTransfer
 						return 2004;
 					}
 
-					nameBytes = (byte[])GetBytesOf(encoding, field);
+					nameBytes = (byte[])GetEncodedBytes(encoding, field);
 					for (index = 0; index < 32; index++)
 					{
 						if (nameBytes[index] == 42)
@@ -165,14 +165,14 @@ namespace LinkTransfer
 
 					if (headerPending)
 					{
-						WriteBlock(outputWriter, header, 0, 16);
+						WriteBytes(outputWriter, header, 0, 16);
 						headerPending = false;
 					}
 					for (index = 0; index < 38; index++)
 					{
 						checksum += record[index];
 					}
-					WriteBlock(outputWriter, record, 0, 38);
+					WriteBytes(outputWriter, record, 0, 38);
 					totalLength += 38;
 				}
 			}
@@ -188,7 +188,7 @@ namespace LinkTransfer
 
 			WriteHeader(ref header, terminalId, checksum, totalLength, 0, 42);
 			SeekStream(outputStream, 0L, SeekOrigin.Begin);
-			WriteBlock(outputWriter, header, 0, 16);
+			WriteBytes(outputWriter, header, 0, 16);
 			ReleaseResources();
 			return 0;
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {

@@ -1,6 +1,6 @@
 using System.IO;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {
@@ -22,7 +22,7 @@ namespace LinkTransfer
 			{
 				return 0;
 			}
-			CloseBinaryReader(this.binaryReader);
+			CloseReader(this.binaryReader);
 			CloseStream(this.outputStream);
 			return 0;
 		}
@@ -63,7 +63,7 @@ namespace LinkTransfer
 			{
 				return 0;
 			}
-			CloseBinaryReader(this.binaryReader);
+			CloseReader(this.binaryReader);
 			CloseStream(this.outputStream);
 			return 0;
 		}
@@ -89,7 +89,7 @@ namespace LinkTransfer
 			return result;
 		}
 
-		public short ExportLogPhotos(LINK_PARAMS_TYPE d, string m, string o)
+		public short GetPhotoLog(LINK_PARAMS_TYPE d, string m, string o)
 		{
 			short result = 0;
 			string arg = "";
@@ -105,7 +105,7 @@ namespace LinkTransfer
 			return result;
 		}
 
-		public short ExportDailyPhotos(LINK_PARAMS_TYPE d, string m, DATE_TYPE o, bool y)
+		public short GetPhotoLogsList(LINK_PARAMS_TYPE d, string m, DATE_TYPE o, bool y)
 		{
 			short num = 0;
 			ushort timeout = 0;
@@ -132,7 +132,7 @@ namespace LinkTransfer
 			{
 				timeout = ((LINK_PARAMS_TYPE)LinkParams).timeout;
 				((LINK_PARAMS_TYPE)LinkParams).timeout = 15000;
-				num = QueryPhotoCount(dateTime, ref num2);
+				num = SendDate(dateTime, ref num2);
 				((LINK_PARAMS_TYPE)LinkParams).timeout = timeout;
 				if (num != 0)
 				{
@@ -153,7 +153,7 @@ namespace LinkTransfer
 			return num;
 		}
 
-		public short ExportTempFeatures(LINK_PARAMS_TYPE d, string m)
+		public short GetFeaturesList(LINK_PARAMS_TYPE d, string m)
 		{
 			short num = 0;
 			string arg = "";
@@ -168,7 +168,7 @@ namespace LinkTransfer
 			return num;
 		}
 
-		public short ExportTempPhotos(LINK_PARAMS_TYPE d, string m)
+		public short GetPhotosList(LINK_PARAMS_TYPE d, string m)
 		{
 			short num = 0;
 			string arg = "";
@@ -183,7 +183,7 @@ namespace LinkTransfer
 			return num;
 		}
 
-		public short ExportFeatures(LINK_PARAMS_TYPE d, string m, string o)
+		public short GetFeature(LINK_PARAMS_TYPE d, string m, string o)
 		{
 			short num = 0;
 			string arg = "";
@@ -193,12 +193,12 @@ namespace LinkTransfer
 			LinkParams = d;
 			arg2 = "/data/pwx/face_pool/features/";
 			arg = "ftr";
-			arg4 = (string)NormalizeName(o);
+			arg4 = (string)NormalizeText(o);
 			num = TransferBlocks((LINK_PARAMS_TYPE)LinkParams, m, 60, arg3, arg2, arg4, arg);
 			return num;
 		}
 
-		public short ExportPhotos(LINK_PARAMS_TYPE d, string m, string o)
+		public short GetPhoto(LINK_PARAMS_TYPE d, string m, string o)
 		{
 			short num = 0;
 			string arg = "";
@@ -208,7 +208,7 @@ namespace LinkTransfer
 			LinkParams = d;
 			arg2 = "/data/pwx/face_pool/photos/";
 			arg = "jpg";
-			arg4 = (string)NormalizeName(o);
+			arg4 = (string)NormalizeText(o);
 			num = TransferBlocks((LINK_PARAMS_TYPE)LinkParams, m, 61, arg3, arg2, arg4, arg);
 			return num;
 		}

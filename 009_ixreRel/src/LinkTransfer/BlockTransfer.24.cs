@@ -146,7 +146,7 @@ namespace LinkTransfer
       short index = 0;
       if (!global::FeatureFlags.FeatureFlags.HasFeature(812))
       {
-        linkParams = linkParameters;
+        LinkParams = linkParameters;
         short result = ValidateRequest();
         if (result != 0)
           return result;
@@ -159,15 +159,15 @@ namespace LinkTransfer
         index = 1;
       }
       for (; index < 16; ++index)
-        ((byte[]) outputBuffer)[offset + index] = data[index];
-      ((byte[]) outputBuffer)[offset + 16] = tag;
+        ((byte[]) Buffer2)[offset + index] = data[index];
+      ((byte[]) Buffer2)[offset + 16] = tag;
       ushort checksum = ComputeChecksum2(length);
       offset += length;
       WriteUInt16(offset, checksum);
       ApplyLinkParams();
-      TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE) linkParams).maxRetry, 54, 0, 1);
+      TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).maxRetry, 54, 0, 1);
       ShutdownPort();
-      return lastStatus;
+      return LinkState;
     }
   }
 }

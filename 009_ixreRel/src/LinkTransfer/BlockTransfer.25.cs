@@ -45,11 +45,11 @@ namespace LinkTransfer {
             offset += length;
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 59, 0, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 59, 0, 1);
             ShutdownPort();
-            index = (short)(ResponseOffset + 1 + 14);
+            index = (short)(FrameOffset + 1 + 14);
             response = (ushort)(((byte[])Buffer)[index] + ((byte[])Buffer)[index + 1] * 256);
-            return ResponseStatus;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -79,9 +79,9 @@ namespace LinkTransfer {
             offset += length;
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 57, 0, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 57, 0, 1);
             ShutdownPort();
-            return ResponseStatus;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -145,9 +145,9 @@ namespace LinkTransfer {
             offset += length;
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 56, 0, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 56, 0, 1);
             ShutdownPort();
-            return ResponseStatus;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -183,9 +183,9 @@ namespace LinkTransfer {
             offset += length;
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 118, 0, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 118, 0, 1);
             ShutdownPort();
-            return ResponseStatus;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -213,9 +213,9 @@ namespace LinkTransfer {
             offset += length;
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 118, 0, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 118, 0, 1);
             ShutdownPort();
-            return ResponseStatus;
+            return LinkState;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static BlockTransfer() {

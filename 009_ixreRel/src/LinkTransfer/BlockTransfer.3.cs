@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {
@@ -32,7 +32,7 @@ namespace LinkTransfer
 				return res;
 			}
 
-			res = PrepareBlock(unit, fileType, level, source, ref totalLength, ref Offset, ref NTUperoK6Z, ref blockAlign);
+			res = PrepareBlock(unit, fileType, level, source, ref totalLength, ref Offset, ref EndOffset, ref blockAlign);
 			if (res != 0)
 			{
 				ShutdownPort();
@@ -96,7 +96,7 @@ namespace LinkTransfer
 
 			((LINK_PARAMS_TYPE)LinkParams).blkLen = (ushort)(((LINK_PARAMS_TYPE)LinkParams).blkLen / align * align);
 
-			if (Offset > NTUperoK6Z)
+			if (Offset > EndOffset)
 			{
 				return 2002;
 			}
@@ -116,14 +116,14 @@ namespace LinkTransfer
 				}
 
 				res = ParseResponse(unit, sequence, block, ref length, true, append, ref extra);
-				if (res == 0 && ConfigState.Mode != 0)
+				if (res == 0 && Channel2.Mode != 0)
 				{
-					res = ConfigState.Mode;
+					res = Channel2.Mode;
 				}
 
 				if (res == 0)
 				{
-					ushort header = (ushort)(pvenoFWreI + 1 + 14 + 10);
+					ushort header = (ushort)(FrameOffset + 1 + 14 + 10);
 					count = (ushort)(length / align);
 					res = WriteRecordLines(align, header, count);
 					if (res != 0)
@@ -135,7 +135,7 @@ namespace LinkTransfer
 					sequence++;
 				}
 
-				if (res != 0 || block >= NTUperoK6Z)
+				if (res != 0 || block >= EndOffset)
 				{
 					break;
 				}

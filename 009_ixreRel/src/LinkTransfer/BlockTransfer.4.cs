@@ -1,13 +1,8 @@
 using System;
-using ixreRel.NetTypes;
-using ixreRel.Public;
+using static ixreRel.NetTypes;
 using System.Windows.Forms;
 using System.Security.Cryptography;
-using ixreRel.EncryptionMethod;
-using ixreRel.SysMng;
-using ixreRel.Device.Interact;
 using System.IO;
-using ixreRel.Public.Language;
 
 using App.Framing;
 
@@ -113,9 +108,9 @@ namespace LinkTransfer
 
                 result = WriteHeader(30, blockNo, writeOffset, ref blockLen, ref nextOffset);
 
-                if (result == 0 && ConfigState.Mode != 0)
+                if (result == 0 && Channel2.Mode != 0)
                 {
-                    result = ConfigState.Mode;
+                    result = Channel2.Mode;
                 }
 
                 if (result != 0)
@@ -123,7 +118,7 @@ namespace LinkTransfer
                     break;
                 }
 
-                recordNo = (ushort)(RecordBase + 1 + 14 + 10);
+                recordNo = (ushort)(FrameOffset + 1 + 14 + 10);
                 recordCount = (ushort)(blockLen / GetRecordMarker());
 
                 result = ExportPersRecords(recordNo, recordCount, position);

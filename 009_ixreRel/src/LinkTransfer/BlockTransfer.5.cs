@@ -100,7 +100,7 @@ namespace LinkTransfer
                 if (result != 0)
                     break;
 
-                ushort recordOffset = (ushort)(HeaderOffset + 1 + 14 + 10);
+                ushort recordOffset = (ushort)(FrameOffset + 1 + 14 + 10);
                 units = (ushort)(length / Status);
                 result = WriteRecord(blockNumber, recordOffset, length, 96);
                 if (result != 0)
@@ -178,12 +178,12 @@ namespace LinkTransfer
             ushort checksum = ComputeChecksum2(bodyLength);
             WriteUInt16(frameLength, checksum);
             ApplyLinkParams();
-            SendFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 83, 0, 1);
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 83, 0, 1);
 
-            if (LastError != 0)
-                return LastError;
+            if (LinkState != 0)
+                return LinkState;
 
-            index = (short)(HeaderOffset + 1 + 14);
+            index = (short)(FrameOffset + 1 + 14);
             if (setFlag)
             {
                 Mask = 0;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 using LinkTransfer;
 
 namespace LinkTransfer
@@ -13,15 +13,15 @@ namespace LinkTransfer
         {
             try
             {
-                outputStream = new System.IO.FileStream(FilePath, System.IO.FileMode.Create);
-                outputWriter = new System.IO.BinaryWriter(outputStream);
+                outputStream = new System.IO.FileStream((string)FilePath, System.IO.FileMode.Create);
+                outputWriter = new System.IO.BinaryWriter((System.IO.Stream)outputStream);
             }
             catch
             {
                 return 2000;
             }
-            outputWriter.Close();
-            outputStream.Close();
+            CloseBinaryWriter(outputWriter);
+            CloseStream(outputStream);
             return 0;
         }
 
@@ -29,8 +29,8 @@ namespace LinkTransfer
         {
             try
             {
-                outputStream = new System.IO.FileStream(FilePath, System.IO.FileMode.Open);
-                binaryReader = new System.IO.BinaryReader(outputStream);
+                outputStream = new System.IO.FileStream((string)FilePath, System.IO.FileMode.Open);
+                binaryReader = new System.IO.BinaryReader((System.IO.Stream)outputStream);
             }
             catch
             {
@@ -46,8 +46,8 @@ namespace LinkTransfer
             ErrorCode = 60;
             try
             {
-                outputStream = new System.IO.FileStream(FilePath, System.IO.FileMode.Append);
-                outputWriter = new System.IO.BinaryWriter(outputStream);
+                outputStream = new System.IO.FileStream((string)FilePath, System.IO.FileMode.Append);
+                outputWriter = new System.IO.BinaryWriter((System.IO.Stream)outputStream);
             }
             catch
             {
@@ -55,15 +55,15 @@ namespace LinkTransfer
             }
             try
             {
-                BAppendDataTo(outputWriter, Buffer, Position, Direction);
+                WriteBytes(outputWriter, Buffer, Position, Direction);
                 Code = 0;
             }
             catch
             {
                 Code = 1007;
             }
-            outputWriter.Close();
-            outputStream.Close();
+            CloseBinaryWriter(outputWriter);
+            CloseStream(outputStream);
             return Code;
         }
 
@@ -152,12 +152,12 @@ namespace LinkTransfer
                 }
 
                 Ret = ParseResponse(25, FeedingData, Position, ref ContinueController, true, false, ref MaxTimeOut);
-                if (Ret == 0 && ConfigState.Mode != 0)
-                    Ret = ConfigState.Mode;
+                if (Ret == 0 && Channel2.Mode != 0)
+                    Ret = Channel2.Mode;
                 if (Ret != 0)
                     break;
 
-                Ret = AppendBlock((ushort)(DataOffset + 1 + 14 + 10), ContinueController);
+                Ret = AppendBlock((ushort)(FrameOffset + 1 + 14 + 10), ContinueController);
                 if (Ret != 0)
                     break;
 

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {
@@ -302,7 +302,7 @@ namespace LinkTransfer
                     chunkLength += 8;
                 }
 
-                buffer = (byte[])ReadBlock(binaryReader, chunkLength);
+                buffer = (byte[])ReadBytes(binaryReader, chunkLength);
 
                 if (isLast)
                 {
@@ -310,7 +310,7 @@ namespace LinkTransfer
                 }
 
                 result = WritePayload(25, blockIndex, position, chunkLength, buffer);
-                if (result == 0 && ConfigState.Mode != 0)
+                if (result == 0 && Channel2.Mode != 0)
                 {
                     result = ReadChannelStatus();
                 }
@@ -341,7 +341,7 @@ namespace LinkTransfer
 
             if (result != 1001)
             {
-                Delay(100);
+                SleepThread(100);
                 ushort savedTimeout = LinkParams.timeout;
                 if (LinkParams.hwType != 11 && LinkParams.hwType != 12)
                 {
@@ -353,13 +353,13 @@ namespace LinkTransfer
 
                 if (LinkParams.hwType != 11 && LinkParams.hwType != 12)
                 {
-                    if (LastStatus == 1001)
+                    if (LinkState == 1001)
                     {
                         result = 1001;
                     }
                     else
                     {
-                        result = ConfigState.Mode;
+                        result = Channel2.Mode;
                         WriteTrailer(5, 25, true, command);
                     }
                 }
@@ -367,7 +367,7 @@ namespace LinkTransfer
 
             if (command != 28)
             {
-                Delay(1000);
+                SleepThread(1000);
             }
 
             ShutdownPort();

@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace LinkTransfer
 {
@@ -48,9 +48,9 @@ namespace LinkTransfer
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 22, 0, 1);
+            TransmitFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 22, 0, 1);
             ShutdownPort();
-            return ResponseStatus;
+            return LinkState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,9 +72,9 @@ namespace LinkTransfer
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 254, 0, 1);
+            TransmitFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 254, 0, 1);
             ShutdownPort();
-            return ResponseStatus;
+            return LinkState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -110,14 +110,14 @@ namespace LinkTransfer
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            SendFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 22, 0, 1);
+            TransmitFrame(true, ((LINK_PARAMS_TYPE)LinkParams).maxRetry, 22, 0, 1);
             ShutdownPort();
-            if (ResponseStatus == 0)
+            if (LinkState == 0)
             {
-                short position = (short)(ResponseOffset + 1 + 14);
+                short position = (short)(FrameOffset + 1 + 14);
                 value = (ushort)(((byte[])Buffer)[position] + ((byte[])Buffer)[position + 1] * 256);
             }
-            return ResponseStatus;
+            return LinkState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

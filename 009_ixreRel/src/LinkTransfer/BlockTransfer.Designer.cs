@@ -73,8 +73,8 @@ namespace LinkTransfer
             byte[] response = new byte[16];
 
             LinkParams = linkParams;
-            afinOayZ3e.a3aimHmwGw = 0;
-            afinOayZ3e.cYEiuXXJKx = 0;
+            Snapshot.Command = 0;
+            Snapshot.Length = 0;
 
             short status = ValidateRequest();
             if (status != 0)
@@ -87,13 +87,13 @@ namespace LinkTransfer
             offset += length;
             WriteUInt16(offset, checksum);
             ApplyLinkParams();
-            PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 52, 0, sequence);
-            if (ubunlQNNs3 != 0)
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 52, 0, sequence);
+            if (LinkState != 0)
             {
-                return ubunlQNNs3;
+                return LinkState;
             }
 
-            short dataStart = (short)(pvenoFWreI + 1 + 14);
+            short dataStart = (short)(FrameOffset + 1 + 14);
             for (int i = 0; i < 8; i++)
             {
                 challenge[i] = ((byte[])Buffer)[dataStart + i];
@@ -116,15 +116,15 @@ namespace LinkTransfer
 
             for (int i = 0; i < 8; i++)
             {
-                afinOayZ3e.ToRiM58SKm[i] = challenge[i];
+                Snapshot.Payload[i] = challenge[i];
             }
             for (int i = 0; i < 8; i++)
             {
-                afinOayZ3e.ToRiM58SKm[8 + i] = nonce[i];
+                Snapshot.Payload[8 + i] = nonce[i];
             }
             for (int i = 0; i < 16; i++)
             {
-                response[i] = afinOayZ3e.ToRiM58SKm[i];
+                response[i] = Snapshot.Payload[i];
             }
             ProcessHeader(ref response, 2, key);
 
@@ -142,8 +142,8 @@ namespace LinkTransfer
                 offset += length;
                 WriteUInt16(offset, checksum);
                 ApplyLinkParams();
-                PEERF9Gqn(false, 1, 53, 0, attempt);
-                if (ubunlQNNs3 == 0 || ubunlQNNs3 == 2044)
+                TransmitFrame(false, 1, 53, 0, attempt);
+                if (LinkState == 0 || LinkState == 2044)
                 {
                     break;
                 }
@@ -152,17 +152,17 @@ namespace LinkTransfer
 
             ShutdownPort();
 
-            if (ubunlQNNs3 == 0)
+            if (LinkState == 0)
             {
-                afinOayZ3e.a3aimHmwGw = 96;
-                afinOayZ3e.cYEiuXXJKx = ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo;
+                Snapshot.Command = 96;
+                Snapshot.Length = ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo;
             }
-            else if (ubunlQNNs3 != 2044)
+            else if (LinkState != 2044)
             {
-                return ubunlQNNs3;
+                return LinkState;
             }
 
-            dataStart = (short)(pvenoFWreI + 1 + 14);
+            dataStart = (short)(FrameOffset + 1 + 14);
             switch (((byte[])Buffer)[dataStart])
             {
                 case 97:
@@ -176,7 +176,7 @@ namespace LinkTransfer
                     break;
             }
             responseCode = ((byte[])Buffer)[dataStart + 2];
-            return ubunlQNNs3;
+            return LinkState;
         }
     }
 }

@@ -6,6 +6,10 @@ namespace LinkTransfer
 {
     partial class BlockTransfer : FrameEncoder
     {
+        public BlockTransfer(byte channel) : base(channel)
+        {
+        }
+
         const byte FpsFrameLength = (byte)81;
 
         const byte PersFrameLength = (byte)35;
@@ -82,7 +86,7 @@ namespace LinkTransfer
 
         const byte FieldSixtySix = (byte)66;
 
-        public object CurrentLine;
+        public string CurrentLine;
 
         object PendingState;
 
@@ -116,7 +120,7 @@ namespace LinkTransfer
 
         uint Offset;
 
-        uint ReadPosition;
+        uint EndOffset;
 
         uint totalLength;
 
@@ -320,7 +324,7 @@ namespace LinkTransfer
         {
             byte d;
             bool m;
-            m = !IsHardwareSupported();
+            m = !CheckSpecialHardware();
             if (m)
             {
                 d = 83;

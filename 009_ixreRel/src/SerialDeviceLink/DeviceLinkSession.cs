@@ -1,6 +1,6 @@
 using System.IO.Ports;
 using App.Framing;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace SerialDeviceLink
 {

@@ -2,8 +2,12 @@ namespace an1lky8Gx5SIESb7Am
 {
     using System.Runtime.CompilerServices;
 
-    internal class AlarmScheduleWriter : App.Framing.FrameEncoder
+    internal class AlarmRecordSender : App.Framing.FrameEncoder
     {
+        public AlarmRecordSender(byte channel) : base(channel)
+        {
+        }
+
         private const ushort AlarmCommand = 0x20;
         private const byte RecordSize = 5;
         private const byte FlagOffset = 12;
@@ -164,7 +168,7 @@ namespace an1lky8Gx5SIESb7Am
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WriteSchedule(ixreRel.NetTypes.ALARM_RECORD_TYPE[] d)
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
             {
                 WriteWeeklySchedule(d);
             }
@@ -182,7 +186,7 @@ namespace an1lky8Gx5SIESb7Am
                 return 1003;
             }
             LinkParams = linkParams;
-            if (!VReMGkCrf())
+            if (!OpenPort())
             {
                 return 2017;
             }
@@ -196,9 +200,9 @@ namespace an1lky8Gx5SIESb7Am
             }
             WriteSchedule(alarms);
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).maxRetry, 0x20, 0, 1);
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).maxRetry, 0x20, 0, 1);
             ShutdownPort();
-            return ubunlQNNs3;
+            return LinkState;
         }
     }
 }

@@ -46,9 +46,9 @@ namespace ixreRel
 				}
 				else
 				{
-					message = (string)SubstringOf(errStr, 0, 80);
+					message = (string)GetSubstring(errStr, 0, 80);
 				}
-				text = (byte[])GetEncodingBytes(encoding, message);
+				text = (byte[])GetEncodedBytes(encoding, message);
 				textLen = (byte)text.Length;
 			}
 			else
@@ -142,7 +142,7 @@ namespace ixreRel
 			short result = 0;
 			LoadLinkStatus(cbf);
 			BlockTransfer transfer = new BlockTransfer(deviceAddress);
-			ApplySessionState(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			result = transfer.TryLoadGuests(linkParams, pcPath, ref recs, id);
 			return result;
 		}
@@ -153,7 +153,7 @@ namespace ixreRel
 			short result = 0;
 			LoadLinkStatus(cbf);
 			BlockTransfer transfer = new BlockTransfer(deviceAddress);
-			ApplySessionState(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			result = transfer.ExecuteRequest(linkParams, pcPath, ref recs, oper);
 			return result;
 		}
@@ -164,7 +164,7 @@ namespace ixreRel
 			short result = 0;
 			LoadLinkStatus(cbf);
 			BlockTransfer transfer = new BlockTransfer(deviceAddress);
-			ApplySessionState(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			result = transfer.QueryStatus(linkParams, fpFile, ref done, ref totals);
 			return result;
 		}

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using System.IO;
-using NetTypes;
+using static ixreRel.NetTypes;
 
 namespace ixreRel
 {
@@ -105,7 +105,7 @@ namespace ixreRel
                 return 2003;
             }
 
-            header = (byte[])ReadBytes3(reader, 32);
+            header = (byte[])ReadBytes(reader, 32);
             int offset = 0;
             for (int blockIndex = 0; blockIndex < 4; blockIndex++)
             {
@@ -137,7 +137,7 @@ namespace ixreRel
                     {
                         if (index == blockCount - 1)
                             blockSize = remainder;
-                        byte[] buffer = (byte[])ReadBytes3(reader, blockSize);
+                        byte[] buffer = (byte[])ReadBytes(reader, blockSize);
                         UpdateCrc(buffer, blockSize, ref crc);
                     }
 
@@ -192,12 +192,12 @@ namespace ixreRel
 
             for (byte count = 0; count < step; count++)
             {
-                byte[] entry = (byte[])ReadBytes3(reader, 5);
+                byte[] entry = (byte[])ReadBytes(reader, 5);
                 elapsedTicks += 5u;
                 uint id = entry[0] + ((uint)entry[1] << 8) + ((uint)entry[2] << 16) + ((uint)entry[3] << 24);
                 byte templateCount = entry[4];
                 ushort size = (ushort)(templateCount * 386);
-                byte[] templateData = (byte[])ReadBytes3(reader, size);
+                byte[] templateData = (byte[])ReadBytes(reader, size);
                 elapsedTicks += size;
                 if (elapsedTicks >= fileLength)
                     lastIdF = true;

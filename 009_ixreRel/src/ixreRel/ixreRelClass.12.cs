@@ -94,7 +94,7 @@ namespace ixreRel
 
          temp[4] = templatesNo;
 
-         CRC16_continuous(temp, 5, ref Checksum);
+         UpdateCrc(temp, 5, ref Checksum);
 
          WriteBytes(bw, temp, 0, 5); // 0..3 - id, LS first
                                      // 4    - number of fingerprint templates
@@ -103,7 +103,7 @@ namespace ixreRel
 
          numBytesIn = (ushort)(templatesNo * 386);
 
-         CRC16_continuous(y, numBytesIn, ref Checksum);
+         UpdateCrc(y, numBytesIn, ref Checksum);
          WriteBytes(bw, y, 0, numBytesIn);
 
          TemplateOffset++;
@@ -210,7 +210,7 @@ namespace ixreRel
 
          LoadLinkStatus(cbf);
          msg0lib = new BlockTransfer(deviceAddress);
-         AttachSnapshot(msg0lib, CurrentState);
+         applyState(msg0lib, CurrentState);
          d = msg0lib.TransferData(linkParams, fPath, ref records);
          result = d;
 

@@ -1,4 +1,4 @@
-using NetTypes;
+using static ixreRel.NetTypes;
 using System.Windows.Forms;
 using LinkTransfer;
 using App.Framing;

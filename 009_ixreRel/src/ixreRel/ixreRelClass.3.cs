@@ -1,4 +1,4 @@
-using NetTypes;
+using static ixreRel.NetTypes;
 using LinkProtocol2;
 using System;
 using KeyCardEncoder;
@@ -19,7 +19,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var session = new LinkSession(deviceAddress);
-            session.AttachSnapshot(CurrentState);
+            session.SetSnapshot(CurrentState);
 
             r = new IN_OUT_RECORD_TYPE[1];
 
@@ -98,7 +98,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var session = new LinkSession(deviceAddress);
-            session.AttachSnapshot(CurrentState);
+            session.SetSnapshot(CurrentState);
 
             if (!IsLegacyHardware(linkParams))
             {
@@ -120,7 +120,7 @@ namespace ixreRel
             LoadLinkStatus(cbf);
 
             var session = new LinkSession(deviceAddress);
-            session.AttachSnapshot(CurrentState);
+            session.SetSnapshot(CurrentState);
 
             if (IsNewHardware(linkParams))
             {
@@ -145,7 +145,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var writer = new CardDataWriter(deviceAddress);
-            writer.AttachSnapshot(CurrentState);
+            writer.SetSnapshot(CurrentState);
 
             retVal = writer.SendDaylightSaving(linkParams, advMM, advDD, decMM, decDD, minutes);
 
@@ -160,7 +160,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var writer = new CardDataWriter(deviceAddress);
-            writer.AttachSnapshot(CurrentState);
+            writer.SetSnapshot(CurrentState);
 
             retVal = writer.SendKeyCards(linkParams, kCards);
 
@@ -174,7 +174,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var writer = new FrameWriter(deviceAddress);
-            writer.AttachSnapshot(CurrentState);
+            writer.SetSnapshot(CurrentState);
 
             retVal = writer.SendRecordIds(linkParams, fN, 1, 0x60);
 
@@ -188,7 +188,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var writer = new FrameWriter(deviceAddress);
-            writer.AttachSnapshot(CurrentState);
+            writer.SetSnapshot(CurrentState);
 
             retVal = writer.ClearRecordIds(linkParams, 1);
 
@@ -212,7 +212,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var writer = new FrameWriter(deviceAddress);
-            writer.AttachSnapshot(CurrentState);
+            writer.SetSnapshot(CurrentState);
 
             retVal = writer.SendRecordIds(linkParams, fN, 2, cardId);
 
@@ -226,7 +226,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             var writer = new FrameWriter(deviceAddress);
-            writer.AttachSnapshot(CurrentState);
+            writer.SetSnapshot(CurrentState);
 
             retVal = writer.ClearRecordIds(linkParams, 2);
 
@@ -239,7 +239,7 @@ namespace ixreRel
             short retVal = 0;
             LoadLinkStatus(cbf);
             var driver = new LinkDriver(deviceAddress);
-            driver.AttachSnapshot(CurrentState);
+            driver.SetSnapshot(CurrentState);
             retVal = driver.SwitchOffOnline(linkParams);
             return retVal;
         }
@@ -251,7 +251,7 @@ namespace ixreRel
             short retVal = 0;
             LoadLinkStatus(cbf);
             var driver = new LinkDriver(deviceAddress);
-            driver.AttachSnapshot(CurrentState);
+            driver.SetSnapshot(CurrentState);
             retVal = driver.ScanOnline(linkParams, offSecs);
             return retVal;
         }
@@ -262,7 +262,7 @@ namespace ixreRel
             short retVal = 0;
             LoadLinkStatus(cbf);
             var driver = new LinkDriver(deviceAddress);
-            driver.AttachSnapshot(CurrentState);
+            driver.SetSnapshot(CurrentState);
             retVal = driver.PutOnline(linkParams, retry, tmOut, flags, serverIp, serverPort, devicePort, true);
             return retVal;
         }
@@ -278,7 +278,7 @@ namespace ixreRel
             {
                 LoadLinkStatus(cbf);
                 var driver = new LinkDriver(deviceAddress);
-                driver.AttachSnapshot(CurrentState);
+                driver.SetSnapshot(CurrentState);
                 retVal = driver.SetAutoSendRecords(linkParams, valid, sendRecsSecs, sendRecsTry, serverIp, serverPort, devicePort, startMin, endMin);
             }
             else

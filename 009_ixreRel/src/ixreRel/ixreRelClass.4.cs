@@ -21,7 +21,7 @@ namespace ixreRel
             LoadLinkStatus(cbf);
             driver = new LinkDriver(deviceAddress);
             payLoad = new byte[4];
-            driver.Renew(CurrentState);
+            driver.SetSnapshot(CurrentState);
             Res = driver.send_command(linkParams, 0, 0, 0, payLoad, 0, 0, false);
             return Res;
         }
@@ -31,7 +31,7 @@ namespace ixreRel
         {
             LinkDriver driver;
             driver = new LinkDriver(deviceAddress);
-            driver.Renew(CurrentState);
+            driver.SetSnapshot(CurrentState);
             driver.SetGlobalOnLine(cbf, onF, offSecs, sysNo);
         }
 
@@ -52,7 +52,7 @@ namespace ixreRel
             res = 0;
             LoadLinkStatus(cbf);
             driver = new LinkDriver(deviceAddress);
-            driver.Renew(CurrentState);
+            driver.SetSnapshot(CurrentState);
             res = driver.BuildRequestPacket(linkParams, cmds, id, verYY, verWk, ackF, ref resp);
             return res;
         }
@@ -87,7 +87,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             transfer = new BlockTransfer(deviceAddress);
-            transfer.Renew(CurrentState);
+            transfer.SetSnapshot(CurrentState);
 
             if (allF == true)
                 dat = 1;
@@ -129,7 +129,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             recordStore = new LinkRecordStore(deviceAddress);
-            recordStore.Renew(CurrentState);
+            recordStore.SetSnapshot(CurrentState);
             res = recordStore.ParseRecord(linkParams, ref records, ref recs);
             return res;
         }
@@ -142,7 +142,7 @@ namespace ixreRel
             res = 0;
             LoadLinkStatus(cbf);
             recordStore = new LinkRecordStore(deviceAddress);
-            recordStore.Renew(CurrentState);
+            recordStore.SetSnapshot(CurrentState);
             res = recordStore.ReadEntryResult(linkParams, id, ref templatesNo);
             return res;
         }
@@ -158,7 +158,7 @@ namespace ixreRel
             oldVersion = false;
             LoadLinkStatus(cbf0);
             recordStore = new LinkRecordStore(deviceAddress);
-            recordStore.Renew(CurrentState);
+            recordStore.SetSnapshot(CurrentState);
             res = ReadDeviceStatus(cbf0, ref oldVersion);
 
             if (res == 0)
@@ -236,7 +236,7 @@ namespace ixreRel
             res = 0;
             LoadLinkStatus(cbf0);
             recordStore = new LinkRecordStore(deviceAddress);
-            recordStore.Renew(CurrentState);
+            recordStore.SetSnapshot(CurrentState);
             res = ReadDeviceStatus(cbf0, ref oldVersion);
 
             if (res == 0)
@@ -270,7 +270,7 @@ namespace ixreRel
 
             LoadLinkStatus(cbf);
             transfer = new BlockTransfer(deviceAddress);
-            transfer.Renew(CurrentState);
+            transfer.SetSnapshot(CurrentState);
             dat = 2;
 
             Res = transfer.ExportFpsRecords(linkParams, fPath, dat, grp, dummyPath, ref records);

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using LinkTransfer;
-using NetTypes;
+using static ixreRel.NetTypes;
 using FrameStorage;
 
 namespace ixreRel
@@ -13,7 +13,7 @@ namespace ixreRel
             ushort count = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = transfer.ExportFpsRecords(linkParams, fPath, 0, grp, mCode, ref count);
             return res;
         }
@@ -22,7 +22,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = transfer.ResolvePrimaryPath(linkParams, fPath, grp, fpFile, ref fullFileName);
             return res;
         }
@@ -30,7 +30,7 @@ namespace ixreRel
         {
             short res = 0;
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = transfer.ResolveSecondaryPath(cbf, fPath, grp, fcFile, ref fullFileName);
             return res;
         }
@@ -38,7 +38,7 @@ namespace ixreRel
         {
             short res = 0;
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = RegisterFingerprint(transfer, path, fName);
             return res;
         }
@@ -46,7 +46,7 @@ namespace ixreRel
         {
             short res = 0;
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = CheckFingerprintData(transfer, fName, buf, fSize);
             return res;
         }
@@ -55,7 +55,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = SendTemplateFile(transfer, linkParams, pcPath, grp, fpFile);
             return res;
         }
@@ -63,7 +63,7 @@ namespace ixreRel
         {
             short res = 0;
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = SendFaceTemplateFile(transfer, cbf, pcPath, grp, fcFile);
             return res;
         }
@@ -72,7 +72,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             LinkRecordStore store = new LinkRecordStore(deviceAddress);
-            AssignConfig(store, CurrentState);
+            applyState(store, CurrentState);
             res = store.SaveLinkFile(linkParams, pcPath, id, fingerNo, lastTmplF, ref fName);
             return res;
         }
@@ -81,7 +81,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             LinkRecordStore store = new LinkRecordStore(deviceAddress);
-            AssignConfig(store, CurrentState);
+            applyState(store, CurrentState);
             res = SendRecordFile(store, linkParams, pcPath, id, fingerNo, lastTmplF, delFingerF);
             return res;
         }
@@ -90,7 +90,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = SendPhotoFile(transfer, linkParams, pcPath, grp, mCode);
             return res;
         }
@@ -99,7 +99,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = RegisterPhotoFile(transfer, linkParams, pcPath, fN);
             return res;
         }
@@ -108,7 +108,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = SendFpDatFile(transfer, linkParams, pcPath);
             return res;
         }
@@ -117,7 +117,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = DeletePerson(transfer, linkParams, id);
             return res;
         }
@@ -126,7 +126,7 @@ namespace ixreRel
             short res = 0;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             res = transfer.EncodeWordBlock(linkParams, recsNo, records, ref done);
             return res;
         }
@@ -136,7 +136,7 @@ namespace ixreRel
             byte mdl;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             mdl = 20;
             res = SendFirmwareFile(transfer, linkParams, pcPath, mdl);
             return res;
@@ -147,7 +147,7 @@ namespace ixreRel
             byte mdl;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             if (rdrNo == 1)
             {
                 mdl = 54;
@@ -165,7 +165,7 @@ namespace ixreRel
             byte mdl;
             LoadLinkStatus(cbf);
             BlockTransfer transfer = new BlockTransfer(deviceAddress);
-            AssignConfig(transfer, CurrentState);
+            applyState(transfer, CurrentState);
             mdl = 10;
             res = SendFirmwareFile(transfer, linkParams, pcPath, mdl);
             return res;

@@ -1,4 +1,4 @@
-using NetTypes;
+using static ixreRel.NetTypes;
 using System.Runtime.CompilerServices;
 
 namespace ixreRel
@@ -11,7 +11,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte x = 56;
 			num = SendBlockFile(transfer, linkParams, pcPath, x);
 			return num;
@@ -23,7 +23,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte x = 14;
 			num = SendBlockFile(transfer, linkParams, pcPath, x);
 			return num;
@@ -35,7 +35,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte a = 12;
 			num = SendBlockFile(transfer, linkParams, pcPath, a);
 			return num;
@@ -47,7 +47,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte x = 15;
 			num = SendBlockFile(transfer, linkParams, pcPath, x);
 			return num;
@@ -59,7 +59,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte x = 53;
 			num = SendBlockFile(transfer, linkParams, pcPath, x);
 			return num;
@@ -71,7 +71,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte x = 13;
 			num = SendBlockFile(transfer, linkParams, pcPath, x);
 			return num;
@@ -83,7 +83,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			byte x = 14;
 			num = SendBlockFile(transfer, linkParams, pcPath, x);
 			return num;
@@ -172,7 +172,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			num = UpdatePersonalization(transfer, linkParams);
 			bool flag = num != 255;
 			if (!flag)
@@ -188,7 +188,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			num = EraseRecord(transfer, linkParams, 23, mCode, fingerNo, grp, fName);
 			return num;
 		}
@@ -199,7 +199,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			FrameStorage.LinkRecordStore store = new FrameStorage.LinkRecordStore(deviceAddress);
-			ApplyConfig(store, CurrentState);
+			applyState(store, CurrentState);
 			num = EraseStoredTemplate(store, linkParams, id, fingerNo, lastTmplF);
 			return num;
 		}
@@ -210,7 +210,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			FrameStorage.LinkRecordStore store = new FrameStorage.LinkRecordStore(deviceAddress);
-			ApplyConfig(store, CurrentState);
+			applyState(store, CurrentState);
 			num = EraseStoredTemplate(store, linkParams, 0u, byte.MaxValue, true);
 			return num;
 		}
@@ -220,7 +220,7 @@ namespace ixreRel
 		{
 			short num = 0;
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			num = EraseRecord(transfer, cbf, 24, mCode, 0, grp, fName);
 			return num;
 		}
@@ -231,7 +231,7 @@ namespace ixreRel
 			short num = 0;
 			LoadLinkStatus(cbf);
 			LinkTransfer.BlockTransfer transfer = new LinkTransfer.BlockTransfer(deviceAddress);
-			ApplyConfig(transfer, CurrentState);
+			applyState(transfer, CurrentState);
 			num = EraseRecord(transfer, linkParams, 28, mCode, 0, grp, "");
 			return num;
 		}

@@ -1,5 +1,5 @@
 using LinkTransfer;
-using NetTypes;
+using static ixreRel.NetTypes;
 using System.Drawing.Imaging;
 using System.Runtime.CompilerServices;
 using System.Media;
@@ -21,7 +21,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = usbBoard.WriteRecordBytes(linkParams, subCmd, ref recs);
             if (status == 162)
                 status = 1009;
@@ -41,7 +41,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = SendTimesBlock(usbBoard, linkParams, pcPath);
             RetVal = status;
             return RetVal;
@@ -65,7 +65,7 @@ namespace ixreRel
             if (!encrypted)
                 return 2050;
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = ChangeKeyBlock(usbBoard, linkParams, key, keyVer);
             RetVal = status;
             return RetVal;
@@ -86,7 +86,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = ChangeIpBlock(usbBoard, linkParams, ip, netMask, gateWay);
             RetVal = status;
             return RetVal;
@@ -104,7 +104,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = SendVadeParamsBlock(usbBoard, linkParams, pcPath, id);
             RetVal = status;
             return RetVal;
@@ -122,7 +122,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = InvokeLinkStringByte(usbBoard, linkParams, pcPath, id);
             error_str = usbBoard.CurrentLine;
             RetVal = status;
@@ -141,7 +141,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = InvokeLinkStringString(usbBoard, linkParams, pcPath, ftr);
             RetVal = status;
             return RetVal;
@@ -159,7 +159,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = QueryLinkStrings(usbBoard, linkParams, pcPath, ftr);
             RetVal = status;
             return RetVal;
@@ -179,7 +179,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = SetLinkThreeBytes(usbBoard, linkParams, pcPath, id, vadeNo, day_of_month);
             RetVal = status;
             return RetVal;
@@ -199,7 +199,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = SetLinkByte(usbBoard, linkParams, pcPath, id);
             RetVal = status;
             return RetVal;
@@ -219,7 +219,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = ApplyLinkByte(usbBoard, linkParams, pcPath, id);
             RetVal = status;
             return RetVal;
@@ -239,7 +239,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = ReadLinkString(usbBoard, linkParams, pcPath);
             RetVal = status;
             return RetVal;
@@ -258,7 +258,7 @@ namespace ixreRel
 
             status = 0;
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = ReadLinkState(usbBoard, cbf, pcPath);
             RetVal = status;
             return RetVal;
@@ -278,7 +278,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = ReadLinkStatus(usbBoard, linkParams, pcPath);
             RetVal = status;
             return RetVal;
@@ -298,7 +298,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = usbBoard.ReadSection(linkParams, pcPath, ref recs);
             error_str = usbBoard.CurrentLine;
             RetVal = status;
@@ -317,7 +317,7 @@ namespace ixreRel
             status = 0;
             LoadLinkStatus(cbf);
             usbBoard = new BlockTransfer(deviceAddress);
-            AttachState(usbBoard, CurrentState);
+            applyState(usbBoard, CurrentState);
             status = usbBoard.ProcessRecords(
                 linkParams, pcPath, ref records, ref recs);
             RetVal = status;

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using NetTypes;
+using static ixreRel.NetTypes;
 using SerialDeviceLink;
 
 namespace ixreRel

@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Win32;
-using NetTypes;
+using static ixreRel.NetTypes;
 using System.Windows.Forms;
 
 namespace ixreRel

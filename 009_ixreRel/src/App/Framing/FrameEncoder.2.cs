@@ -180,7 +180,7 @@ namespace App.Framing
         [MethodImpl(MethodImplOptions.NoInlining)]
         public short ValidateRequest()
         {
-            if (!IsPortOpen())
+            if (!OpenPort())
             {
                 return 2017;
             }
@@ -202,7 +202,7 @@ namespace App.Framing
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsChannelActive(ushort systemNumber, bool strict)
         {
-            ErrorCode = 0;
+            LinkState = 0;
             return true;
         }
 
@@ -221,13 +221,13 @@ namespace App.Framing
             {
                 int value = SerialReadByte(Transport);
 
-                ErrorCode = 0;
+                LinkState = 0;
 
                 result = (byte)value;
             }
             catch
             {
-                ErrorCode = 1001;
+                LinkState = 1001;
                 result = byte.MaxValue;
             }
 

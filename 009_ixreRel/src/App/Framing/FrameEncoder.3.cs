@@ -7,7 +7,7 @@ namespace App.Framing
 		{
 			if (!FeatureFlags.FeatureFlags.HasFeature(60))
 			{
-				Counter = 0;
+				LinkState = 0;
 				if (((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).chType == 7 || ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).chType == 4)
 				{
 					return true;

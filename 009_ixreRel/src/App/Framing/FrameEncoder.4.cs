@@ -150,34 +150,34 @@ namespace App.Framing
                 return;
             }
 
-            ubunlQNNs3 = 0;
+            LinkState = 0;
 
             b = ExchangeFrame(d, o);
             if (!b)
                 return;
 
             SetSerialReadTimeout(Transport, 100);
-            AngnRYcORk = 0;
-            pvenoFWreI = 0;
+            FrameLength = 0;
+            FrameOffset = 0;
 
-            ((byte[])Buffer)[AngnRYcORk] = ReadStatusByte();
+            ((byte[])Buffer)[FrameLength] = ReadStatusByte();
 
-            while (ubunlQNNs3 == 0 && AngnRYcORk < ((byte[])Buffer).Length - 1)
+            while (LinkState == 0 && FrameLength < ((byte[])Buffer).Length - 1)
             {
-                AngnRYcORk++;
-                ((byte[])Buffer)[AngnRYcORk] = ReadStatusByte();
+                FrameLength++;
+                ((byte[])Buffer)[FrameLength] = ReadStatusByte();
             }
 
-            if (AngnRYcORk != 0)
+            if (FrameLength != 0)
             {
-                ubunlQNNs3 = 0;
+                LinkState = 0;
             }
         }
 
         private void ReadHeaderAt(short d)
         {
             Channel2.Address = ((byte[])Buffer)[d];
-            Channel2.Mode = ((byte[])Buffer)[d + 1];
+            Channel2.Step = ((byte[])Buffer)[d + 1];
 
             Channel2.TimeoutMs = (ushort)(((byte[])Buffer)[d + 3] * 256 + ((byte[])Buffer)[d + 2]);
             Channel2.Interval = (ushort)(((byte[])Buffer)[d + 5] * 256 + ((byte[])Buffer)[d + 4]);
@@ -187,7 +187,7 @@ namespace App.Framing
             Channel2.Channel = ((byte[])Buffer)[d + 10];
             Channel2.Priority = ((byte[])Buffer)[d + 11];
             Channel2.Period = ((byte[])Buffer)[d + 12];
-            Channel2.Step = ((byte[])Buffer)[d + 13];
+            Channel2.Mode = ((byte[])Buffer)[d + 13];
 
             Channel2.PayloadSize = (ushort)(Channel2.TimeoutMs - 14 - 2);
         }
@@ -195,7 +195,7 @@ namespace App.Framing
         private void ReadHeaderFrom(byte[] d)
         {
             Channel2.Address = d[0];
-            Channel2.Mode = d[1];
+            Channel2.Step = d[1];
 
             Channel2.TimeoutMs = (ushort)(d[3] * 256 + d[2]);
             Channel2.Interval = (ushort)(d[5] * 256 + d[4]);
@@ -205,7 +205,7 @@ namespace App.Framing
             Channel2.Channel = d[10];
             Channel2.Priority = d[11];
             Channel2.Period = d[12];
-            Channel2.Step = d[13];
+            Channel2.Mode = d[13];
 
             Channel2.PayloadSize = (ushort)(Channel2.TimeoutMs - 14 - 2);
         }
@@ -247,12 +247,12 @@ namespace App.Framing
                 return;
 
             SetSerialReadTimeout(Transport, 100);
-            ubunlQNNs3 = 1001;
+            LinkState = 1001;
 
             for (m = 1; m <= 14; m++)
             {
                 ((byte[])Buffer)[m] = ReadStatusByte();
-                if (ubunlQNNs3 == 1001)
+                if (LinkState == 1001)
                     return;
             }
 
@@ -260,18 +260,18 @@ namespace App.Framing
 
             if (y < 14 + 2 || y >= ((byte[])Buffer).Length)
             {
-                ubunlQNNs3 = 1002;
+                LinkState = 1002;
                 return;
             }
 
             for (m = 1; m <= y - 14; m++)
             {
                 ((byte[])Buffer)[m + 14] = ReadStatusByte();
-                if (ubunlQNNs3 == 1001)
+                if (LinkState == 1001)
                     return;
             }
 
-            if (ubunlQNNs3 != 0)
+            if (LinkState != 0)
                 return;
 
             o = 0;
@@ -284,13 +284,13 @@ namespace App.Framing
 
             if (m == o)
             {
-                ubunlQNNs3 = 0;
+                LinkState = 0;
                 ReadHeaderAt(1);
-                pvenoFWreI = 0;
+                FrameOffset = 0;
             }
             else
             {
-                ubunlQNNs3 = 1002;
+                LinkState = 1002;
             }
         }
     }

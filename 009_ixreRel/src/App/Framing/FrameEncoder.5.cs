@@ -7,7 +7,7 @@
  * two-digit year in place through ref bytes, and a year of 0 marks a date that was rejected.
  */
 using System.Runtime.CompilerServices;
-using ixreRel.NetTypes;
+using static ixreRel.NetTypes;
 
 namespace App.Framing
 {

@@ -40,7 +40,7 @@ namespace App.Framing
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16((short)(offset + 10), checksum);
             ApplyLinkParams();
-            PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, command, code, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, command, code, 1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -74,7 +74,7 @@ namespace App.Framing
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16((short)(offset + 10), checksum);
             ApplyLinkParams();
-            PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, command, code, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, command, code, 1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -109,7 +109,7 @@ namespace App.Framing
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16((short)(offset + 10), checksum);
             ApplyLinkParams();
-            PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, command, code, 1);
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, command, code, 1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -155,20 +155,20 @@ namespace App.Framing
             ushort checksum = ComputeChecksum2(length);
             WriteUInt16((short)(offset + 10), checksum);
             ApplyLinkParams();
-            PEERF9Gqn(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 7, code, (byte)(command % 256));
+            TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 7, code, (byte)(command % 256));
             count = 0;
-            if (ubunlQNNs3 == 0 && Channel2.Step != 0)
+            if (LinkState == 0 && Channel2.Mode != 0)
             {
-                ubunlQNNs3 = Channel2.Step;
+                LinkState = Channel2.Mode;
             }
-            if (ubunlQNNs3 == 0 && Channel2.k1UissMKLs >= 12)
+            if (LinkState == 0 && Channel2.PayloadSize >= 12)
             {
-                ushort start = (ushort)(pvenoFWreI + 1 + 14);
+                ushort start = (ushort)(FrameOffset + 1 + 14);
                 byte[] input = (byte[])Buffer;
                 result = ((uint)input[start + 7] << 24) + ((uint)input[start + 6] << 16) + ((uint)input[start + 5] << 8) + input[start + 4];
                 count = (ushort)((input[start + 9] << 8) + input[start + 8]);
             }
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -193,20 +193,20 @@ namespace App.Framing
             }
             FillBuffer(code);
             ApplyLinkParams();
-            PEERF9Gqn(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 82, 0, 1);
-            if (ubunlQNNs3 == 1001)
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 82, 0, 1);
+            if (LinkState == 1001)
             {
                 return 1001;
             }
-            if (ubunlQNNs3 == 1002)
+            if (LinkState == 1002)
             {
                 return 1002;
             }
-            if (ubunlQNNs3 == 2040)
+            if (LinkState == 2040)
             {
                 return 2040;
             }
-            ushort start = (ushort)(pvenoFWreI + 1 + 14);
+            ushort start = (ushort)(FrameOffset + 1 + 14);
             first = ReadUInt32At((byte)start);
             second = ReadUInt32At((byte)(start + 4));
             third = ReadUInt32At((byte)(start + 8));

@@ -63,7 +63,7 @@ namespace App.Framing {
 			public byte Step;
 			public UInt16 Limit;
 			public byte Tag;
-			public UInt16 Reserved;
+			public UInt16 PayloadSize;
 			#endregion
 
 			#region 宣告內部結構

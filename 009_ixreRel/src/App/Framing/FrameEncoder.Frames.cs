@@ -42,21 +42,21 @@ namespace App.Framing
             ApplyLinkParams();
             TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 7, frameCommand, (byte)(address % 256));
 
-            if (ubunlQNNs3 == 0)
+            if (LinkState == 0)
             {
                 byte[] reply = (byte[])Buffer;
-                if (reply[pvenoFWreI + 1 + 13] != 0)
+                if (reply[FrameOffset + 1 + 13] != 0)
                 {
-                    ubunlQNNs3 = 1002;
+                    LinkState = 1002;
                 }
                 else
                 {
-                    ushort start = (ushort)(pvenoFWreI + 1 + 14);
+                    ushort start = (ushort)(FrameOffset + 1 + 14);
                     result = ((uint)reply[start + 7] << 24) + ((uint)reply[start + 6] << 16) + ((uint)reply[start + 5] << 8) + reply[start + 4];
                     length = (ushort)((reply[start + 9] << 8) + reply[start + 8]);
                 }
             }
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -83,7 +83,7 @@ namespace App.Framing
             WriteUInt16((short)(offset + 10 + length), checksum);
             ApplyLinkParams();
             TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 5, command, (byte)(address % 256));
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -110,7 +110,7 @@ namespace App.Framing
             WriteUInt16((short)(offset + 10 + length), checksum);
             ApplyLinkParams();
             TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 7, command, (byte)(address % 256));
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -137,7 +137,7 @@ namespace App.Framing
             WriteUInt16((short)(offset + 10 + length), checksum);
             ApplyLinkParams();
             TransmitFrame(false, ((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 5, command, (byte)(address % 256));
-            return ubunlQNNs3;
+            return LinkState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

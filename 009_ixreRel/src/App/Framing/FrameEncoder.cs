@@ -282,20 +282,20 @@ namespace App.Framing
 			public ushort WordAt87;
 			public FrameEncoder.DateType Channel2;
 			public byte BaseOffset;
-			public short Result;
-			public object LinkParams;
+			public short LinkState;
+			public NetTypes.LINK_PARAMS_TYPE LinkParams;
 			public byte CachedByte;
 			public ushort Checksum;
-			public object Buffer;
-			public short RequestOffset;
-			public short ReplyOffset;
-			public object Buffer2;
+			public byte[] Buffer;
+			public short FrameLength;
+			public short FrameOffset;
+			public byte[] Buffer2;
 			public short Length;
 			
 			//=== Objects
 			public object Transport;
 			public bool IsPending;
-			public byte StatusByte;
+			public byte DeviceType;
 			
 			public uint WordValue1;
 			public uint WordAt23;
@@ -346,11 +346,11 @@ namespace App.Framing
 					WriteUInt16((short)(o + 3), s);
 				}
 				ApplyLinkParams();
-				ExchangeFrame(false, ((NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 26, 0, 1);
-				if (Result != 0) return Result;
-				o = (short)(ReplyOffset + 14 + 1);
+				TransmitFrame(false, ((NetTypes.LINK_PARAMS_TYPE)LinkParams).maxRetry, 26, 0, 1);
+				if (LinkState != 0) return LinkState;
+				o = (short)(FrameOffset + 14 + 1);
 				m = (ushort)(((byte[])Buffer)[(o + 1)] * 256 + ((byte[])Buffer)[(int)o]);
-				return Result;
+				return LinkState;
 			}
         }
 }

@@ -7,6 +7,10 @@ namespace Protocol.Titles
 {
     internal class TitleWriter : FrameEncoder
     {
+        public TitleWriter(byte channel) : base(channel)
+        {
+        }
+
         private Object textEncoder;
 
         public UInt16 StartOffset;
@@ -170,7 +174,7 @@ namespace Protocol.Titles
                         ixreRel.NetTypes.TITLE_RECORD_TYPE[] titles
          )
         {
-            if (!IsHardwareRecognized())
+            if (!CheckHardwareType())
             {
                 WriteStandardTitles(mode, titles);
             }
@@ -182,7 +186,7 @@ namespace Protocol.Titles
 
         [System.Runtime.CompilerServices.MethodImpl(
             System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public short ComposeTitles(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParams, Byte mode, ixreRel.NetTypes.TITLE_RECORD_TYPE[] titles)
+        public short SendTitles(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParams, Byte mode, ixreRel.NetTypes.TITLE_RECORD_TYPE[] titles)
         {
             LinkParams = linkParams;
             WriteTitles(mode, titles);
