@@ -36,7 +36,7 @@ namespace Briraria.LockAdaptor
  
         private const int ReadBufferSize = 204800;
 
-        private static string _licenseServiceAddress = "http://licensing.example/LicenceService/LicenseService.asmx";
+        private static string _licenseServiceAddress = ConfigurationManager.AppSettings["ActivationWebService"] ?? "http://licensing.example/LicenceService/LicenseService.asmx";
         private readonly byte[] _readBuffer = new byte[ReadBufferSize];
         private readonly StringBuilder _socketStringData = new StringBuilder();
         private const string DataPacketStartStr = "<BOF>\n";
@@ -2042,6 +2042,9 @@ namespace Briraria.LockAdaptor
 
                 case DongleErrorType.CustomerRegistrationFail:
                     return DongleErrorText.CustomerRegistrationFail;
+
+                case DongleErrorType.AmaniIsActiveableOnceOnly:
+                    return DongleErrorText.AmaniIsActiveableOnceOnly;
 
 
                 default:
