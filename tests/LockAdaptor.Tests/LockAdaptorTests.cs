@@ -18,7 +18,8 @@ namespace LockAdaptor.Tests
 {
     public class LockAdaptorTests
     {
-        // Read first: under Mono the first SOAP call swaps in System.Web's configuration, which hides appSettings.
+        // Read before any SOAP call (Dongle's too): in the runner's test AppDomain under Mono, appSettings read after
+        // the first SOAP call come back empty.
         private static readonly string LicenceServiceAddress = ReadLicenceServiceAddress();
 
         private static string ReadLicenceServiceAddress()
