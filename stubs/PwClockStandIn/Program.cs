@@ -38,7 +38,7 @@ namespace PwClockStandIn
                 Console.Error.WriteLine("usage: PwClockStandIn <port> <clock file>");
                 return 2;
             }
-            var server = new PwClockServer(PwClock.Load(args[1]));
+            var server = new PwClockServer(PwClockData.Load(args[1]));
             server.Start(int.Parse(args[0]));
             Console.WriteLine("listening on 127.0.0.1:" + server.Port);
             Thread.Sleep(Timeout.Infinite);

@@ -37,7 +37,7 @@ namespace PwClockStandIn
     }
 
     /// <summary>The clock: serial, time (an offset from the PC's) and its records in a ring of 14-byte slots.</summary>
-    public class PwClock
+    public class PwClockData
     {
         public const uint BufferTop = 0x1000;
         public const int Slots = 2000;
@@ -72,9 +72,9 @@ namespace PwClockStandIn
                 Tail = BufferTop;
         }
 
-        public static PwClock Load(string path)
+        public static PwClockData Load(string path)
         {
-            var clock = new PwClock();
+            var clock = new PwClockData();
             foreach (string raw in File.ReadAllLines(path))
             {
                 string line = raw.Trim();
@@ -114,11 +114,11 @@ namespace PwClockStandIn
     /// <summary>The UDP endpoint of the clock on 127.0.0.1.</summary>
     public class PwClockServer : IDisposable
     {
-        private readonly PwClock clock;
+        private readonly PwClockData clock;
         private UdpClient udp;
         private Thread thread;
 
-        public PwClockServer(PwClock clock)
+        public PwClockServer(PwClockData clock)
         {
             this.clock = clock;
         }
@@ -212,7 +212,7 @@ namespace PwClockStandIn
             b[30] = (byte)now.Hour;
             b[31] = (byte)now.Minute;
             b[32] = (byte)now.Second;
-            b[33] = (byte)(clock.Unread * 100 / PwClock.Slots);
+            b[33] = (byte)(clock.Unread * 100 / PwClockData.Slots);
             b[44] = (byte)(clock.Unread >> 8);
             b[45] = (byte)clock.Unread;
             b[59] = 1; b[60] = 2; b[61] = 3;
@@ -264,7 +264,7 @@ namespace PwClockStandIn
             Action<int, uint> put = (offset, value) => BitConverter.GetBytes(value).CopyTo(b, offset - 15);
             put(43, clock.Head);
             put(47, clock.Tail);
-            put(51, PwClock.BufferTop);
+            put(51, PwClockData.BufferTop);
             put(55, clock.BufferEnd);
             b[59 - 15] = 14;
             b[81 - 15] = 95;
@@ -279,19 +279,19 @@ namespace PwClockStandIn
             uint address = BitConverter.ToUInt32(f, d + 4);
             if (sub == 3)
             {
-                if (f[d + 2] == 5 && (f[d] & 0x80) != 0 && address >= PwClock.BufferTop && address <= clock.BufferEnd)
-                    clock.Head = address >= clock.BufferEnd ? PwClock.BufferTop : address;
+                if (f[d + 2] == 5 && (f[d] & 0x80) != 0 && address >= PwClockData.BufferTop && address <= clock.BufferEnd)
+                    clock.Head = address >= clock.BufferEnd ? PwClockData.BufferTop : address;
                 return TypeA(systemNumber, 7, frameNo, new byte[0]);
             }
             if (sub != 5 && sub != 4)
                 return null;
             ushort count = BitConverter.ToUInt16(f, d + 8);
-            if (address < PwClock.BufferTop || address + count > clock.BufferEnd)
+            if (address < PwClockData.BufferTop || address + count > clock.BufferEnd)
                 return null;
             var data = new byte[10 + count];
             Array.Copy(f, d, data, 0, 10);
             data[0] = 10;
-            Array.Copy(clock.Memory, address - PwClock.BufferTop, data, 10, count);
+            Array.Copy(clock.Memory, address - PwClockData.BufferTop, data, 10, count);
             return TypeA(systemNumber, 7, frameNo, data);
         }
 

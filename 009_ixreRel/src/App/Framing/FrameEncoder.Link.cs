@@ -196,15 +196,22 @@ namespace App.Framing
             LinkState = 1001;
             while (GetTickCount() - start < timeout)
             {
-                if (GetUdpAvailable(lineHandle) > 0)
+                try
                 {
-                    IPEndPoint from = (IPEndPoint)stateObject;
-                    byte[] datagram = ((UdpClient)lineHandle).Receive(ref from);
-                    if (datagram.Length > Buffer.Length)
-                        Buffer = new byte[datagram.Length];
-                    Array.Copy(datagram, Buffer, datagram.Length);
-                    bytes = datagram.Length;
-                    break;
+                    if (GetUdpAvailable(lineHandle) > 0)
+                    {
+                        IPEndPoint from = (IPEndPoint)stateObject;
+                        byte[] datagram = ((UdpClient)lineHandle).Receive(ref from);
+                        if (datagram.Length > Buffer.Length)
+                            Buffer = new byte[datagram.Length];
+                        Array.Copy(datagram, Buffer, datagram.Length);
+                        bytes = datagram.Length;
+                        break;
+                    }
+                }
+                catch (SocketException)
+                {
+                    // An unreachable unit's port answers with an ICMP error; the wait goes on to the timeout.
                 }
                 SleepThread(1);
             }
