@@ -56,7 +56,6 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         Face,
         All,
         EClock,
-        StShine,
         StFace160,
         Face100,
         StFace710,
@@ -75,6 +74,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         // other names of the types above (parts 003 and 004); stored values stay as they are
         StElite_119 = Clock,
         Classic = Clock,
+        StShine = Clock,
         HandReaderParking = Parking,
         St_Face = StFace,
         StFace_3500 = StFace,

@@ -1,5 +1,6 @@
 using BRIRARIA.Hardware.WinService.Facilities.Log;
 using System;
+using ClockTypes = Briraria.LockAdaptor.LockAdaptor.ValidClockType;
 using System.Collections.Generic;
 using System.Threading;
 using Briraria.LockAdaptor;

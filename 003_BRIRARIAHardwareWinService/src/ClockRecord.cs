@@ -1,13 +1,8 @@
 using System;
 using System.Data.SqlClient;
 using BrirariaClocks;
-using BrirariaClocks.StFace_120_160;
-using BrirariaClocks.StFace_710_110;
-using BrirariaClocks.StShine;
-using BrirariaClocks.StVision;
 using Briraria.LockAdaptor;
 using BRIRARIA.Hardware.WinService.Facilities.Log;
-using BrirariaClocks.STP;
 
 namespace BRIRARIA.Hardware.WinService
 {
@@ -23,7 +18,7 @@ namespace BRIRARIA.Hardware.WinService
     /// <summary>
     /// رکورد تردد ساعت
     /// </summary>
-    internal class ClockRecord
+    internal class ClockRecordItem
     {
         public int ClockRecordId { get; set; }
         /// <summary>

@@ -14,6 +14,7 @@ using System.Reflection;
 using BRIRARIA.Utils;
 using Microsoft.Win32;
 using System;
+using Crypto = Briraria.LockAdaptor.Common.Crypto;
 using System.Windows.Forms;
 
 namespace BRIRARIA.Hardware.WinService

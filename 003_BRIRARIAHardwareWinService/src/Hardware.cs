@@ -27,7 +27,7 @@ namespace BRIRARIA.Hardware.WinService
         GetCustomerLastDumpedItems = 12,
     }
 
-    internal struct TerminalItems
+    internal class TerminalItems
     {
         public string IpAddress;
         public int TerminalId;

@@ -1,4 +1,7 @@
 using System;
+using ClockRecord = BrirariaClocks.ClockRecord;
+using TCPIPConnection = BrirariaClocks.TCPIPConnection;
+using ProtocolType = System.Net.Sockets.ProtocolType;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

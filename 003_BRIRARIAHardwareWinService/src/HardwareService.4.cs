@@ -14,16 +14,8 @@ using System.Linq;
 using System.ServiceModel;
 using System.Text;
 using System.Threading;
-using Briraria.Hardware;
-using Briraria.Hardware.Lock.Adaptor;
-using BRIRARIA.Hardware.WinService.Entities;
-using BRIRARIAClocks.BRIRARIA.Hardware.WinService.Facilities;
-using BRIRARIAClocks.BRIRARIA.Hardware.WinService.Service_Utils;
-using BRIRARIAClocks.BRIRARIA.Hardware.WinService.Services;
-using BRIRARIAClocks.BRIRARIA.Hardware.WinService.Utils;
 using BRIRARIA.Utils;
-using BRIRARIAWinKart;
-using ExcellHelper;
+using BrirariaClocks;
 using JalneTra;
 using Ionic.Zip;
 using UCBioBSPCOMLib;
@@ -446,7 +438,7 @@ namespace BRIRARIA.Hardware.WinService
                     {
                         _hasTodayPcCheckActivityPermission = Common.CheckPcCheckActivityPermission(sqlDb, (int)newSettings.PcCheckActivationDays);
                         HasPingControl = newSettings.HasPingControl;
-                        DeviceRepeatCheck = (int)newSettings.DeviceRepeatCheck;
+                        DeviceRepeatCheck = newSettings.DeviceRepeatCheck;
                         DeviceRepeatCheckDuration = (int)newSettings.DeviceRepeatCheckDuration;
                         _DateType = newSettings.DateType;
                     }
@@ -662,8 +654,8 @@ namespace BRIRARIA.Hardware.WinService
                                 }
                             }
 
-                            StopClientHardwareThread(true);
-                            RemoveDeathClockFromList();
+                            StopClientHardwareThread(true, BRIRARIA.DataAccessLayer.Hardware.HardwareTypes.Clock);
+                            RemoveDeathClockFromList(false, BRIRARIA.DataAccessLayer.Hardware.HardwareTypes.Clock);
                             Thread.Sleep(2000);
 
                         }
@@ -737,7 +729,7 @@ namespace BRIRARIA.Hardware.WinService
                                 item.Port = port;
                             }
 
-                            var m_clock = CreateClientClock(item.IP.Trim(), port , timeout:10000 , sleepTime: 3000);
+                            var m_clock = CreateClientClock(item.IP.Trim(), port , readTimeout:10000 , writeTimeout: 3000);
                             
                             if (m_clock != null)
                             {

@@ -1,4 +1,7 @@
 using System;
+using ClockRecord = BRIRARIA.DataAccessLayer.Hardware.ClockRecord;
+using TCPIPConnection = BrirariaClocks.TCPIPConnection;
+using ReceiveTextEventArgs = Briraria.LockAdaptor.Controls.ReceiveTextEventArgs;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;

@@ -1,6 +1,10 @@
 #region
 
 using System;
+using TCPIPConnection = BrirariaClocks.TCPIPConnection;
+using ServiceExportApplication = BRIRARIA.Utils.Service.ServiceExportApplication;
+using Crypto = Briraria.LockAdaptor.Common.Crypto;
+using ReceiveTextEventArgs = Briraria.LockAdaptor.Controls.ReceiveTextEventArgs;
 using System.Collections.Generic;
 using System.Data;
 using System.Dynamic;
@@ -12,12 +16,9 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using BRIRARIA.BackupManager;
 using BRIRARIA.DataAccessLayer.Hardware;
 using BRIRARIA.DataAccessLayer.Hardware.Entity_Framework;
-using BRIRARIA.Hardware.WinService.Devises;
 using BRIRARIA.Hardware.WinService.Facilities.Log;
-using BRIRARIA.Sytem.WinService.Adapter;
 using BRIRARIA.Utils;
 using BRIRARIA.Utils.Service;
 using BrirariaClocks;

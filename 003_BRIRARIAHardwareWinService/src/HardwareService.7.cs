@@ -1,4 +1,6 @@
 using System;
+using TCPIPConnection = BrirariaClocks.TCPIPConnection;
+using User = BRIRARIA.DataAccessLayer.Hardware.User;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;

@@ -1,4 +1,9 @@
 using System;
+using ServiceExportApplication = BRIRARIA.Utils.Service.ServiceExportApplication;
+using Crypto = Briraria.LockAdaptor.Common.Crypto;
+using HardwareGroup = BRIRARIA.DataAccessLayer.Hardware.HardwareGroup;
+using AsynchronousSocket = Briraria.LockAdaptor.Controls.AsynchronousSocket;
+using AsynchronousSocketMode = Briraria.LockAdaptor.Controls.AsynchronousSocketMode;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -8,26 +13,13 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Bootstrapper;
-using BRIRARIA.Access.Ioboard.Model.Enums.Leopard;
 using BRIRARIA.DataAccessLayer.Hardware;
 using BRIRARIA.DataAccessLayer.Hardware.Entity_Framework;
-using BRIRARIA.DataAccessLayer.Hardware.Validation;
-using BRIRARIA.DataAccessLayer.MonitoringHardware;
-using BRIRARIA.Hardware.WinService.Hysoon;
-using BRIRARIA.Hardware.WinService.ZKAccessSdk;
-using BRIRARIA.Hardware.WinService.ZKAccessSdk.Model;
-using BRIRARIA.Printer;
 using BRIRARIA.Utils;
 using BRIRARIA.Utils.Hardware;
-using BRIRARIA.Utils.Hardware.KeepHistory;
-using BRIRARIA.Utils.Hardware.Parking;
-using BRIRARIA.Utils.Hysoon;
 using BRIRARIA.Utils.Service;
 using BRIRARIA.WinKart;
 using BrirariaClocks;
-using HardwareWinService.Leopard;
-using Ionic.Zlib;
 
 namespace BRIRARIA.Hardware.WinService
 {
@@ -466,6 +458,11 @@ namespace BRIRARIA.Hardware.WinService
             hardwareThread.NotUseRangeDumping = hd.NotUseRangeDumping;
             hardwareThread.DeviceRepeatCheck = DeviceRepeatCheck;
             hardwareThread.DeviceRepeatCheckDuration = DeviceRepeatCheckDuration;
+            hardwareThread.NavyWebServiceActivated = NavyWebServiceActivated;
+            hardwareThread.NavyWebServiceDelayMinute = NavyWebServiceDelayMinute;
+            hardwareThread.Ht_ClientWS = _hs_ClientWS;
+            hardwareThread.PrivalinOutputTryForUnstableConnection = PrivalinOutputTryForUnstableConnection.ToUpper().Equals("TRUE");
+            hardwareThread.DeleteOldFirmwareStFace160RecordsMoreThan = int.Parse(DeleteOldFirmwareStFace160RecordsMoreThan);
             hardwareThread.OnHardwareStateChanged += OnHardwareStateChanged;
             hardwareThread.HasTodayPcCheckActivityPermission = _hasTodayPcCheckActivityPermission;
             hardwareThread.HasSoftwareIOCheckPermission = hd.SoftwareIOControl;
@@ -618,7 +615,7 @@ namespace BRIRARIA.Hardware.WinService
             LoadSettingItems();
             _listenerSocket = new AsynchronousSocket
             {
-                IPAddress = string.Empty,
+                IpAddress = string.Empty,
                 Port = CommonService.ServicePort,
                 SocketMode = AsynchronousSocketMode.Server,
                 IsActive = CommonService.ServicePort > 0

@@ -1,4 +1,6 @@
 using System;
+using Crypto = Briraria.LockAdaptor.Common.Crypto;
+using AsynchronousSocket = Briraria.LockAdaptor.Controls.AsynchronousSocket;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
@@ -14,19 +16,13 @@ using zkemkeeper;
 using UCBioBSPCOMLib;
 using UCSAPICOMLib;
 using BRIRARIA.Utils;
-using BrirariaClocks.UI;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using BRIRARIA.Utils.SignalR;
 using System.Web;
 using BRIRARIA.Utils.Service;
-using BRIRARIA.KartSystem.Temporary.Utilities;
-using BRIRARIA.Hardware.Maintainer;
 using BRIRARIA.Hardware.WinService.Facilities.Log;
 using System.Net;
 using System.Timers;
-using BRIRARIA.Hardware.Maintainer.Entities;
-using BRIRARIA.Hardware.Maintainer.Entities.Enums;
 using Microsoft.Win32;
 
 namespace BRIRARIA.Hardware.WinService

@@ -1,6 +1,8 @@
 #region refrences
 
 using System;
+using ClockRecord = BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.ClockRecord;
+using TCPIPConnection = BrirariaClocks.TCPIPConnection;
 using System.Collections.Generic;
 using System.Configuration.Install;
 using System.Linq;
@@ -13,9 +15,7 @@ using System.Data.Linq;
 using BRIRARIA.DataAccessLayer.Hardware;
 using BRIRARIA.DataAccessLayer.Hardware.Entity_Framework;
 using BRIRARIA.Utils;
-using BRIRARIA.Utils.Logs;
 using System.Globalization;
-using Bootstrapper;
 using BrirariaClocks;
 
 

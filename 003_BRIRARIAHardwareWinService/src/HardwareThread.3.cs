@@ -1,4 +1,6 @@
 using System;
+using TCPIPConnection = BrirariaClocks.TCPIPConnection;
+using HardwareUpdateSetting_Detail_History = BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareUpdateSetting_Detail_History;
 using System.Diagnostics;
 using System.Windows.Forms;
 using BrirariaClocks;
@@ -7,10 +9,7 @@ using BRIRARIA.Utils;
 using System.IO;
 using System.Linq;
 using BRIRARIA.DataAccessLayer.Hardware.Entity_Framework;
-using System.Data.Objects;
 using System.Configuration.Install;
-using Bootstrapper;
-using LicenseType = Briraria.LockAdaptor.LicenseType;
 using HardwareUpdateSetting = BRIRARIA.DataAccessLayer.Hardware.HardwareUpdateSetting;
 
 namespace BRIRARIA.Hardware.WinService

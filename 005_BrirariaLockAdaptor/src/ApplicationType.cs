@@ -7,7 +7,10 @@ namespace Briraria.LockAdaptor
     {
         TimeAttendance = 1,
         Restaurant = 2,
-        Parking = 4
+        Parking = 4,
+
+        // part 003's name of the trial lock, which has every hardware
+        SuperKhodemahdoodفعalLock = TimeAttendance | Restaurant | Parking
     }
 
     [Flags]
@@ -103,7 +106,10 @@ namespace Briraria.LockAdaptor
         [System.ComponentModel.Description("سیستم مدیریت ایاب و ذهاب")]
         TransportManagement = 30,
         [System.ComponentModel.Description("سیستم ClockTools")]
-        ClockTools = 31
+        ClockTools = 31,
+
+        // part 003's name of the hardware service
+        BrirariaHardwareWindowsService = WinService
     }
 
     public enum DongleErrorType
@@ -141,7 +147,11 @@ namespace Briraria.LockAdaptor
         ConfigIsNotBelongsToCustomer = 30,
         IncompatibleCurrentApplicationVersionWithLockPermission = 31,
         LockFileNotExists = 32,
-        SendCustomerItemsOk = 33
+        SendCustomerItemsOk = 33,
+        InternalError = 34,
+
+        // part 003's name of a verified lock
+        NoError = VerifyLockOk
     }
 
     public enum LockType

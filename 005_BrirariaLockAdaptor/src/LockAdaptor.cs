@@ -34,7 +34,13 @@ namespace Briraria.LockAdaptor
             STFace_120_160 = 0x02,
             STVision = 0x04,
             STShine = 0x08,
-            STP = 0x10
+            STP = 0x10,
+
+            // part 003's names (ClockTypes)
+            StFace_710_110 = STFace_710_110,
+            StFace_120_160 = STFace_120_160,
+            StVision = STVision,
+            StShine = STShine
         }
 
         private ApplicationType _appType = ApplicationType.UnKnown;

@@ -55,6 +55,13 @@ namespace BrirariaClocks
             }
         }
 
+        /// <summary>Gives the clock the list of cards it accepts.</summary>
+        public void SendValidCards(System.Collections.Generic.List<string> cardNumbers) =>
+            Command("SET valid-cards " + string.Join(",", cardNumbers));
+
+        /// <summary>Sets the password of the clock's setup menu.</summary>
+        public void SetSetupPassword(string password) => Command("SET setup-password " + password);
+
         /// <summary>Takes (true) or releases (false) the clock's control from the PC.</summary>
         public void WaitForPcControl(bool take) => Command("SET pc-control " + (take ? "on" : "off"));
 

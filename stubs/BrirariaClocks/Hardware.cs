@@ -144,5 +144,8 @@ namespace BrirariaClocks
         protected Device(Connection connection) : base(connection)
         {
         }
+
+        /// <summary>Sets the clock's daylight-saving setting.</summary>
+        public void SetDaylightSaving(string setting) => Command("SET daylight-saving " + setting);
     }
 }

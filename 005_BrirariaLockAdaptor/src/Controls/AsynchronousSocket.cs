@@ -113,6 +113,8 @@ namespace Briraria.LockAdaptor.Controls
             set { _port = value; }
         }
 
+        public bool IsActive { get; set; }
+
         #endregion
 
         #region OnEvent Methods
