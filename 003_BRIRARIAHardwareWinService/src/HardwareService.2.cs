@@ -23,7 +23,14 @@ namespace BRIRARIA.Hardware.WinService
     {
         public int DisconnectedProcMethod(int handle, uint deviceID, int deviceType, int connectionType, int functionType, string ipAddress)
         {
-            return DisconnectedProcMethod(handle, deviceID, deviceType, connectionType, functionType, ipAddress);
+            var bioDevice = FindRelatedThreadByDeviceId(deviceID)?.Clock as BioDevice;
+            if (bioDevice != null && bioDevice.Handle == handle)
+            {
+                bioDevice.IsDisConnected = true;
+                bioDevice.ConnectedClientMode = false;
+                bioDevice.IsReadyToWorkClientMode = false;
+            }
+            return 0;
         }
 
         private void MonitoringThread(object state)

@@ -542,7 +542,7 @@ namespace BRIRARIA.Hardware.WinService
         {
             get
             {
-                return default(AutomaticAdjustDateTime);
+                return (AutomaticAdjustDateTime)Properties.Settings.Default.AutomaticAdjustDateTime;
             }
             set
             {
