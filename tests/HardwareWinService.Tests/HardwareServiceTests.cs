@@ -72,12 +72,17 @@ public class ServiceFixture : IDisposable
         var hardware = new Hardware(name, "1100220033", HardwareTypes.StShine, BrirariaClocks.ProtocolType.P251, 1, 3, false, 0)
         {
             HardwareGroupId = group.HardwareGroupId, IsActive = true, IsScheduled = schedule != null, MultiServiceSettingId = 1,
-            Face120_160DeleteRecTime = "23:00"
+            Face120_160DeleteRecTime = "23:00", PcCheckFailMessage = string.Empty
         };
-        hardware.Connections.Add(new TCPIPConnection(port, 2000, 2000, "127.0.0.1") { WaitForReadHardware = 0 });
-        if (schedule != null)
-            hardware.ReadSchedules.Add(schedule);
         db.Hardwares.InsertOnSubmit(hardware);
+        db.SubmitChanges();
+        db.Connections.InsertOnSubmit(new TCPIPConnection(port, 2000, 2000, "127.0.0.1")
+            { Hardware = hardware, WaitForReadHardware = 0, DnsAddress = string.Empty, Login = string.Empty, Password = string.Empty });
+        if (schedule != null)
+        {
+            schedule.HardwareId = hardware.HardwareId;
+            db.HardwareReadSchedules.InsertOnSubmit(schedule);
+        }
         db.SubmitChanges();
         return hardware.HardwareId;
     }
