@@ -508,6 +508,7 @@ namespace SqlServerStandIn
             {
                 if (alter) Exec("DROP VIEW " + Q(schema) + "." + Q(n[1]));
                 Exec("CREATE VIEW " + Q(schema) + "." + Q(n[1]) + cols + " AS " + body);
+                Exec("SELECT * FROM " + Q(schema) + "." + Q(n[1]) + " LIMIT 0");
             });
         }
 

@@ -81,12 +81,27 @@ namespace SqlServerStandIn
             }
         }
 
+        private readonly Dictionary<string, int> _inUse = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Counts the sessions whose current database is db (SQL Server refuses to drop such a database).</summary>
+        public void Use(string db, int delta)
+        {
+            lock (_lock)
+            {
+                int n;
+                _inUse.TryGetValue(db, out n);
+                _inUse[db] = n + delta;
+            }
+        }
+
         public void DropDatabase(string name)
         {
             lock (_lock)
             {
                 string actual = FindDatabase(name);
                 if (actual == null) throw new SqlError(3701, "Cannot drop the database '" + name + "', because it does not exist or you do not have permission.");
+                int n;
+                if (_inUse.TryGetValue(actual, out n) && n > 0) throw new SqlError(3702, "Cannot drop database \"" + actual + "\" because it is currently in use.");
                 foreach (string suffix in new[] { "", "-wal", "-shm" })
                     if (File.Exists(PathOf(actual) + suffix)) File.Delete(PathOf(actual) + suffix);
             }
@@ -141,7 +156,8 @@ namespace SqlServerStandIn
 
         private void Open(string db)
         {
-            if (Conn != null) Conn.Dispose();
+            if (Conn != null) { Conn.Dispose(); _server.Use(Db, -1); }
+            _server.Use(db, 1);
             Conn = new SqliteConnection("Data Source=" + _server.PathOf(db) + ";Pooling=False");
             Conn.Open();
             Exec("PRAGMA foreign_keys=ON; PRAGMA busy_timeout=30000;");
@@ -152,7 +168,7 @@ namespace SqlServerStandIn
 
         public void Dispose()
         {
-            if (Conn != null) Conn.Dispose();
+            if (Conn != null) { Conn.Dispose(); _server.Use(Db, -1); }
         }
 
         public void Reset()
@@ -503,8 +519,6 @@ namespace SqlServerStandIn
                 case "CREATE DATABASE": _server.CreateDatabase(Name(t, 2)); return;
                 case "DROP DATABASE":
                     string dropped = Name(t, 2);
-                    if (dropped.Equals(Db, StringComparison.OrdinalIgnoreCase))
-                        throw new SqlError(3702, "Cannot drop database \"" + dropped + "\" because it is currently in use.");
                     if (_attached.Contains(dropped)) { Exec("DETACH DATABASE " + Q(_server.FindDatabase(dropped))); _attached.Remove(dropped); }
                     _server.DropDatabase(dropped);
                     return;
@@ -640,7 +654,7 @@ namespace SqlServerStandIn
                         type = SqlType.Parse(it ?? "int");
                     }
                     else if (!string.IsNullOrEmpty(decl[i])) type = SqlType.Parse(decl[i]);
-                    if (type == null) rw.Hints.TryGetValue(name, out type);
+                    if (type == null) type = rw.HintFor(name);
                     if (type == null) type = Infer(rows, i);
                     if (name.IndexOfAny(new[] { '(', ' ', '\'', '"' }) >= 0) name = "";
                     cols.Add(new Column { Name = name, Type = type });

@@ -50,10 +50,27 @@ namespace SqlServerStandIn
 
         private readonly Session _s;
         private readonly Ctx _c;
+        private readonly HashSet<string> _opaque = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, int> _aliasDepth = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+        private int _depth;
         private readonly Dictionary<string, string> _varParams = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public readonly List<KeyValuePair<string, object>> Params = new List<KeyValuePair<string, object>>();
         public readonly Dictionary<string, SqlType> Hints = new Dictionary<string, SqlType>(StringComparer.OrdinalIgnoreCase);
+        public readonly Dictionary<string, string> Links = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Type of a result column that has no column of a table behind it: from CAST/CONVERT, COUNT, aggregates.</summary>
+        public SqlType HintFor(string name)
+        {
+            for (int guard = 0; name != null && guard < 10; guard++)
+            {
+                SqlType t;
+                if (_opaque.Contains(name)) return null;
+                if (Hints.TryGetValue(name, out t)) return t;
+                Links.TryGetValue(name, out name);
+            }
+            return null;
+        }
         public string[] InsertTarget;
 
         public Rewriter(Session s, Ctx c)
@@ -122,7 +139,7 @@ namespace SqlServerStandIn
             var o = new List<string>();
             var limits = new List<KeyValuePair<int, string>>();
             var cases = new Stack<SqlType[]>();
-            int depth = 0;
+            int start = _depth, depth = _depth;
             for (int i = a; i < b; i++)
             {
                 Tok k = t[i];
@@ -136,8 +153,8 @@ namespace SqlServerStandIn
                     case TK.Op:
                         switch (k.T)
                         {
-                            case "(": depth++; o.Add("("); continue;
-                            case ")": FlushLimits(o, limits, depth); depth--; o.Add(")"); continue;
+                            case "(": _depth = ++depth; o.Add("("); continue;
+                            case ")": FlushLimits(o, limits, depth); _depth = --depth; o.Add(")"); continue;
                             case "+": o.Add(IsConcat(t, i, a, b) ? "||" : "+"); continue;
                             case "!<": o.Add(">="); continue;
                             case "!>": o.Add("<="); continue;
@@ -198,6 +215,9 @@ namespace SqlServerStandIn
                     case "COLLATE":
                         i++;
                         continue;
+                    case "AS":
+                        if (next != null && next.IsName) Record(next.T, null, null);
+                        break;
                     case "CURRENT_TIMESTAMP":
                         o.Add("tsql_getdate()");
                         continue;
@@ -221,7 +241,15 @@ namespace SqlServerStandIn
                 else o.Add(k.T);
             }
             FlushLimits(o, limits, -1);
+            _depth = start;
             return string.Join(" ", o);
+        }
+
+        private string Sub(List<Tok> t, int a, int b)
+        {
+            _depth++;
+            try { return Rewrite(t, a, b); }
+            finally { _depth--; }
         }
 
         private static void FlushLimits(List<string> o, List<KeyValuePair<int, string>> limits, int depth)
@@ -238,7 +266,22 @@ namespace SqlServerStandIn
         {
             if (i < b && t[i].Is("AS")) i++;
             if (i < b && (t[i].K == TK.Ident || (t[i].K == TK.Word && !NotAlias.Contains(t[i].T) && !t[i].Is("FROM"))))
-                Hints[t[i].T] = type;
+                Record(t[i].T, type, null);
+        }
+
+        /// <summary>What a result column alias stands for: a type, another column's name, or neither; the outermost wins.</summary>
+        private void Record(string alias, SqlType type, string link)
+        {
+            int d;
+            int depth = _depth;
+            if (_aliasDepth.TryGetValue(alias, out d) && d <= depth) return;
+            _aliasDepth[alias] = depth;
+            Hints.Remove(alias);
+            Links.Remove(alias);
+            _opaque.Remove(alias);
+            if (type != null) Hints[alias] = type;
+            else if (link != null) Links[alias] = link;
+            else _opaque.Add(alias);
         }
 
         private string Variable(string name)
@@ -318,6 +361,9 @@ namespace SqlServerStandIn
                 o.Add(Catalog("sys." + parts[0].Substring(3).ToLowerInvariant(), schema, after));
                 return i;
             }
+            string last = parts[parts.Count - 1];
+            Tok alias = after != null && after.Is("AS") && i + 1 < b ? t[i + 1] : after;
+            if (alias != null && alias.K == TK.Ident && !alias.T.Equals(last, StringComparison.OrdinalIgnoreCase)) Record(alias.T, null, last);
             var sb = new StringBuilder();
             if (schema != null && schema != "main") sb.Append(Session.Q(schema)).Append('.');
             sb.Append(string.Join(".", parts.Select(p => p == "*" ? "*" : Session.Q(p))));
@@ -393,8 +439,9 @@ namespace SqlServerStandIn
         {
             string name = t[i].U;
             int open = i + 1, close = Match(t, open);
+
             List<KeyValuePair<int, int>> args = Session.Args(t, open + 1, close);
-            Func<int, string> arg = n => Rewrite(t, args[n].Key, args[n].Value);
+            Func<int, string> arg = n => Sub(t, args[n].Key, args[n].Value);
             Func<int, string> text = n => args[n].Value - args[n].Key == 1 ? t[args[n].Key].T : Session.TokensText(t.GetRange(args[n].Key, args[n].Value - args[n].Key));
             SqlType hint = null;
             string r;
@@ -412,7 +459,7 @@ namespace SqlServerStandIn
                     if (asAt < 0) throw new SqlError(102, "Incorrect syntax near 'CAST'.", 15);
                     string type = Session.TypeText(t, asAt + 1, close);
                     hint = SqlType.Parse(type, 30);
-                    r = "tsql_cast(" + Rewrite(t, open + 1, asAt) + ", " + Session.Lit(type) + ")";
+                    r = "tsql_cast(" + Sub(t, open + 1, asAt) + ", " + Session.Lit(type) + ")";
                     break;
                 }
                 case "CONVERT": case "TRY_CONVERT":
@@ -426,7 +473,7 @@ namespace SqlServerStandIn
                     r = "tsql_datepart(" + Session.Lit(text(0)) + ", " + arg(1) + ")";
                     hint = SqlType.Int;
                     break;
-                case "DATEADD": r = "tsql_dateadd(" + Session.Lit(text(0)) + ", " + arg(1) + ", " + arg(2) + ")"; break;
+                case "DATEADD": r = "tsql_dateadd(" + Session.Lit(text(0)) + ", " + arg(1) + ", " + arg(2) + ")"; hint = SqlType.Parse("datetime"); break;
                 case "DATEDIFF": r = "tsql_datediff(" + Session.Lit(text(0)) + ", " + arg(1) + ", " + arg(2) + ")"; hint = SqlType.Int; break;
                 case "YEAR": case "MONTH": case "DAY": r = "tsql_datepart('" + name + "', " + arg(0) + ")"; hint = SqlType.Int; break;
                 case "SCOPE_IDENTITY": r = Param(_s.LastIdentity); hint = SqlType.Parse("numeric(38,0)"); break;
@@ -465,6 +512,13 @@ namespace SqlServerStandIn
                 case "ERROR_NUMBER": r = Param(_c.LastError != null ? (object)(long)_c.LastError.Number : null); break;
                 case "ERROR_SEVERITY": r = Param(_c.LastError != null ? (object)(long)_c.LastError.Class : null); break;
                 case "ERROR_STATE": r = Param(_c.LastError != null ? (object)1L : null); break;
+                case "SUM": case "MAX": case "MIN": case "AVG":
+                {
+                    SqlType at = args.Count == 1 ? ExpressionType(t, args[0].Key, args[0].Value) : null;
+                    if (at != null && name != "MAX" && name != "MIN" && (at.Tds == 0x68 || (at.Tds == 0x26 && at.Size < 4))) at = SqlType.Int;
+                    if (at != null) Hint(t, close + 1, b, at);
+                    return false;
+                }
                 case "COUNT": case "COUNT_BIG":
                     o.Add("count");
                     Hint(t, close + 1, b, name == "COUNT" ? SqlType.Int : SqlType.Parse("bigint"));
@@ -473,6 +527,7 @@ namespace SqlServerStandIn
                     string mapped;
                     if (!Renamed.TryGetValue(name, out mapped)) return false;
                     o.Add(mapped);
+                    if (mapped.EndsWith("date", StringComparison.Ordinal)) Hint(t, close + 1, b, SqlType.Parse("datetime"));
                     return true;
             }
             o.Add(r);
@@ -483,6 +538,23 @@ namespace SqlServerStandIn
             }
             i = close;
             return true;
+        }
+
+        /// <summary>SQL Server type of a column reference or CAST/CONVERT, where the tokens tell it.</summary>
+        private SqlType ExpressionType(List<Tok> t, int a, int b)
+        {
+            if (a < b && t[a].Is("DISTINCT")) a++;
+            if (b - a >= 2 && t[a].IsOp("(") && Match(t, a) == b - 1) return ExpressionType(t, a + 1, b - 1);
+            if (a < b && (t[a].Is("CAST") || t[a].Is("CONVERT")) && a + 1 < b && t[a + 1].IsOp("("))
+            {
+                int close = Match(t, a + 1);
+                if (t[a].Is("CONVERT")) return SqlType.Parse(Session.TypeText(t, a + 2, NextComma(t, a + 2, close)), 30);
+                for (int j = close - 1; j > a + 1; j--) if (t[j].Is("AS")) return SqlType.Parse(Session.TypeText(t, j + 1, close), 30);
+                return null;
+            }
+            for (int j = a; j < b; j++) if (!(j % 2 == a % 2 ? t[j].IsName : t[j].IsOp("."))) return null;
+            SqlType st;
+            return b > a && _s.ColumnTypes().TryGetValue(t[b - 1].T, out st) ? st : null;
         }
 
         private object ObjectId(string name, string type)
@@ -538,37 +610,79 @@ namespace SqlServerStandIn
 
         // ---- '+' on text ----
 
+        /// <summary>
+        /// '+' concatenates when the operands of its chain (a + b + c at one depth) hold text and none holds a number,
+        /// as far as literals, variables, functions and the catalog's column types tell.
+        /// </summary>
         private bool IsConcat(List<Tok> t, int i, int a, int b)
         {
-            char left = '?', right = '?';
-            int l = i - 1;
-            if (l >= a)
+            var kinds = new List<char>();
+            for (int j = i; j > a && t[j].IsOp("+");)
             {
-                if (t[l].IsOp(")"))
+                int start = OperandStart(t, j - 1, a);
+                kinds.Add(OperandKind(t, start, j));
+                j = start - 1;
+            }
+            for (int j = i; j < b && t[j].IsOp("+");)
+            {
+                int end = OperandEnd(t, j + 1, b);
+                kinds.Add(OperandKind(t, j + 1, end));
+                j = end;
+            }
+            return kinds.Contains('S') && !kinds.Contains('N');
+        }
+
+        private static int OperandStart(List<Tok> t, int j, int a)
+        {
+            if (j < a) return a;
+            if (t[j].IsOp(")"))
+            {
+                int depth = 0;
+                for (; j >= a; j--)
                 {
-                    int depth = 0, p = l;
-                    for (; p >= a; p--)
+                    if (t[j].IsOp(")")) depth++;
+                    else if (t[j].IsOp("(") && --depth == 0) break;
+                }
+                if (j > a && t[j - 1].K == TK.Word) j--;
+                return Math.Max(j, a);
+            }
+            while (j - 2 >= a && t[j - 1].IsOp(".") && t[j - 2].IsName) j -= 2;
+            return j;
+        }
+
+        private static int OperandEnd(List<Tok> t, int j, int b)
+        {
+            if (j >= b) return b;
+            if (t[j].IsOp("-") || t[j].IsOp("+")) j++;
+            if (j < b && t[j].IsOp("(")) return Math.Min(Match(t, j) + 1, b);
+            if (j + 1 < b && t[j].K == TK.Word && t[j + 1].IsOp("(")) return Math.Min(Match(t, j + 1) + 1, b);
+            while (j + 2 < b && t[j].IsName && t[j + 1].IsOp(".")) j += 2;
+            return j + 1;
+        }
+
+        private char OperandKind(List<Tok> t, int a, int b)
+        {
+            if (b <= a) return '?';
+            if (t[a].IsOp("-")) return 'N';
+            if (t[a].IsOp("(") && Match(t, a) == b - 1)
+            {
+                var kinds = new List<char>();
+                int depth = 0, start = a + 1;
+                for (int j = a + 1; j < b - 1; j++)
+                {
+                    if (t[j].IsOp("(")) depth++;
+                    else if (t[j].IsOp(")")) depth--;
+                    else if (depth == 0 && t[j].IsOp("+"))
                     {
-                        if (t[p].IsOp(")")) depth++;
-                        else if (t[p].IsOp("(") && --depth == 0) break;
+                        kinds.Add(OperandKind(t, start, j));
+                        start = j + 1;
                     }
-                    if (p > a && t[p - 1].K == TK.Word) left = FunctionKind(t, p - 1, b);
                 }
-                else left = Kind(t[l]);
+                kinds.Add(OperandKind(t, start, b - 1));
+                return kinds.Contains('N') ? 'N' : kinds.Contains('S') ? 'S' : '?';
             }
-            int r = i + 1;
-            if (r < b)
-            {
-                if (t[r].K == TK.Word && r + 1 < b && t[r + 1].IsOp("(")) right = FunctionKind(t, r, b);
-                else if (t[r].IsOp("-")) right = 'N';
-                else
-                {
-                    while (r + 2 < b && t[r].IsName && t[r + 1].IsOp(".")) r += 2;
-                    right = Kind(t[r]);
-                }
-            }
-            if (left == 'N' || right == 'N') return false;
-            return left == 'S' || right == 'S';
+            if (t[a].K == TK.Word && a + 1 < b && t[a + 1].IsOp("(")) return FunctionKind(t, a, b);
+            return Kind(t[b - 1]);
         }
 
         private char FunctionKind(List<Tok> t, int at, int b)
@@ -586,6 +700,9 @@ namespace SqlServerStandIn
             }
             if (TextFunctions.Contains(f)) return 'S';
             if (NumberFunctions.Contains(f)) return 'N';
+            if (f.Equals("ISNULL", StringComparison.OrdinalIgnoreCase) || f.Equals("COALESCE", StringComparison.OrdinalIgnoreCase) ||
+                f.Equals("MAX", StringComparison.OrdinalIgnoreCase) || f.Equals("MIN", StringComparison.OrdinalIgnoreCase))
+                return OperandKind(t, at + 2, NextComma(t, at + 2, Match(t, at + 1)));
             return '?';
         }
 

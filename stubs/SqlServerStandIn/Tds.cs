@@ -264,6 +264,21 @@ namespace SqlServerStandIn
         public void Result(List<Column> cols, List<object[]> rows)
         {
             FlushPendingDone(true);
+            MemoryStream whole = _out;
+            _out = new MemoryStream();
+            try { ResultTokens(cols, rows); }
+            catch (Exception e)
+            {
+                _out = whole;
+                if (e is SqlError) throw;
+                throw new SqlError(245, "Conversion failed for a value of the result: " + e.Message);
+            }
+            _out.WriteTo(whole);
+            _out = whole;
+        }
+
+        private void ResultTokens(List<Column> cols, List<object[]> rows)
+        {
             _out.WriteByte(0x81);
             WriteUShort((ushort)cols.Count);
             foreach (Column c in cols)
