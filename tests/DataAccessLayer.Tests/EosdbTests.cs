@@ -13,6 +13,7 @@ using Hardware = BRIRARIA.DataAccessLayer.Hardware.Hardware;
 using HardwareGroup = BRIRARIA.DataAccessLayer.Hardware.HardwareGroup;
 using User = BRIRARIA.DataAccessLayer.Hardware.User;
 using ClockRecord = BRIRARIA.DataAccessLayer.Hardware.ClockRecord;
+using TCPIPConnection = BRIRARIA.DataAccessLayer.Hardware.TCPIPConnection;
 
 // Creates EOSDB on the SQL Server stand-in that tests/run starts, the way part 003's DBInstaller does: CREATE DATABASE
 // against master, then the embedded sql.txt of BRIRARIADataAccessLayer as one batch through SqlConnection.
