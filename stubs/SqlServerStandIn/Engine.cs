@@ -133,7 +133,7 @@ namespace SqlServerStandIn
         private readonly HashSet<string> _attached = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private int _tranCount;
         private long _tranId;
-        private bool _noCount;
+        private bool _noCount, _browse;
         private Dictionary<string, SqlType> _columnTypes;
         private long _columnTypesVersion = -1;
 
@@ -636,7 +636,7 @@ namespace SqlServerStandIn
                 var decl = new string[n];
                 for (int i = 0; i < n; i++) decl[i] = r.GetDataTypeName(i);
                 var origins = new string[n][];
-                for (int i = 0; i < n; i++) if (decl[i] == "INTEGER") origins[i] = Origin(r, i);
+                for (int i = 0; i < n; i++) if (decl[i] == "INTEGER" || _browse) origins[i] = Origin(r, i);
                 while (r.Read())
                 {
                     var row = new object[n];
@@ -657,7 +657,14 @@ namespace SqlServerStandIn
                     if (type == null) type = rw.HintFor(name);
                     if (type == null) type = Infer(rows, i);
                     if (name.IndexOfAny(new[] { '(', ' ', '\'', '"' }) >= 0) name = "";
-                    cols.Add(new Column { Name = name, Type = type });
+                    var col = new Column { Name = name, Type = type, Identity = decl[i] == "INTEGER" };
+                    if (_browse && origins[i] != null && origins[i][1] != null)
+                    {
+                        col.Table = origins[i][1];
+                        col.BaseName = origins[i][2];
+                        col.Key = Rows("SELECT 1 FROM pragma_table_info(@a0, @a1) WHERE name = @a2 AND pk > 0", col.Table, origins[i][0] ?? "main", col.BaseName).Count > 0;
+                    }
+                    cols.Add(col);
                 }
             }
             return rows;
@@ -786,6 +793,7 @@ namespace SqlServerStandIn
                 return;
             }
             if (t.Count > 2 && t[1].Is("NOCOUNT")) _noCount = t[2].Is("ON");
+            if (t.Count > 2 && t[1].Is("NO_BROWSETABLE")) _browse = t[2].Is("ON");
         }
 
         private void RaisError(List<Tok> t, Ctx c)

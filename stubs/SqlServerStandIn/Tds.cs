@@ -284,16 +284,48 @@ namespace SqlServerStandIn
             foreach (Column c in cols)
             {
                 WriteInt(c.Type.Name == "timestamp" ? 0x50 : 0);
-                WriteUShort(0x0009);
+                WriteUShort(c.Identity ? (ushort)0x0011 : (ushort)0x0009);
                 WriteTypeInfo(c.Type);
                 byte[] n = BVarChar(c.Name);
                 _out.Write(n, 0, n.Length);
             }
+            if (cols.Exists(c => c.Table != null)) BrowseTokens(cols);
             foreach (object[] row in rows)
             {
                 _out.WriteByte(0xD1);
                 for (int i = 0; i < cols.Count; i++) WriteValue(cols[i].Type, row[i]);
             }
+        }
+
+        /// <summary>TABNAME and COLINFO, which SqlClient reads for CommandBehavior.KeyInfo (IsKey, BaseTableName).</summary>
+        private void BrowseTokens(List<Column> cols)
+        {
+            var tables = new List<string>();
+            foreach (Column c in cols) if (c.Table != null && !tables.Contains(c.Table)) tables.Add(c.Table);
+            var t = new MemoryStream();
+            foreach (string table in tables)
+            {
+                t.WriteByte(1);
+                t.Write(BitConverter.GetBytes((ushort)table.Length), 0, 2);
+                byte[] name = Encoding.Unicode.GetBytes(table);
+                t.Write(name, 0, name.Length);
+            }
+            _out.WriteByte(0xA4);
+            WriteUShort((ushort)t.Length);
+            t.WriteTo(_out);
+            var info = new MemoryStream();
+            for (int i = 0; i < cols.Count; i++)
+            {
+                Column c = cols[i];
+                info.WriteByte((byte)(i + 1));
+                info.WriteByte((byte)(c.Table == null ? 0 : tables.IndexOf(c.Table) + 1));
+                bool different = c.Table != null && c.BaseName != null && c.BaseName != c.Name;
+                info.WriteByte((byte)((c.Table == null ? 0x04 : 0) | (c.Key ? 0x08 : 0) | (different ? 0x20 : 0)));
+                if (different) { byte[] n = BVarChar(c.BaseName); info.Write(n, 0, n.Length); }
+            }
+            _out.WriteByte(0xA5);
+            WriteUShort((ushort)info.Length);
+            info.WriteTo(_out);
         }
 
         public void Done(ushort curCmd, long count, bool hasCount, bool error)

@@ -113,6 +113,8 @@ namespace SqlServerStandIn
     {
         public string Name;
         public SqlType Type;
+        public string Table, BaseName; // for browse mode (CommandBehavior.KeyInfo): where the column comes from
+        public bool Key, Identity;
     }
 
     internal static class Values
