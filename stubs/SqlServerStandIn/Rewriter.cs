@@ -234,7 +234,7 @@ namespace SqlServerStandIn
                         }
                         break;
                     case "SYSOBJECTS": case "SYSINDEXES": case "SYSCOLUMNS": case "SYSDATABASES":
-                        o.Add(Catalog("sys." + k.T.Substring(3), "main", next));
+                        o.Add(Catalog("sys." + k.T.ToLowerInvariant(), "main", next));
                         continue;
                 }
                 if (k.T.StartsWith("#", StringComparison.Ordinal)) o.Add(Session.Q(k.T));
@@ -358,7 +358,7 @@ namespace SqlServerStandIn
                 (parts[0].Equals("sysobjects", StringComparison.OrdinalIgnoreCase) || parts[0].Equals("sysindexes", StringComparison.OrdinalIgnoreCase) ||
                  parts[0].Equals("syscolumns", StringComparison.OrdinalIgnoreCase)))
             {
-                o.Add(Catalog("sys." + parts[0].Substring(3).ToLowerInvariant(), schema, after));
+                o.Add(Catalog("sys." + parts[0].ToLowerInvariant(), schema, after));
                 return i;
             }
             string last = parts[parts.Count - 1];
@@ -378,10 +378,11 @@ namespace SqlServerStandIn
             string objects = "SELECT m.name COLLATE NOCASE AS name, tsql_objid(m.name) AS object_id, CASE m.type WHEN 'view' THEN 'V' ELSE 'U' END AS type, " +
                              "CASE m.type WHEN 'view' THEN 'VIEW' ELSE 'USER_TABLE' END AS type_desc, 1 AS schema_id, 0 AS parent_object_id, 0 AS is_ms_shipped " +
                              "FROM " + s + ".sqlite_master m WHERE m.type IN ('table','view')" + hide +
-                             " UNION ALL SELECT m.name, tsql_objid(m.name), 'P', 'SQL_STORED_PROCEDURE', 1, 0, 0 FROM " + s + ".__procs m";
-            string typeOf = "coalesce(i.type, p.type)";
-            string columns = "FROM " + s + ".sqlite_master m JOIN pragma_table_info(m.name, '" + schema + "') p LEFT JOIN " + s +
-                             ".__identity i ON i.tbl = m.name AND i.col = p.name WHERE m.type IN ('table','view')" + hide;
+                             (schema == "temp" ? "" : " UNION ALL SELECT m.name, tsql_objid(m.name), 'P', 'SQL_STORED_PROCEDURE', 1, 0, 0 FROM " + s + ".__procs m");
+            string typeOf = schema == "temp" ? "p.type" : "coalesce(i.type, p.type)";
+            string columns = "FROM " + s + ".sqlite_master m JOIN pragma_table_info(m.name, '" + schema + "') p " +
+                             (schema == "temp" ? "" : "LEFT JOIN " + s + ".__identity i ON i.tbl = m.name AND i.col = p.name ") +
+                             "WHERE m.type IN ('table','view')" + hide;
             string sql;
             switch (view)
             {
@@ -406,7 +407,7 @@ namespace SqlServerStandIn
                 case "sys.tables": sql = "SELECT * FROM (" + objects + ") WHERE type = 'U'"; break;
                 case "sys.views": sql = "SELECT * FROM (" + objects + ") WHERE type = 'V'"; break;
                 case "sys.procedures": sql = "SELECT * FROM (" + objects + ") WHERE type = 'P'"; break;
-                case "sys.sysobjects": case "sys.objects_compat":
+                case "sys.sysobjects":
                     sql = "SELECT name, object_id AS id, type AS xtype, type, 0 AS uid, 0 AS parent_obj FROM (" + objects + ")";
                     break;
                 case "sys.indexes": case "sys.sysindexes":
@@ -416,7 +417,7 @@ namespace SqlServerStandIn
                     break;
                 case "sys.columns": case "sys.syscolumns":
                     sql = "SELECT tsql_objid(m.name) AS object_id, tsql_objid(m.name) AS id, p.name COLLATE NOCASE AS name, p.cid + 1 AS column_id, " +
-                          "1 - p.\"notnull\" AS is_nullable, i.col IS NOT NULL AS is_identity, tsql_typeinfo(" + typeOf + ", 1) AS max_length " + columns;
+                          "1 - p.\"notnull\" AS is_nullable, " + (schema == "temp" ? "0" : "i.col IS NOT NULL") + " AS is_identity, tsql_typeinfo(" + typeOf + ", 1) AS max_length " + columns;
                     break;
                 case "sys.databases": case "sys.sysdatabases":
                     sql = string.Join(" UNION ALL ", _s.Server.Databases().Select(d => "SELECT " + Session.Lit(d) + " COLLATE NOCASE AS name, " +
@@ -507,7 +508,15 @@ namespace SqlServerStandIn
                     break;
                 case "HOST_NAME": r = Session.Lit(Environment.MachineName); break;
                 case "APP_NAME": r = "''"; break;
-                case "SERVERPROPERTY": r = "NULL"; break;
+                case "SERVERPROPERTY":
+                {
+                    string property = (Values.ToText(_s.Eval(t, args[0].Key, args[0].Value, _c)) ?? "").ToLowerInvariant();
+                    object v = property == "engineedition" ? 3L : property == "productversion" ? "11.0.7001.0" : property == "productlevel" ? "RTM" :
+                        property == "edition" ? "Developer Edition (64-bit)" : property == "collation" ? "Arabic_CI_AS" : property == "isintegratedsecurityonly" ? 0L :
+                        property == "machinename" || property == "servername" ? Environment.MachineName : (object)null;
+                    r = Param(v);
+                    break;
+                }
                 case "ERROR_MESSAGE": r = Param(_c.LastError != null ? _c.LastError.Message : null); break;
                 case "ERROR_NUMBER": r = Param(_c.LastError != null ? (object)(long)_c.LastError.Number : null); break;
                 case "ERROR_SEVERITY": r = Param(_c.LastError != null ? (object)(long)_c.LastError.Class : null); break;

@@ -247,7 +247,12 @@ namespace SqlServerStandIn
                         if (s.Equals("false", StringComparison.OrdinalIgnoreCase)) return 0L;
                     }
                     return ToDouble(v) != 0 ? 1L : 0L;
-                case 0x6D: return ToDouble(v);
+                case 0x6D:
+                    DateTime when;
+                    double number;
+                    if (v is string && !double.TryParse((string)v, NumberStyles.Float, CultureInfo.InvariantCulture, out number) && TryDate((string)v, out when))
+                        return (when - new DateTime(1900, 1, 1)).TotalDays;
+                    return ToDouble(v);
                 case 0x6E: case 0x6A:
                     decimal dec = Math.Round(ToDecimal(v), t.Tds == 0x6E ? 4 : t.Scale, MidpointRounding.AwayFromZero);
                     return ToSqlite(dec);
