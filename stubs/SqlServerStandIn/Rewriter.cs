@@ -87,6 +87,20 @@ namespace SqlServerStandIn
                 int i = t.Count > 1 && t[1].Is("INTO") ? 2 : 1;
                 string[] name = ObjectName(t, ref i);
                 if (name != null) InsertTarget = new[] { _s.Schema(name[0]), name[1] };
+                if (name != null && i < t.Count && t[i].IsOp("("))
+                {
+                    // INSERT INTO t (a, b) VALUES ('...', ...): a date literal goes into a date column in the stored form
+                    List<KeyValuePair<int, int>> cols = Session.Args(t, i + 1, Match(t, i));
+                    int v = Match(t, i) + 1;
+                    while (v + 1 < t.Count && (t[v].Is("VALUES") || t[v].IsOp(",")) && t[v + 1].IsOp("("))
+                    {
+                        int close = Match(t, v + 1);
+                        List<KeyValuePair<int, int>> vals = Session.Args(t, v + 2, close);
+                        for (int k = 0; k < vals.Count && k < cols.Count; k++)
+                            if (vals[k].Value - vals[k].Key == 1 && t[vals[k].Key].K == TK.Str) _dateLiterals[vals[k].Key] = t[cols[k].Key].T;
+                        v = close + 1;
+                    }
+                }
             }
             return Rewrite(t, 0, t.Count);
         }
@@ -146,7 +160,7 @@ namespace SqlServerStandIn
                 Tok next = i + 1 < b ? t[i + 1] : null;
                 switch (k.K)
                 {
-                    case TK.Str: o.Add("'" + k.T.Replace("'", "''") + "'"); continue;
+                    case TK.Str: o.Add("'" + DateLiteral(t, i, a, b).Replace("'", "''") + "'"); continue;
                     case TK.Num: o.Add(k.T); continue;
                     case TK.Bin: o.Add("X'" + (k.T.Length % 2 == 1 ? "0" : "") + k.T + "'"); continue;
                     case TK.Var: o.Add(Variable(k.T)); continue;
@@ -243,6 +257,36 @@ namespace SqlServerStandIn
             FlushLimits(o, limits, -1);
             _depth = start;
             return string.Join(" ", o);
+        }
+
+        private readonly Dictionary<int, string> _dateLiterals = new Dictionary<int, string>();
+        private static readonly HashSet<string> Comparisons = new HashSet<string> { "=", "<>", "!=", "<", ">", "<=", ">=" };
+
+        /// <summary>
+        /// A string literal compared with, assigned or inserted into a date column takes the form dates are stored in
+        /// (SQL Server converts it to the column's type), so that it compares as the date it names.
+        /// </summary>
+        private string DateLiteral(List<Tok> t, int i, int a, int b)
+        {
+            string column;
+            if (!_dateLiterals.TryGetValue(i, out column))
+            {
+                Func<int, string> name = j => j >= a && j < b && t[j].IsName ? t[j].T : null;
+                if (i - 2 >= a && t[i - 1].K == TK.Op && Comparisons.Contains(t[i - 1].T)) column = name(i - 2);
+                else if (i + 2 < b && t[i + 1].K == TK.Op && Comparisons.Contains(t[i + 1].T))
+                {
+                    int j = i + 2;
+                    while (j + 2 < b && t[j].IsName && t[j + 1].IsOp(".")) j += 2;
+                    column = name(j);
+                }
+                else if (i - 2 >= a && t[i - 1].Is("BETWEEN")) column = name(i - 2);
+                else if (i - 4 >= a && t[i - 1].Is("AND") && t[i - 3].Is("BETWEEN")) column = name(i - 4);
+            }
+            SqlType type;
+            DateTime d;
+            if (column == null || !_s.ColumnTypes().TryGetValue(column, out type) || !type.IsDate || type.Tds == 0x29 || !Values.TryDate(t[i].T, out d))
+                return t[i].T;
+            return type.Tds == 0x28 ? d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : Values.Canonical(d);
         }
 
         private string Sub(List<Tok> t, int a, int b)
