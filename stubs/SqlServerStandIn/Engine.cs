@@ -316,13 +316,13 @@ namespace SqlServerStandIn
                     if (!vars.TryGetValue(a.Key, out v)) vars[a.Key] = v = new Var { Type = SqlType.Parse(a.Value.Type) };
                     v.V = Values.ToSqlite(a.Value.V);
                 }
-                ExecuteBatch(Values.ToText(args[0].Value.V), vars, sink);
+                Scoped(() => ExecuteBatch(Values.ToText(args[0].Value.V), vars, sink));
                 return;
             }
             var c = new Ctx { Sink = sink };
             try
             {
-                CallProcedure(proc, args.Select(a => new KeyValuePair<string, object>(a.Key, a.Value.V)).ToList(), c);
+                Scoped(() => CallProcedure(proc, args.Select(a => new KeyValuePair<string, object>(a.Key, a.Value.V)).ToList(), c));
             }
             catch (SqlError e) { Report(e, c, "EXEC " + proc); }
         }
@@ -812,6 +812,14 @@ namespace SqlServerStandIn
             else throw new SqlError(50000, msg, (byte)severity);
         }
 
+        /// <summary>SET options made inside a procedure or dynamic SQL end with it, as on SQL Server.</summary>
+        private void Scoped(Action a)
+        {
+            bool noCount = _noCount;
+            try { a(); }
+            finally { _noCount = noCount; }
+        }
+
         public static List<KeyValuePair<int, int>> Args(List<Tok> t, int a, int b)
         {
             var list = new List<KeyValuePair<int, int>>();
@@ -832,7 +840,8 @@ namespace SqlServerStandIn
             if (i < t.Count && t[i].IsOp("("))
             {
                 int m = Rewriter.Match(t, i);
-                ExecuteBatch(Values.ToText(Eval(t, i + 1, m, c)) ?? "", null, c.Sink);
+                string text = Values.ToText(Eval(t, i + 1, m, c)) ?? "";
+                Scoped(() => ExecuteBatch(text, null, c.Sink));
                 return;
             }
             string retVar = null;
@@ -859,10 +868,11 @@ namespace SqlServerStandIn
                     foreach (KeyValuePair<string, SqlType> p in ParamDeclarations((string)args[1].Value)) vars[p.Key] = new Var { Type = p.Value };
                 foreach (KeyValuePair<string, object> a in args.Skip(2).Where(a => a.Key != null))
                     vars[a.Key] = new Var { Type = vars.ContainsKey(a.Key) ? vars[a.Key].Type : null, V = Values.ToSqlite(a.Value) };
-                ExecuteBatch(Values.ToText(args[0].Value) ?? "", vars, c.Sink);
+                Scoped(() => ExecuteBatch(Values.ToText(args[0].Value) ?? "", vars, c.Sink));
                 return;
             }
-            int ret = CallProcedure(proc, args, c);
+            int ret = 0;
+            Scoped(() => ret = CallProcedure(proc, args, c));
             if (retVar != null) Assign(retVar, (long)ret, c);
         }
 
