@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Concurrent;
+using BRIRARIA.Utils.Service;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using BRIRARIA.DataAccessLayer.Hardware;
 using BRIRARIA.Hardware.WinService;
@@ -14,6 +16,7 @@ using ClockStandIn;
 using Microsoft.Win32;
 using Xunit;
 using Hardware = BRIRARIA.DataAccessLayer.Hardware.Hardware;
+using User = BRIRARIA.DataAccessLayer.Hardware.User;
 using HardwareReadSchedule = BRIRARIA.DataAccessLayer.Hardware.HardwareReadSchedule;
 using TCPIPConnection = BRIRARIA.DataAccessLayer.Hardware.TCPIPConnection;
 
@@ -54,6 +57,7 @@ public class ServiceFixture : IDisposable
             db.SubmitChanges();
             PolledId = AddClock(db, group, "Polled", Clock.Port, null);
             UnreachableId = AddClock(db, group, "Unreachable", FreePort(), null);
+            db.Users.InsertOnSubmit(new User { UserName = "monitor", UserPassword = "secret", UserType = UserType.ServiceAdministrator, IsActive = true, MultiServiceSettingId = 1, LastLoginDateTime = DateTime.Now });
             NotDueId = AddClock(db, group, "NotDue", Clock.Port,
                 new HardwareReadSchedule { ScheduleName = "Daily", ScheduleType = ScheduleType.Daily, StartTime = "00:00", Duration = "23:59",
                     UntilComplete = true, Data1 = 127, LastRunDateTime = DateTime.Now });
@@ -186,5 +190,54 @@ public class HardwareServiceTests : IClassFixture<ServiceFixture>
         ServiceFixture.WaitFor(() => _fixture.Service.HardwareThreads.Count, n => n >= 2);
 
         Assert.DoesNotContain(_fixture.Service.HardwareThreads, t => t.HardwareId == _fixture.NotDueId);
+    }
+
+    [Fact]
+    public void MonitorLogsInGetsTheHardwareListAndIsToldAClocksTime()
+    {
+        ServiceFixture.WaitFor(() => _fixture.Service.HardwareThreads.FirstOrDefault(t => t.HardwareId == _fixture.PolledId)?.ReadyToStart, r => r == true);
+        using (var client = new TcpClient("127.0.0.1", _fixture.ServicePort))
+        {
+            var stream = client.GetStream();
+            stream.ReadTimeout = 20000;
+            var encoding = Encoding.GetEncoding(1252);
+            var buffer = new StringBuilder();
+            Action<SocketRecord> send = record =>
+            {
+                var bytes = encoding.GetBytes("<BOF>\n" + record + "<EOF>\n");
+                stream.Write(bytes, 0, bytes.Length);
+            };
+            Func<SocketRecordType, SocketRecord> next = type =>
+            {
+                while (true)
+                {
+                    var text = buffer.ToString();
+                    var end = text.IndexOf("<EOF>\n", StringComparison.Ordinal);
+                    if (end < 0)
+                    {
+                        var bytes = new byte[4096];
+                        buffer.Append(encoding.GetString(bytes, 0, stream.Read(bytes, 0, bytes.Length)));
+                        continue;
+                    }
+                    buffer.Remove(0, end + 6);
+                    var record = SocketRecord.Pars(text.Substring(0, end).Replace("<BOF>\n", string.Empty));
+                    if (record.SocketRecordType == type)
+                        return record;
+                }
+            };
+            var cipher = Briraria.LockAdaptor.Common.Crypto.RijndaelEncrypt("BRIRARIAWinService", "monitor");
+
+            send(new SocketRecord { SocketRecordType = SocketRecordType.Login, Data = new UserLoginRecord { UserName = "monitor", UserPass = "secret" }.ToString() });
+            Assert.Equal("OK", next(SocketRecordType.Login).Data);
+
+            send(new SocketRecord { SocketRecordType = SocketRecordType.GetHardwares, CipherData = cipher });
+            Assert.Contains("Polled", next(SocketRecordType.GetHardwares).Data);
+
+            send(new SocketRecord { SocketRecordType = SocketRecordType.GetDateTime, CipherData = cipher, Data = new HardwareDataRecord { HardwareId = _fixture.PolledId }.ToString() });
+            HardwareDataRecord state = null;
+            while (state?.HardwareState != HardwareState.GetDateTime)
+                Assert.True(HardwareDataRecord.TryPars(next(SocketRecordType.HardwareDataRecord).Data, out state));
+            Assert.InRange((state.DateTime - DateTime.Now).Duration(), TimeSpan.Zero, TimeSpan.FromMinutes(1));
+        }
     }
 }
