@@ -92,6 +92,9 @@ namespace BRIRARIA.Hardware.WinService
 
             if (added)
             {
+                // the state changes of a clock in a group made after the start read the group's WinKart data
+                if (HardwareThreads.Any(ht => !_hardwareGroupsWinkart.ContainsKey(ht.HardwareGroupId)))
+                    RefreshWinKart();
                 StartHardwareThreads();
                 CompleteStartingHardwareThreads();
             }
