@@ -580,10 +580,13 @@ namespace BRIRARIA.Hardware.WinService
             }
         }
 
+        private static readonly string[] StFaceZModels = { "STFACE120", "STFACE130", "STFACE160", "STFACE190" };
+
+        private string NormalizedModel => Common.TrimAll(HardwareModel ?? string.Empty, new List<string> { " ", "-", "_" }, true);
+
         private bool HasStFaceZModels()
         {
-            var model = Common.TrimAll(HardwareModel ?? string.Empty, new List<string> { " ", "-", "_" }, true);
-            return new[] { "STFACE120", "STFACE130", "STFACE160", "STFACE190" }.Any(model.Contains);
+            return StFaceZModels.Any(NormalizedModel.Contains);
         }
 
         #region Serials permitted by the licence
@@ -605,7 +608,7 @@ namespace BRIRARIA.Hardware.WinService
 
         private UnauthorizedAccessException CheckStFaces_120_160_Serials()
         {
-            return CheckSerials(new[] { "STFACE120", "STFACE130", "STFACE160", "STFACE190" }, _hasDumpFace_120_160,
+            return CheckSerials(StFaceZModels, _hasDumpFace_120_160,
                 ApplicationLock.StFace_120_160_ValidSerials);
         }
 
@@ -615,7 +618,7 @@ namespace BRIRARIA.Hardware.WinService
         /// </summary>
         private UnauthorizedAccessException CheckSerials(string[] models, bool hasPermission, List<string> validSerials)
         {
-            var model = Common.TrimAll(HardwareModel ?? string.Empty, new List<string> { " ", "-", "_" }, true);
+            var model = NormalizedModel;
             if (!models.Any(model.Contains))
                 return null;
             if (!hasPermission)
