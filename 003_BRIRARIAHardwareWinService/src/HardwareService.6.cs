@@ -171,7 +171,7 @@ namespace BRIRARIA.Hardware.WinService
 
         private string GetStartupPath()
         {
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6);
+            return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         }
 
         private string GetALLCustomerItems()

@@ -233,6 +233,8 @@ namespace BRIRARIA.Utils
             catch (Exception error)
             {
                 errMessage = ServiceName + " windows service , " + error.Message;
+                // no WMI (Mono): the running service's own exe
+                exePath = Path.ChangeExtension(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile, null);
             }
             return exePath;
         }

@@ -1,8 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
 namespace BRIRARIA.Hardware.WinService.Properties
 {
     /// <summary>
     /// The service's user-scoped settings (app.config, userSettings).
     /// </summary>
+    [System.Configuration.SettingsProvider(typeof(UserSettingsProvider))]
     internal sealed class Settings : System.Configuration.ApplicationSettingsBase
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
@@ -149,6 +158,51 @@ namespace BRIRARIA.Hardware.WinService.Properties
         {
             get { return (int)this["LockServerPort"]; }
             set { this["LockServerPort"] = value; }
+        }
+    }
+
+    /// <summary>
+    /// Reads and saves the settings as .NET's LocalFileSettingsProvider does: the exe config's userSettings are the
+    /// starting values, what Save() wrote (user.config) comes over them. Mono's provider hides the exe config's values
+    /// behind the defaults and saves nothing.
+    /// </summary>
+    internal sealed class UserSettingsProvider : SettingsProvider
+    {
+        private static readonly string UserConfig = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BRIRARIAHardwareWinService", "user.config");
+
+        public override string ApplicationName { get; set; }
+
+        public override void Initialize(string name, NameValueCollection config)
+        {
+            base.Initialize(name ?? nameof(UserSettingsProvider), config);
+        }
+
+        public override SettingsPropertyValueCollection GetPropertyValues(SettingsContext context,
+            SettingsPropertyCollection properties)
+        {
+            var section = ConfigurationManager.GetSection("userSettings/" + typeof(Settings).FullName) as ClientSettingsSection;
+            var saved = File.Exists(UserConfig)
+                ? XDocument.Load(UserConfig).Root.Elements("setting").ToDictionary(e => (string)e.Attribute("name"), e => e.Value)
+                : new Dictionary<string, string>();
+            var values = new SettingsPropertyValueCollection();
+            foreach (SettingsProperty property in properties)
+            {
+                var value = new SettingsPropertyValue(property);
+                var element = section?.Settings.Get(property.Name);
+                if (saved.TryGetValue(property.Name, out var text) || element != null)
+                    value.SerializedValue = text ?? element.Value.ValueXml.InnerText;
+                value.IsDirty = false;
+                values.Add(value);
+            }
+            return values;
+        }
+
+        public override void SetPropertyValues(SettingsContext context, SettingsPropertyValueCollection values)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(UserConfig));
+            new XElement("settings", values.Cast<SettingsPropertyValue>().Select(v =>
+                new XElement("setting", new XAttribute("name", v.Name), v.SerializedValue))).Save(UserConfig);
         }
     }
 }
