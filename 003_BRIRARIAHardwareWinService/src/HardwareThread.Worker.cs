@@ -188,7 +188,10 @@ namespace BRIRARIA.Hardware.WinService
         {
             LastError = ex.Message;
             if (_lastErrorType != ex.GetType() || ++_errorCount == 1)
+            {
                 LogHardwareThread("Error : " + ex.Message);
+                ChangeState(HardwareStateType.Error, ex.Message);
+            }
             _lastErrorType = ex.GetType();
             _disconnected = true;
             _sleepTime = MaxSleepTime;
@@ -231,7 +234,6 @@ namespace BRIRARIA.Hardware.WinService
                     case HardwareJobKind.SendValidWinKarts:
                         if (_myClock != null)
                             _myClock.SendValidCards((List<string>)job.Data);
-                        ChangeState(HardwareStateType.SendValidCardsList, ((List<string>)job.Data).Count.ToString());
                         break;
                     case HardwareJobKind.ActivateAutoRecovery:
                         _autoRecovery = true;

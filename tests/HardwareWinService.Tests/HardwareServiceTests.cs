@@ -107,47 +107,15 @@ public class HardwareServiceTests : IClassFixture<PolledClocksFixture>
     public void MonitorLogsInGetsTheHardwareListAndIsToldAClocksTime()
     {
         ServiceFixture.WaitFor(() => _fixture.Service.HardwareThreads.FirstOrDefault(t => t.HardwareId == _fixture.PolledId)?.ReadyToStart, r => r == true);
-        using (var client = new TcpClient("127.0.0.1", _fixture.ServicePort))
+        using (var monitor = new MonitorClient(_fixture.ServicePort, "monitor", "secret"))
         {
-            var stream = client.GetStream();
-            stream.ReadTimeout = 20000;
-            var encoding = Encoding.GetEncoding(1252);
-            var buffer = new StringBuilder();
-            Action<SocketRecord> send = record =>
-            {
-                var bytes = encoding.GetBytes("<BOF>\n" + record + "<EOF>\n");
-                stream.Write(bytes, 0, bytes.Length);
-            };
-            Func<SocketRecordType, SocketRecord> next = type =>
-            {
-                while (true)
-                {
-                    var text = buffer.ToString();
-                    var end = text.IndexOf("<EOF>\n", StringComparison.Ordinal);
-                    if (end < 0)
-                    {
-                        var bytes = new byte[4096];
-                        buffer.Append(encoding.GetString(bytes, 0, stream.Read(bytes, 0, bytes.Length)));
-                        continue;
-                    }
-                    buffer.Remove(0, end + 6);
-                    var record = SocketRecord.Pars(text.Substring(0, end).Replace("<BOF>\n", string.Empty));
-                    if (record.SocketRecordType == type)
-                        return record;
-                }
-            };
-            var cipher = Briraria.LockAdaptor.Common.Crypto.RijndaelEncrypt("BRIRARIAWinService", "monitor");
+            monitor.Send(new SocketRecord { SocketRecordType = SocketRecordType.GetHardwares, CipherData = monitor.Cipher });
+            Assert.Contains("Polled", monitor.Next(SocketRecordType.GetHardwares).Data);
 
-            send(new SocketRecord { SocketRecordType = SocketRecordType.Login, Data = new UserLoginRecord { UserName = "monitor", UserPass = "secret" }.ToString() });
-            Assert.Equal("OK", next(SocketRecordType.Login).Data);
-
-            send(new SocketRecord { SocketRecordType = SocketRecordType.GetHardwares, CipherData = cipher });
-            Assert.Contains("Polled", next(SocketRecordType.GetHardwares).Data);
-
-            send(new SocketRecord { SocketRecordType = SocketRecordType.GetDateTime, CipherData = cipher, Data = new HardwareDataRecord { HardwareId = _fixture.PolledId }.ToString() });
+            monitor.Send(new SocketRecord { SocketRecordType = SocketRecordType.GetDateTime, CipherData = monitor.Cipher, Data = new HardwareDataRecord { HardwareId = _fixture.PolledId }.ToString() });
             HardwareDataRecord state = null;
             while (state?.HardwareState != HardwareState.GetDateTime)
-                Assert.True(HardwareDataRecord.TryPars(next(SocketRecordType.HardwareDataRecord).Data, out state));
+                Assert.True(HardwareDataRecord.TryPars(monitor.Next(SocketRecordType.HardwareDataRecord).Data, out state));
             Assert.InRange((state.DateTime - DateTime.Now).Duration(), TimeSpan.Zero, TimeSpan.FromMinutes(1));
         }
     }

@@ -564,7 +564,7 @@ namespace Briraria.LockAdaptor.Controls
                     }
 
                     bofIndex = data.IndexOf(DataPacketEndStr);
-                    if (bofIndex > -1)
+                    while (bofIndex > -1)
                     {
                         var completeMessage = data.Substring(0, bofIndex + DataPacketEndStr.Length);
                         data = data.Remove(0, bofIndex + DataPacketEndStr.Length);
@@ -575,6 +575,7 @@ namespace Briraria.LockAdaptor.Controls
 
                         var ReceivedEventArgs = new ReceiveTextEventArgs(clientSocket.SocketId, clientSocket.RemoteEndPoint, completeMessage);
                         _asyncOp.Post(_onReceiveTextDelegate, ReceivedEventArgs);
+                        bofIndex = data.IndexOf(DataPacketEndStr);
                     }
                 }
                 else
@@ -628,7 +629,7 @@ namespace Briraria.LockAdaptor.Controls
                     }
 
                     bofIndex = data.IndexOf(DataPacketEndStr);
-                    if (bofIndex > -1)
+                    while (bofIndex > -1)
                     {
                         var completeMessage = data.Substring(0, bofIndex + DataPacketEndStr.Length);
                         data = data.Remove(0, bofIndex + DataPacketEndStr.Length);
@@ -638,6 +639,7 @@ namespace Briraria.LockAdaptor.Controls
 
                         var ReceivedEventArgs = new ReceiveTextEventArgs(clientSocket.SocketId, clientSocket.RemoteEndPoint, (!string.IsNullOrEmpty(sessionId) ? completeMessage + "<>" + sessionId : completeMessage));
                         _asyncOp.Post(_onReceiveTextDelegate, ReceivedEventArgs);
+                        bofIndex = data.IndexOf(DataPacketEndStr);
                     }
 
                     clientSocket.Socket.BeginReceive(clientSocket.Buffer, 0, clientSocket.Buffer.Length, SocketFlags.None, ReadCallback, clientSocket);
