@@ -1,7 +1,7 @@
+using System;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
-using BRIRARIA.DataAccessLayer.Hardware;
 using BRIRARIA.Hardware.WinService;
 using Microsoft.Win32;
 using Xunit;
@@ -13,6 +13,7 @@ public class DBInstallerTests
     [Fact]
     public void InstallUtil_CreatesEosdbAndStoresItsConnectionStringEncrypted()
     {
+        SqlConnection.ClearAllPools(); // the connections an earlier test class left in the pool keep EOSDB in use
         ServiceFixture.Execute(ServiceFixture.Eosdb.Replace("EOSDB", "master"), "IF DB_ID('EOSDB') IS NOT NULL DROP DATABASE EOSDB");
         Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\BRIRARIA\SybeRex", false);
         var filled = false;
@@ -40,7 +41,11 @@ public class DBInstallerTests
         Assert.Equal(0, exitCode);
         var stored = (string)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\BRIRARIA\SybeRex").GetValue("DBConnectionString");
         Assert.Equal(ServiceFixture.Eosdb, Briraria.LockAdaptor.Common.Crypto.RijndaelDecrypt(stored, "SybeRex"));
-        using (var db = new EOSDB(ServiceFixture.Eosdb))
-            Assert.Single(db.ApplicationSettings);
+        using (var connection = new SqlConnection(ServiceFixture.Eosdb))
+        {
+            var command = new SqlCommand("SELECT COUNT(*) FROM Settings", connection); // the row that sql.txt inserts
+            connection.Open();
+            Assert.Equal(1, Convert.ToInt32(command.ExecuteScalar()));
+        }
     }
 }

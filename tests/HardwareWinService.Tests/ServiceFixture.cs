@@ -36,6 +36,7 @@ public abstract class ServiceFixture : IDisposable
 
     protected ServiceFixture()
     {
+        SqlConnection.ClearAllPools(); // the pooled connections of an earlier fixture's service would keep EOSDB in use
         Execute(Eosdb.Replace("EOSDB", "master"), "IF DB_ID('EOSDB') IS NOT NULL DROP DATABASE EOSDB");
         Execute(Eosdb.Replace("EOSDB", "master"), "Create Database EOSDB Collate ARABIC_CI_AS ");
         var script = Assembly.Load("BRIRARIADataAccessLayer").GetManifestResourceStream("BRIRARIA.DataAccessLayer.Hardware.sql.txt");
