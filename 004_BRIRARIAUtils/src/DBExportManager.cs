@@ -1398,7 +1398,7 @@ namespace BRIRARIA.Utils
                         }
                     case ConnectionType.Oracle:
                         {
-                            ((OracleCommand)command).Parameters.AddWithValue(exportField.DbField.Name, exportField.GetValue(hardwareId, hardwareCode, clockRecord));
+                            ((OracleCommand)command).Parameters.Add(new OracleParameter(exportField.DbField.Name, exportField.GetValue(hardwareId, hardwareCode, clockRecord)));
                             break;
                         }
                 }
@@ -1672,10 +1672,10 @@ namespace BRIRARIA.Utils
                         }
                     case ConnectionType.Oracle:
                         {
-                            ((OracleCommand)command).Parameters.AddWithValue(picField.DbField.Name, picField.GetValue(-1, -1, clockRecord));
-                            ((OracleCommand)command).Parameters.AddWithValue(cardNumberField.DbField.Name, cardNumberField.GetValue(-1, -1, clockRecord));
-                            ((OracleCommand)command).Parameters.AddWithValue(inOutTimeField.DbField.Name, inOutTimeField.GetValue(-1, -1, clockRecord));
-                            ((OracleCommand)command).Parameters.AddWithValue(inOutDateField.DbField.Name, inOutDateField.GetValue(-1, -1, clockRecord));
+                            ((OracleCommand)command).Parameters.Add(new OracleParameter(picField.DbField.Name, picField.GetValue(-1, -1, clockRecord)));
+                            ((OracleCommand)command).Parameters.Add(new OracleParameter(cardNumberField.DbField.Name, cardNumberField.GetValue(-1, -1, clockRecord)));
+                            ((OracleCommand)command).Parameters.Add(new OracleParameter(inOutTimeField.DbField.Name, inOutTimeField.GetValue(-1, -1, clockRecord)));
+                            ((OracleCommand)command).Parameters.Add(new OracleParameter(inOutDateField.DbField.Name, inOutDateField.GetValue(-1, -1, clockRecord)));
                             break;
                         }
                 }
