@@ -364,7 +364,6 @@ namespace BRIRARIA.Hardware.WinService
                 return true;
             }
 
-            int clockRecordId;
             try
             {
                 using (var brirariaService = EntityContextModel.CreateBrirariaServiceModel(_connectionString))
@@ -387,7 +386,6 @@ namespace BRIRARIA.Hardware.WinService
                     };
                     brirariaService.ClockRecord.AddObject(row);
                     brirariaService.SaveChanges();
-                    clockRecordId = row.ClockRecordId;
                 }
             }
             catch (Exception ex)
@@ -405,7 +403,7 @@ namespace BRIRARIA.Hardware.WinService
 
             _lastDumpedRecord = clockRecord as FaceIdRecord ?? new FaceIdRecord { ID = clockRecord.ID, DateTime = clockRecord.DateTime, IOType = clockRecord.IOType };
             LastStFaceZDumpedRecordItem = $"{clockRecord.ID}-{clockRecord.DateTime:yyyy/MM/dd HH:mm:ss}";
-            ChangeState(HardwareStateType.GetRecord, new RecordData { Record = clockRecord, Result = clockRecordId.ToString() });
+            ChangeState(HardwareStateType.GetRecord, new RecordData { Record = clockRecord, Result = winKartResult });
             return true;
         }
 
@@ -494,7 +492,7 @@ namespace BRIRARIA.Hardware.WinService
             {
                 try
                 {
-                    _dbExportManager = new DBExportManager { HardwareGroupsId = HardwareGroupId, IsValidPersonMethodType = IsValidPersonMethodType };
+                    _dbExportManager = new DBExportManager { HardwareGroupsId = HardwareGroupId, IsValidPersonMethodType = IsValidPersonMethodType, HasWebServiceOutput = _hasWebserviceOutput };
                     if (!_dbExportManager.Load(_connectionString, ApplicationLock.HasReadFromExcelFile))
                         _dbExportManager = null;
                 }
