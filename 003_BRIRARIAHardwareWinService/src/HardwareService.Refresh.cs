@@ -54,12 +54,6 @@ namespace BRIRARIA.Hardware.WinService
                         if (!CanStartHardware(hardware, ref submitChanges, ref isScheduled, ref untilComplete, ref untilTime))
                             continue;
 
-                        if (!HasHardwarePermission(hardware.HardwareType))
-                        {
-                            _logProvider.Log($"RefreshHardwares : the licence does not permit {hardware.HardwareName} ({hardware.HardwareType})", LogLevel.Warning);
-                            continue;
-                        }
-
                         if (_applicationLock.NumberOfClock <= HardwareThreads.Count)
                         {
                             _logProvider.Log($"RefreshHardwares : the licence permits {_applicationLock.NumberOfClock} clocks", LogLevel.Warning);
