@@ -383,6 +383,7 @@ namespace BRIRARIA.Hardware.WinService
                         SendCustomMessage(_lastUpdatedHardwareId != 0
                             ? Common.EndUpdateHardwareMessageSuccess
                             : Common.EndUpdateHardwareMessageFailed);
+                        ApplicationLock.IsFirmWareUpdateRunning = false;
                     }
                     catch (Exception)
                     {
@@ -414,7 +415,8 @@ namespace BRIRARIA.Hardware.WinService
                             })
                         .FirstOrDefault(
                             postAndMeta =>
-                                postAndMeta.UpdateSetting.Id == postAndMeta.UpdateSettingDetail.HardwareUpdateSetting_Id);
+                                postAndMeta.UpdateSetting.Id == postAndMeta.UpdateSettingDetail.HardwareUpdateSetting_Id &&
+                                postAndMeta.UpdateSetting.Id == _HardwareUpdateSetting.Id && postAndMeta.UpdateSettingDetail.HardwareId == _hardwareId);
                     if (settingAndDetail == null)
                         return false;
                     var updateSettingDetail

@@ -106,7 +106,7 @@ namespace BRIRARIA.Hardware.WinService
                         break;
                     }
 
-                    if (_clock != null && !_isClientMode)
+                    if (_clock != null)
                     {
                         SendDeleteForStSaceZ(_clock);
                         SendDeleteForStSace(_clock);
@@ -304,16 +304,22 @@ namespace BRIRARIA.Hardware.WinService
             var saved = FillDBFaceIdRecords(_autoRecoveryFrom) ?? new List<FaceIdRecord>();
             var to = DateTime.Now;
             LogHardwareThread($"Auto recovery from {_autoRecoveryFrom:yyyy/MM/dd HH:mm}");
-            if (_hardware.IsEmpty(_autoRecoveryFrom.Date, to))
-                return;
-            while (_continue && !_hardware.IsEmpty())
+            try
             {
-                var record = _hardware.GetRecord();
-                if (!saved.Any(r => r.ID == record.ID && r.DateTime == record.DateTime))
-                    SaveRecord(record);
-                _hardware.NextRecord();
+                if (_hardware.IsEmpty(_autoRecoveryFrom.Date, to))
+                    return;
+                while (_continue && !_hardware.IsEmpty())
+                {
+                    var record = _hardware.GetRecord();
+                    if (!saved.Any(r => r.ID == record.ID && r.DateTime == record.DateTime))
+                        SaveRecord(record);
+                    _hardware.NextRecord();
+                }
             }
-            _hardware.IsEmpty(DateTime.MinValue, DateTime.MaxValue);
+            finally
+            {
+                _hardware.IsEmpty(DateTime.MinValue, DateTime.MaxValue);
+            }
         }
 
         /// <summary>

@@ -125,8 +125,9 @@ namespace BrirariaClocks
         public int DeviceId { get; }
         public string IpAddress => ((TCPIPConnection)Connection).IP;
 
-        /// <summary>Delete the records once they are read (a setting of the device driver).</summary>
-        public bool ForceDeleteReadRecord { get; set; }
+        /// <summary>The records read from the device are to be deleted from it (the service's scheduled delete does so
+        /// once every record it holds was read); the driver holds it for its devices.</summary>
+        public bool ForceDeleteReadRecord { get; set; } = true;
 
         /// <summary>Fetch each record's photo with the record.</summary>
         public bool LoadRecordImage { get; set; }
@@ -194,8 +195,6 @@ namespace BrirariaClocks
             base.NextRecord();
             if (had)
                 DeviceLastReadRecordCount++;
-            if (had && ForceDeleteReadRecord)
-                Command("DELETE read");
         }
     }
 

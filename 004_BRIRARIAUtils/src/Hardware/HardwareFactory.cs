@@ -104,6 +104,7 @@ namespace BRIRARIA.Utils.Hardware
                     return null;
                 case DataAccessLayer.Hardware.HardwareTypes.StFace_3500_Z:
                     return new BrirariaClocks.StFaceZ((BrirariaClocks.TCPIPConnection)connection, hardware.DeviceId);
+                case DataAccessLayer.Hardware.HardwareTypes.EClock:
                 case DataAccessLayer.Hardware.HardwareTypes.EClock_E500:
                     var verVal = 1;
                     int.TryParse(hardware.LoginPassword, out verVal);
