@@ -341,7 +341,7 @@ namespace BRIRARIA.Hardware.WinService
             using (var brirariaDb = new BRIRARIA.DataAccessLayer.Hardware.EOSDB(_appConnectionString))
             {
                 var settingValue = brirariaDb.GetApplicationSettings();
-                if (settingValue != null)
+                if (settingValue != null && !string.IsNullOrEmpty(settingValue.ParkingDBConnString))
                 {
                     dbConnection = Crypto.RijndaelDecrypt(settingValue.ParkingDBConnString, "ParkingDBConnString");
                 }
@@ -368,7 +368,11 @@ namespace BRIRARIA.Hardware.WinService
                                 continue;
 
                             if (!HasHardwarePermission(hardware.HardwareType))
+                            {
+                                _logProvider.Log($"RefreshHardwaresForClientModeDevice : the licence does not permit {hardware.HardwareName} ({hardware.HardwareType})",
+                                    Facilities.Log.LogLevel.Warning);
                                 continue;
+                            }
                             if (_applicationLock.NumberOfClock <= HardwareThreads.Count)
                                 return false;
 

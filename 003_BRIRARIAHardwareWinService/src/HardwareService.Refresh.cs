@@ -90,7 +90,8 @@ namespace BRIRARIA.Hardware.WinService
                 HardwareThreads.Remove(hardwareThread);
             }
 
-            if (added)
+            // the threads of clocks that connected in client mode (RefreshHardwaresForClientModeDevice) start here too
+            if (added || HardwareThreads.Any(ht => !ht.Started))
             {
                 // the state changes of a clock in a group made after the start read the group's WinKart data
                 if (HardwareThreads.Any(ht => !_hardwareGroupsWinkart.ContainsKey(ht.HardwareGroupId)))

@@ -98,7 +98,7 @@ namespace BRIRARIA.Hardware.WinService
 
                     ProcessJobs();
 
-                    var emptied = _isClientMode ? SaveClientModeRecords() : ReadRecords();
+                    var emptied = _isClientMode && !ReadsOwnConnection ? SaveClientModeRecords() : ReadRecords();
 
                     if (emptied && _isScheduled && _untilComplete)
                     {
@@ -133,9 +133,10 @@ namespace BRIRARIA.Hardware.WinService
         /// </summary>
         private bool ConnectHardware()
         {
-            if (_isVirtual || _isClientMode || _hardware == null)
+            if (_isVirtual || _isClientMode && !ReadsOwnConnection || _hardware == null)
                 return true;
-            if (_hardware.Connected && !_disconnected)
+            // a clock that connected to the service is connected from the start: its serial is read and checked once too
+            if (_hardware.Connected && !_disconnected && HardwareModel != null)
                 return true;
 
             if (_disconnected && unchecked(Environment.TickCount - _lastRetryConnectHardwareTickCount) < RetryConnectHardwarePeriod)
@@ -183,6 +184,12 @@ namespace BRIRARIA.Hardware.WinService
                 _lastDumpedRecord = FillDBLastFaceIdRecord(false);
             return true;
         }
+
+        /// <summary>
+        /// A clock in client mode that the service reads over the connection the clock opened (StShine on the accepted
+        /// socket, Suprema through BSSDK); the records of the others reach the service, which hands them to the thread.
+        /// </summary>
+        private bool ReadsOwnConnection => _hardware is Clock || _hardware is BioDevice;
 
         private void HandleError(Exception ex)
         {

@@ -36,10 +36,13 @@ public abstract class ServiceFixture : IDisposable
 
     protected ServiceFixture()
     {
+        SqlConnection.ClearAllPools(); // the pooled connections of an earlier fixture's service would keep EOSDB in use
         Execute(Eosdb.Replace("EOSDB", "master"), "IF DB_ID('EOSDB') IS NOT NULL DROP DATABASE EOSDB");
         Execute(Eosdb.Replace("EOSDB", "master"), "Create Database EOSDB Collate ARABIC_CI_AS ");
         var script = Assembly.Load("BRIRARIADataAccessLayer").GetManifestResourceStream("BRIRARIA.DataAccessLayer.Hardware.sql.txt");
         Execute(Eosdb, new StreamReader(script).ReadToEnd());
+        // the first EOSDB context of a process completes a new database's structure (its rows among them), as at a start
+        typeof(EOSDB).GetField("_databaseStructureChecked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Registry.LocalMachine.CreateSubKey(@"SOFTWARE\BRIRARIA\SybeRex").SetValue("DBConnectionString", Briraria.LockAdaptor.Common.Crypto.RijndaelEncrypt(Eosdb, "SybeRex"));
 
         using (var db = new EOSDB(Eosdb))
