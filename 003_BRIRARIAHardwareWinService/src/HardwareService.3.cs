@@ -415,17 +415,18 @@ namespace BRIRARIA.Hardware.WinService
             try
             {
                 context = _tcpListenerStFace_120_160.EndGetContext(result);
+                _tcpListenerStFace_120_160.BeginGetContext(ListenerCallback, _tcpListenerStFace_120_160);
 
                 Thread.Sleep(1000);
+
+                // the status goes with the headers, which the first write of the body sends
+                context.Response.StatusCode = 200;
+                context.Response.StatusDescription = OkStr;
 
                 if (context.Request.HttpMethod.ToLower() == "get") ProcessGet(context);
                 else ProcessPost(context);
 
-                context.Response.StatusCode = 200;
-                context.Response.StatusDescription = OkStr;
                 context.Response.Close();
-
-                _tcpListenerStFace_120_160.BeginGetContext(ListenerCallback, _tcpListenerStFace_120_160);
             }
             catch (Exception exc)
             {
@@ -527,10 +528,9 @@ namespace BRIRARIA.Hardware.WinService
 
                         var buffer = new Byte[16384];
                         buffer = Encoding.ASCII.GetBytes("C:ID1:TimeZone=210");
+                        context.Response.StatusCode = (int)HttpStatusCode.OK;
                         context.Response.OutputStream.Write(buffer, 0, buffer.Length);
                         context.Response.OutputStream.Flush();
-
-                        context.Response.StatusCode = (int)HttpStatusCode.OK;
                     }
                     else if (path == "/iclock/getrequest")
                     {

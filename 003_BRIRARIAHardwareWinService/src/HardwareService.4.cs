@@ -327,9 +327,9 @@ namespace BRIRARIA.Hardware.WinService
                 try
                 {
                     responseArray = System.Text.Encoding.ASCII.GetBytes(deviceText);
+                    context.Response.StatusCode = 200;
                     context.Response.OutputStream.Write(responseArray, 0, responseArray.Length);
                     context.Response.OutputStream.Flush();
-                    context.Response.StatusCode = 200;
                 }
                 catch (Exception ex)
                 {

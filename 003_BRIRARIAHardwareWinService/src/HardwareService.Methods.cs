@@ -458,6 +458,8 @@ namespace BRIRARIA.Hardware.WinService
             hardwareThread.IsClientMode = (clock != null) ? true :
                hd.HardwareType.ToString().ToUpper().Equals("FACE120") || hd.HardwareType.ToString().ToUpper().Equals("BIOSTATION")
                || hd.HardwareType.ToString().ToUpper().Equals("BIOLITENET") ? hd.IsClientRequester : false;
+            if (ahd is BioDevice bioDevice) // a Suprema clock in client mode waits for the BSSDK server's connection (ConnectedProc)
+                bioDevice.IsClientMode = bioDevice.IsDisConnected = hardwareThread.IsClientMode;
             hardwareThread.IsVirtual = hd.IsVirtual;
             hardwareThread.NotUseRangeDumping = hd.NotUseRangeDumping;
             hardwareThread.DeviceRepeatCheck = DeviceRepeatCheck;

@@ -41,7 +41,10 @@ namespace BRIRARIA.Hardware.WinService
                 {
                     foreach (var hardware in hardwareGroup.Hardwares.Where(condition))
                     {
-                        if (!hardware.IsActive || hardware.IsClientRequester)
+                        // a Suprema clock in client mode gets its thread here (CreateHardwareThread), the BSSDK server its connection;
+                        // the other client requesters get theirs when they connect
+                        if (!hardware.IsActive || hardware.IsClientRequester && hardware.HardwareType != HardwareTypes.Face120 &&
+                            hardware.HardwareType != HardwareTypes.BioStation && hardware.HardwareType != HardwareTypes.BioLiteNet)
                             continue;
                         activeHardwareIds.Add(hardware.HardwareId);
 

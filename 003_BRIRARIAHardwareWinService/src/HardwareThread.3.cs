@@ -230,7 +230,7 @@ namespace BRIRARIA.Hardware.WinService
         void GetClock(Device clock)
         {
             if (IsValidForCast(clock))
-                _myClock = (Clock)clock;
+                _myClock = clock as Clock;
         }
         bool IsValidForCast(Device clock)
         {

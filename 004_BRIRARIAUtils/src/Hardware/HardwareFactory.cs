@@ -119,6 +119,9 @@ namespace BRIRARIA.Utils.Hardware
                     return new PwClock((BrirariaClocks.TCPIPConnection)connection, (ushort)hardware.DeviceId);
                 case DataAccessLayer.Hardware.HardwareTypes.Finger:
                 case DataAccessLayer.Hardware.HardwareTypes.Face:
+                case DataAccessLayer.Hardware.HardwareTypes.Face120:    // the Suprema types part 003 names
+                case DataAccessLayer.Hardware.HardwareTypes.Biostation:
+                case DataAccessLayer.Hardware.HardwareTypes.BioLiteNet:
                     return new BrirariaClocks.BioDevice((BrirariaClocks.TCPIPConnection)connection);
                 default:
                     return null;
