@@ -718,6 +718,7 @@ namespace BRIRARIA.Hardware.WinService
             if (Face122ClientModeActivate)
             {
                 _continueFace122Client = true;
+                _continueClient = true; // as for FaceZ: RefreshHardwaresForClientModeDevice goes on while it is set
                 // Create the event.
                 _stopEvent = new ManualResetEvent(false);
 

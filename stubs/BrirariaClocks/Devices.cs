@@ -252,10 +252,13 @@ namespace BrirariaClocks
         /// <summary>The terminal's command port. A terminal that connected to us (push) is commanded on this port.</summary>
         public int NetPort { get; set; }
 
+        /// <summary>A pushing terminal's own connection carries its logs; it counts as connected once commanded on NetPort.</summary>
+        public override bool Connected => (NetPort <= 0 || ((TCPIPConnection)Connection).Port == NetPort) && base.Connected;
+
         public override void Connect()
         {
             var connection = (TCPIPConnection)Connection;
-            if (!connection.IsOpen && NetPort > 0 && connection.Port != NetPort)
+            if (NetPort > 0 && connection.Port != NetPort)
                 _connection = new TCPIPConnection(IpAddress, NetPort, connection.ReadTimeout, connection.WriteTimeout) { Owner = this };
             base.Connect();
         }
