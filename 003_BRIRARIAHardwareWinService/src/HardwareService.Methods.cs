@@ -341,7 +341,7 @@ namespace BRIRARIA.Hardware.WinService
             using (var brirariaDb = new BRIRARIA.DataAccessLayer.Hardware.EOSDB(_appConnectionString))
             {
                 var settingValue = brirariaDb.GetApplicationSettings();
-                if (settingValue != null)
+                if (settingValue != null && !string.IsNullOrEmpty(settingValue.ParkingDBConnString))
                 {
                     dbConnection = Crypto.RijndaelDecrypt(settingValue.ParkingDBConnString, "ParkingDBConnString");
                 }
@@ -368,7 +368,11 @@ namespace BRIRARIA.Hardware.WinService
                                 continue;
 
                             if (!HasHardwarePermission(hardware.HardwareType))
+                            {
+                                _logProvider.Log($"RefreshHardwaresForClientModeDevice : the licence does not permit {hardware.HardwareName} ({hardware.HardwareType})",
+                                    Facilities.Log.LogLevel.Warning);
                                 continue;
+                            }
                             if (_applicationLock.NumberOfClock <= HardwareThreads.Count)
                                 return false;
 
@@ -454,6 +458,8 @@ namespace BRIRARIA.Hardware.WinService
             hardwareThread.IsClientMode = (clock != null) ? true :
                hd.HardwareType.ToString().ToUpper().Equals("FACE120") || hd.HardwareType.ToString().ToUpper().Equals("BIOSTATION")
                || hd.HardwareType.ToString().ToUpper().Equals("BIOLITENET") ? hd.IsClientRequester : false;
+            if (ahd is BioDevice bioDevice) // a Suprema clock in client mode waits for the BSSDK server's connection (ConnectedProc)
+                bioDevice.IsClientMode = bioDevice.IsDisConnected = hardwareThread.IsClientMode;
             hardwareThread.IsVirtual = hd.IsVirtual;
             hardwareThread.NotUseRangeDumping = hd.NotUseRangeDumping;
             hardwareThread.DeviceRepeatCheck = DeviceRepeatCheck;
@@ -712,6 +718,7 @@ namespace BRIRARIA.Hardware.WinService
             if (Face122ClientModeActivate)
             {
                 _continueFace122Client = true;
+                _continueClient = true; // as for FaceZ: RefreshHardwaresForClientModeDevice goes on while it is set
                 // Create the event.
                 _stopEvent = new ManualResetEvent(false);
 
