@@ -457,7 +457,9 @@ namespace BRIRARIA.Hardware.WinService
                 _applicationLock.HasThirdPartyOutput ? _container : null, spicialCardList, _applicationLock, dateType);
             hardwareThread.IsClientMode = (clock != null) ? true :
                hd.HardwareType.ToString().ToUpper().Equals("FACE120") || hd.HardwareType.ToString().ToUpper().Equals("BIOSTATION")
-               || hd.HardwareType.ToString().ToUpper().Equals("BIOLITENET") ? hd.IsClientRequester : false;
+               || hd.HardwareType.ToString().ToUpper().Equals("BIOLITENET") ? hd.IsClientRequester : hd.HardwareType == DataAccessLayer.Hardware.HardwareTypes.Virdi;
+            if (hd.HardwareType == DataAccessLayer.Hardware.HardwareTypes.Virdi) // started once the Virdi server runs (CompleteStartingHardwareThreads)
+                hardwareThread.ComInformation = "VIRDI";
             if (ahd is BioDevice bioDevice) // a Suprema clock in client mode waits for the BSSDK server's connection (ConnectedProc)
                 bioDevice.IsClientMode = bioDevice.IsDisConnected = hardwareThread.IsClientMode;
             hardwareThread.IsVirtual = hd.IsVirtual;

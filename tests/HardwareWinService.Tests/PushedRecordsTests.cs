@@ -115,6 +115,7 @@ public class PushedTerminalsFixture : ServiceFixture
         ToolsClock.Start(0);
         ToolsClockId = AddClock(db, group, "ToolsClock", ToolsClock.Port, null, HardwareTypes.StShine, "1212121212");
         ((BRIRARIA.DataAccessLayer.Hardware.TCPIPConnection)db.Hardwares.Single(h => h.HardwareId == ToolsClockId).Connections[0]).IPAddress = "localhost";
+
     }
 
     /// <summary>One request of ClockTools ("address&amp;connect&amp;timeout") and the service's answer.</summary>
@@ -182,5 +183,46 @@ public class PushedTerminalsTests : IClassFixture<PushedTerminalsFixture>
         Assert.Equal("Found", _fixture.ClockTools("localhost&false&0"));
         var records = ServiceFixture.WaitFor(() => PushedRecordsFixture.RecordsOf(_fixture.ToolsClockId), r => r.Count == 2);
         Assert.Equal(7002, records.Max(r => r.RecordId));
+    }
+}
+
+// A Virdi terminal connecting to the Virdi server (stubs/UCSAPICOMLib), found by its address: the only clock at 127.0.0.1.
+public class PushedVirdiFixture : ServiceFixture
+{
+    public readonly int VirdiPort = FreePort();
+    public int VirdiId;
+    public ClockServer Virdi;
+
+    protected override void Define(EOSDB db, HardwareGroup group)
+    {
+        db.MultiServiceSettings.Single(s => s.Id == 1).ClockPushDatas = $"Virdi:true:{VirdiPort}";
+        var data = new ClockData { Serial = "3434343434", Model = "Virdi", DeviceId = 7 };
+        data.Records.Add(new ClockStandIn.ClockRecord { Id = 9001, Time = new DateTime(2024, 3, 1, 7, 50, 0), IO = "in" });
+        Virdi = new ClockServer(data);
+        Virdi.Start(0);
+        VirdiId = AddClock(db, group, "PushedVirdi", Virdi.Port, null, HardwareTypes.Virdi, "3434343434");
+        Virdi.StartPush("127.0.0.1", VirdiPort);
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        Virdi.Dispose();
+    }
+}
+
+public class PushedVirdiTests : IClassFixture<PushedVirdiFixture>
+{
+    private readonly PushedVirdiFixture _fixture;
+
+    public PushedVirdiTests(PushedVirdiFixture fixture)
+    {
+        _fixture = fixture;
+    }
+
+    [Fact]
+    public void VirdiTerminalsAccessLogLandsWithItsClocksId()
+    {
+        Assert.Equal(9001, PushedRecordsFixture.RecordsOf(_fixture.VirdiId).Single().RecordId);
     }
 }

@@ -124,6 +124,8 @@ namespace BRIRARIA.Utils.Hardware
                 case DataAccessLayer.Hardware.HardwareTypes.Biostation:
                 case DataAccessLayer.Hardware.HardwareTypes.BioLiteNet:
                     return new BrirariaClocks.BioDevice((BrirariaClocks.TCPIPConnection)connection);
+                case DataAccessLayer.Hardware.HardwareTypes.Virdi:    // its records come through the service's UCSAPI server
+                    return new BrirariaClocks.Face((BrirariaClocks.TCPIPConnection)connection);
                 default:
                     return null;
             }
