@@ -8,7 +8,6 @@ using BRIRARIA.Hardware.WinService;
 using BRIRARIA.Utils.Service;
 using ClockStandIn;
 using Xunit;
-using ClockRecord = BRIRARIA.DataAccessLayer.Hardware.ClockRecord;
 using User = BRIRARIA.DataAccessLayer.Hardware.User;
 
 // Clocks for the service's clock jobs, each a ClockStandIn: one for the auto-recovery, two StShine clocks with their own
@@ -107,16 +106,10 @@ public class ClockJobsTests : IClassFixture<ClockJobsFixture>
         _fixture = fixture;
     }
 
-    private static List<ClockRecord> RecordsOf(int hardwareId)
-    {
-        using (var db = new EOSDB(ServiceFixture.Eosdb))
-            return db.ClockRecords.Where(r => r.HardwareId == hardwareId).ToList();
-    }
-
     [Fact]
     public void AfterAnEmptyRecoveryTheClockIsReadWholeAgain()
     {
-        ServiceFixture.WaitFor(() => RecordsOf(_fixture.RecoveryId), r => r.Count == 1);
+        ServiceFixture.WaitFor(() => ServiceFixture.RecordsOf(_fixture.RecoveryId), r => r.Count == 1);
         using (var client = new MonitorClient(_fixture.ServicePort, "monitor", "secret"))
             client.Send(new SocketRecord { SocketRecordType = SocketRecordType.BackupAutoRestoreRealtime, CipherData = client.Cipher,
                 Data = new HardwareDataRecord { HardwareId = _fixture.RecoveryId, DateTime = new DateTime(2024, 5, 1) }.ToString() });
@@ -124,7 +117,7 @@ public class ClockJobsTests : IClassFixture<ClockJobsFixture>
         lock (_fixture.RecoveryClock)
             _fixture.RecoveryClock.Records.Add(new ClockStandIn.ClockRecord { Id = 1002, Time = new DateTime(2024, 3, 2, 8, 0, 0) });
 
-        Assert.Contains(ServiceFixture.WaitFor(() => RecordsOf(_fixture.RecoveryId), r => r.Count == 2, 30), r => r.RecordId == 1002);
+        Assert.Contains(ServiceFixture.WaitFor(() => ServiceFixture.RecordsOf(_fixture.RecoveryId), r => r.Count == 2, 30), r => r.RecordId == 1002);
     }
 
     [Fact]
@@ -157,7 +150,7 @@ public class ClockJobsTests : IClassFixture<ClockJobsFixture>
 
         Assert.Equal(DateTime.Today, deleted);
         Assert.Empty(_fixture.DeletingClocks[type].Records);
-        Assert.Equal(2, RecordsOf(id).Count);
+        Assert.Equal(2, ServiceFixture.RecordsOf(id).Count);
     }
 
     [Fact]

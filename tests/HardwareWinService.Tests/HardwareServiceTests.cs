@@ -73,11 +73,7 @@ public class HardwareServiceTests : IClassFixture<PolledClocksFixture>
     [Fact]
     public void PolledClocksRecordsLandInClockRecordWithItsId()
     {
-        var records = ServiceFixture.WaitFor(() =>
-        {
-            using (var db = new EOSDB(ServiceFixture.Eosdb))
-                return db.ClockRecords.Where(r => r.HardwareId == _fixture.PolledId).OrderBy(r => r.RecordId).ToList();
-        }, r => r.Count >= 3);
+        var records = ServiceFixture.WaitFor(() => ServiceFixture.RecordsOf(_fixture.PolledId), r => r.Count >= 3);
 
         Assert.Equal(new long[] { 1001, 1002, 1003 }, records.Select(r => r.RecordId));
         Assert.Equal(new DateTime(2024, 3, 1, 8, 2, 0), records[2].RecordDateTime);

@@ -39,11 +39,7 @@ public class PolledTypesTests : IClassFixture<PolledTypesFixture>
     [Fact]
     public void PwClocksRecordsLandInClockRecordWithItsId()
     {
-        var records = ServiceFixture.WaitFor(() =>
-        {
-            using (var db = new EOSDB(ServiceFixture.Eosdb))
-                return db.ClockRecords.Where(r => r.HardwareId == _fixture.PwClockId).OrderBy(r => r.RecordId).ToList();
-        }, r => r.Count >= 2, 90);
+        var records = ServiceFixture.WaitFor(() => ServiceFixture.RecordsOf(_fixture.PwClockId), r => r.Count >= 2, 90);
 
         Assert.Equal(new long[] { 2001, 2002 }, records.Select(r => r.RecordId));
         Assert.Equal(new DateTime(2024, 3, 1, 17, 5, 0), records[1].RecordDateTime);

@@ -42,11 +42,8 @@ public class PushedRecordsFixture : ServiceFixture
         return id;
     }
 
-    public static List<BRIRARIA.DataAccessLayer.Hardware.ClockRecord> RecordsOf(int hardwareId) => WaitFor(() =>
-    {
-        using (var db = new EOSDB(Eosdb))
-            return db.ClockRecords.Where(r => r.HardwareId == hardwareId).ToList();
-    }, r => r.Count > 0, 150);
+    public static List<BRIRARIA.DataAccessLayer.Hardware.ClockRecord> WaitForRecordsOf(int hardwareId) =>
+        WaitFor(() => RecordsOf(hardwareId), r => r.Count > 0, 150);
 
     public override void Dispose()
     {
@@ -67,7 +64,7 @@ public class PushedRecordsTests : IClassFixture<PushedRecordsFixture>
     [Fact]
     public void StShineClockThatConnectsIsReadOverItsConnection()
     {
-        var record = PushedRecordsFixture.RecordsOf(_fixture.StShineId).Single();
+        var record = PushedRecordsFixture.WaitForRecordsOf(_fixture.StShineId).Single();
 
         Assert.Equal(2001, record.RecordId);
         Assert.Equal(new DateTime(2024, 3, 1, 7, 55, 0), record.RecordDateTime);
@@ -76,7 +73,7 @@ public class PushedRecordsTests : IClassFixture<PushedRecordsFixture>
     [Fact]
     public void SupremaClockThatConnectsToTheBssdkServerIsReadOverThatConnection()
     {
-        Assert.Equal(4001, PushedRecordsFixture.RecordsOf(_fixture.SupremaId).Single().RecordId);
+        Assert.Equal(4001, PushedRecordsFixture.WaitForRecordsOf(_fixture.SupremaId).Single().RecordId);
     }
 
     [Fact]
@@ -172,16 +169,16 @@ public class PushedTerminalsTests : IClassFixture<PushedTerminalsFixture>
     [Fact]
     public void ClockToolsHoldsAPolledClocksReadingUntilItReleasesTheClock()
     {
-        PushedRecordsFixture.RecordsOf(_fixture.ToolsClockId);
+        PushedRecordsFixture.WaitForRecordsOf(_fixture.ToolsClockId);
         Assert.Equal("Found", _fixture.ClockTools("localhost&true&1"));
         Thread.Sleep(1500); // the service hands the request to the clock's thread half a second after its answer
         lock (_fixture.ToolsClock.Clock)
             _fixture.ToolsClock.Clock.Records.Add(new ClockStandIn.ClockRecord { Id = 7002, Time = new DateTime(2024, 3, 1, 8, 55, 0), IO = "out" });
         Thread.Sleep(5000);
-        Assert.Single(PushedRecordsFixture.RecordsOf(_fixture.ToolsClockId));
+        Assert.Single(PushedRecordsFixture.WaitForRecordsOf(_fixture.ToolsClockId));
 
         Assert.Equal("Found", _fixture.ClockTools("localhost&false&0"));
-        var records = ServiceFixture.WaitFor(() => PushedRecordsFixture.RecordsOf(_fixture.ToolsClockId), r => r.Count == 2);
+        var records = ServiceFixture.WaitFor(() => ServiceFixture.RecordsOf(_fixture.ToolsClockId), r => r.Count == 2);
         Assert.Equal(7002, records.Max(r => r.RecordId));
     }
 }
@@ -223,6 +220,6 @@ public class PushedVirdiTests : IClassFixture<PushedVirdiFixture>
     [Fact]
     public void VirdiTerminalsAccessLogLandsWithItsClocksId()
     {
-        Assert.Equal(9001, PushedRecordsFixture.RecordsOf(_fixture.VirdiId).Single().RecordId);
+        Assert.Equal(9001, PushedRecordsFixture.WaitForRecordsOf(_fixture.VirdiId).Single().RecordId);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using BRIRARIA.Utils.Service;
 using System.Data.SqlClient;
 using System.IO;
@@ -89,6 +90,12 @@ public abstract class ServiceFixture : IDisposable
         }
         db.SubmitChanges();
         return hardware.HardwareId;
+    }
+
+    public static List<BRIRARIA.DataAccessLayer.Hardware.ClockRecord> RecordsOf(int hardwareId)
+    {
+        using (var db = new EOSDB(Eosdb))
+            return db.ClockRecords.Where(r => r.HardwareId == hardwareId).OrderBy(r => r.RecordId).ToList();
     }
 
     public static void Execute(string connectionString, string sql)
