@@ -457,9 +457,12 @@ namespace BRIRARIA.Hardware.WinService
                 _applicationLock.HasThirdPartyOutput ? _container : null, spicialCardList, _applicationLock, dateType);
             hardwareThread.IsClientMode = (clock != null) ? true :
                hd.HardwareType.ToString().ToUpper().Equals("FACE120") || hd.HardwareType.ToString().ToUpper().Equals("BIOSTATION")
-               || hd.HardwareType.ToString().ToUpper().Equals("BIOLITENET") ? hd.IsClientRequester : hd.HardwareType == DataAccessLayer.Hardware.HardwareTypes.Virdi;
-            if (hd.HardwareType == DataAccessLayer.Hardware.HardwareTypes.Virdi) // started once the Virdi server runs (CompleteStartingHardwareThreads)
+               || hd.HardwareType.ToString().ToUpper().Equals("BIOLITENET") ? hd.IsClientRequester : false;
+            if (hd.HardwareType == DataAccessLayer.Hardware.HardwareTypes.Virdi) // its records come through the Virdi server; started once that runs (CompleteStartingHardwareThreads)
+            {
+                hardwareThread.IsClientMode = true;
                 hardwareThread.ComInformation = "VIRDI";
+            }
             if (ahd is BioDevice bioDevice) // a Suprema clock in client mode waits for the BSSDK server's connection (ConnectedProc)
                 bioDevice.IsClientMode = bioDevice.IsDisConnected = hardwareThread.IsClientMode;
             hardwareThread.IsVirtual = hd.IsVirtual;
