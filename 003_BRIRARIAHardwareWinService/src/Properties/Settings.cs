@@ -181,7 +181,10 @@ namespace BRIRARIA.Hardware.WinService.Properties
         public override SettingsPropertyValueCollection GetPropertyValues(SettingsContext context,
             SettingsPropertyCollection properties)
         {
-            var section = ConfigurationManager.GetSection("userSettings/" + typeof(Settings).FullName) as ClientSettingsSection;
+            // read from the exe config itself: the config system behind ConfigurationManager.GetSection can be another
+            // one (under Mono, System.Web.Services takes it over and then fails on a ClientSettingsSection)
+            var section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)
+                .GetSection("userSettings/" + typeof(Settings).FullName) as ClientSettingsSection;
             var saved = File.Exists(UserConfig)
                 ? XDocument.Load(UserConfig).Root.Elements("setting").ToDictionary(e => (string)e.Attribute("name"), e => e.Value)
                 : new Dictionary<string, string>();
@@ -189,9 +192,9 @@ namespace BRIRARIA.Hardware.WinService.Properties
             foreach (SettingsProperty property in properties)
             {
                 var value = new SettingsPropertyValue(property);
-                var element = section?.Settings.Get(property.Name);
-                if (saved.TryGetValue(property.Name, out var text) || element != null)
-                    value.SerializedValue = text ?? element.Value.ValueXml.InnerText;
+                // each value serialized, so that Save() writes the default of one never read, not an empty text
+                value.SerializedValue = saved.TryGetValue(property.Name, out var text)
+                    ? text : section?.Settings.Get(property.Name)?.Value.ValueXml.InnerText ?? property.DefaultValue;
                 value.IsDirty = false;
                 values.Add(value);
             }
