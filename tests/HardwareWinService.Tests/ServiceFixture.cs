@@ -37,8 +37,14 @@ public abstract class ServiceFixture : IDisposable
 
     protected ServiceFixture()
     {
-        SqlConnection.ClearAllPools(); // the pooled connections of an earlier fixture's service would keep EOSDB in use
-        Execute(Eosdb.Replace("EOSDB", "master"), "IF DB_ID('EOSDB') IS NOT NULL DROP DATABASE EOSDB");
+        // the pooled connections of an earlier fixture's service, or a query one of its threads is finishing, keep EOSDB in use
+        WaitFor(() =>
+        {
+            SqlConnection.ClearAllPools();
+            try { Execute(Eosdb.Replace("EOSDB", "master"), "IF DB_ID('EOSDB') IS NOT NULL DROP DATABASE EOSDB"); }
+            catch (SqlException) { return false; }
+            return true;
+        }, dropped => dropped, 30);
         Execute(Eosdb.Replace("EOSDB", "master"), "Create Database EOSDB Collate ARABIC_CI_AS ");
         var script = Assembly.Load("BRIRARIADataAccessLayer").GetManifestResourceStream("BRIRARIA.DataAccessLayer.Hardware.sql.txt");
         Execute(Eosdb, new StreamReader(script).ReadToEnd());

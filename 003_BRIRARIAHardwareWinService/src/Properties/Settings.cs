@@ -185,14 +185,11 @@ namespace BRIRARIA.Hardware.WinService.Properties
             // one (under Mono, System.Web.Services takes it over and then fails on a ClientSettingsSection)
             var section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None)
                 .GetSection("userSettings/" + typeof(Settings).FullName) as ClientSettingsSection;
-            var saved = File.Exists(UserConfig)
-                ? XDocument.Load(UserConfig).Root.Elements("setting").ToDictionary(e => (string)e.Attribute("name"), e => e.Value)
-                : new Dictionary<string, string>();
+            var saved = Saved();
             var values = new SettingsPropertyValueCollection();
             foreach (SettingsProperty property in properties)
             {
                 var value = new SettingsPropertyValue(property);
-                // each value serialized, so that Save() writes the default of one never read, not an empty text
                 value.SerializedValue = saved.TryGetValue(property.Name, out var text)
                     ? text : section?.Settings.Get(property.Name)?.Value.ValueXml.InnerText ?? property.DefaultValue;
                 value.IsDirty = false;
@@ -203,9 +200,22 @@ namespace BRIRARIA.Hardware.WinService.Properties
 
         public override void SetPropertyValues(SettingsContext context, SettingsPropertyValueCollection values)
         {
+            // as .NET's provider: the entries saved before, and over them the values changed since; every other
+            // setting keeps coming from the exe config
+            var saved = Saved();
+            foreach (SettingsPropertyValue value in values)
+                if (value.IsDirty)
+                    saved[value.Name] = (string)value.SerializedValue;
             Directory.CreateDirectory(Path.GetDirectoryName(UserConfig));
-            new XElement("settings", values.Cast<SettingsPropertyValue>().Select(v =>
-                new XElement("setting", new XAttribute("name", v.Name), v.SerializedValue))).Save(UserConfig);
+            new XElement("settings", saved.Select(entry =>
+                new XElement("setting", new XAttribute("name", entry.Key), entry.Value))).Save(UserConfig);
+        }
+
+        private static Dictionary<string, string> Saved()
+        {
+            return File.Exists(UserConfig)
+                ? XDocument.Load(UserConfig).Root.Elements("setting").ToDictionary(e => (string)e.Attribute("name"), e => e.Value)
+                : new Dictionary<string, string>();
         }
     }
 }
