@@ -112,7 +112,6 @@ public class PushedTerminalsFixture : ServiceFixture
         ToolsClock.Start(0);
         ToolsClockId = AddClock(db, group, "ToolsClock", ToolsClock.Port, null, HardwareTypes.StShine, "1212121212");
         ((BRIRARIA.DataAccessLayer.Hardware.TCPIPConnection)db.Hardwares.Single(h => h.HardwareId == ToolsClockId).Connections[0]).IPAddress = "localhost";
-
     }
 
     /// <summary>One request of ClockTools ("address&amp;connect&amp;timeout") and the service's answer.</summary>

@@ -191,7 +191,7 @@ namespace BRIRARIA.Hardware.WinService.Properties
             {
                 var value = new SettingsPropertyValue(property);
                 value.SerializedValue = saved.TryGetValue(property.Name, out var text)
-                    ? text : section?.Settings.Get(property.Name)?.Value.ValueXml.InnerText ?? property.DefaultValue;
+                    ? text : section?.Settings.Get(property.Name)?.Value.ValueXml.InnerText;
                 value.IsDirty = false;
                 values.Add(value);
             }
