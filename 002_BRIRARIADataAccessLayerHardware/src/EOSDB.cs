@@ -17,7 +17,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
     {
         private string _databaseName = "EOSDB";
 
-        private static string _ConnectionString;
+        private string _ConnectionString;
         private static bool _databaseStructureChecked;
 
         /// <summary>
@@ -2697,7 +2697,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
             {
                 sb.Append("If Not Exists (SELECT HardwareTypesName FROM HardwareUpdateTypes WHERE (HardwareTypesName = 'StElite_S2')) " + Environment.NewLine);
                 sb.Append("Begin " + Environment.NewLine);
-                sb.Append("INSERT  INTO   HardwareUpdateTypes(HardwareTypesName, IsActive, HasMultipleFiles, FolderName, SerialStartWith) VALUES ('StElite_S2', 1, 0, 'S1','1261');" + Environment.NewLine);
+                sb.Append("INSERT  INTO   HardwareUpdateTypes(HardwareTypesName, IsActive, HasMultipleFiles, FolderName, SerialStartWith) VALUES ('StElite_S2', 1, 0, 'S2','1261');" + Environment.NewLine);
                 sb.Append("End" + Environment.NewLine);
                 ExecuteCommand(sb.ToString());
 
@@ -3083,7 +3083,8 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         {
             try
             {
-                return ExecuteCommand("TRUNCATE TABLE [" + tableName.Replace("]", "]]") + "]") > 0;
+                ExecuteCommand("TRUNCATE TABLE [" + tableName.Replace("]", "]]") + "]");
+                return true;
             }
             catch
             {
