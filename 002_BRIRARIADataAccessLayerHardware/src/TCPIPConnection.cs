@@ -19,12 +19,13 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         [Column(Storage = "_iPAddress", DbType = "Char(15)")]
         public string IPAddress
         {
-            get { return _iPAddress.Trim(); }
+            get { return _iPAddress == null ? null : _iPAddress.Trim(); }
             set
             {
-                if (_iPAddress.Trim() != value.Trim())
+                string trimmed = value == null ? null : value.Trim();
+                if (IPAddress != trimmed)
                 {
-                    _iPAddress = value.Trim();
+                    _iPAddress = trimmed;
                 }
             }
         }
