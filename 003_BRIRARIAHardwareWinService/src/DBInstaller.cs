@@ -110,13 +110,14 @@ namespace BRIRARIA.Hardware.WinService
             ExecuteSql("master", exeSql);
             try
             {
-                // A failure in the schema script is only shown, not rethrown, so Install still
-                // goes on to write the registry.
+                // A failure in the schema script is shown and rethrown, so Install does not
+                // write the registry.
                 ExecuteSql("EOSDB", GetSQL(@"sql.txt"));
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                throw;
             }
         }
 
