@@ -131,9 +131,16 @@ namespace BRIRARIA.Hardware.WinService
             // Example: server "(local)", user "u" and dbName "master" give "Data
             // Source=(local);Persist Security Info=True;User ID=u;Password=<typed>;Initial
             // Catalog=master". A null or empty dbName leaves the catalog unset.
-            conString = "Data Source=" + serverName + ";Persist Security Info=True;User ID=" + userName + ";Password=" + password + "";
+            var builder = new SqlConnectionStringBuilder
+            {
+                DataSource = serverName,
+                PersistSecurityInfo = true,
+                UserID = userName,
+                Password = password
+            };
             if (!string.IsNullOrEmpty(dbName))
-                conString += ";Initial Catalog=" + dbName;
+                builder.InitialCatalog = dbName;
+            conString = builder.ConnectionString;
 
             return conString;
         }
