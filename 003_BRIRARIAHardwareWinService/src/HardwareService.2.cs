@@ -93,6 +93,7 @@ namespace BRIRARIA.Hardware.WinService
             catch (Exception er)
             {
                 var message = er.Message;
+                _logProvider.Log(string.Format("OnTimedEvent Error : \r\n {0}", message), LogLevel.Error);
             }
             finally
             {
@@ -457,7 +458,7 @@ namespace BRIRARIA.Hardware.WinService
                         var res = hardwareWorking.SaveRecordToFileClientMode(rec, false);
                         if (res)
                         {
-                            CrecClientModeFace = DeserilizeClockRecord(terminalID);
+                            CrecClientModeFace = DeserilizeClockRecord(terminalID) ?? new List<ClockRecordStruct>();
 
                             for (int i = 0; i < CrecClientModeFace.Count; i++)
                             {
@@ -586,7 +587,7 @@ namespace BRIRARIA.Hardware.WinService
 
             rec.Sequence = 'A';
 
-            rec.RawData = $"\x01\x01\x01{rec.ID.ToString("D").PadLeft(10, '0')}{rec.DateTime.ToString("MMddhhmm")}{rec.RecType1}{rec.RecType2}A";
+            rec.RawData = $"\x01\x01\x01{rec.ID.ToString("D").PadLeft(10, '0')}{rec.DateTime.ToString("MMddHHmm")}{rec.RecType1}{rec.RecType2}A";
             rec.RawData += CreateChecksum(rec.RawData);
             rec.RawData += "B";
         }
@@ -682,6 +683,7 @@ namespace BRIRARIA.Hardware.WinService
                 }
                 catch (Exception)
                 {
+                    serverSocket.Close();
                     serverSocket = null;
                 }
 
@@ -699,6 +701,7 @@ namespace BRIRARIA.Hardware.WinService
                         }
                         catch (Exception)
                         {
+                            serverSocket.Close();
                             serverSocket = null;
                         }
                     }
@@ -714,7 +717,8 @@ namespace BRIRARIA.Hardware.WinService
                 while (_continue)
                 {
                     myClient = serverSocket.Accept();
-
+                    try
+                    {
                     var data = string.Empty;
                     var bytes = new Byte[1024];
                     HardwareThread hardwareThread = null;
@@ -742,8 +746,10 @@ namespace BRIRARIA.Hardware.WinService
                                 break;
                             }
                             ip = txtSplit[0];
-                            needClockToolsToConnect = Convert.ToBoolean(txtSplit[1]);
-                            timeoutForClockToolExit = Convert.ToInt32(txtSplit[2]);
+                            if (!bool.TryParse(txtSplit[1], out needClockToolsToConnect) || !int.TryParse(txtSplit[2], out timeoutForClockToolExit))
+                            {
+                                break;
+                            }
 
                             hardwareThread = FindRelatedThread(ip);
                             var msgBytes = Encoding.ASCII.GetBytes((hardwareThread != null && hardwareThread.Started) ? "Found" : "NotFound");
@@ -765,6 +771,16 @@ namespace BRIRARIA.Hardware.WinService
                             _logProvider.Log(string.Format("StartServer Error in Thread with IP : \r\n {0} ", ip), LogLevel.Error);
                     }
                     myClient.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (SocketException exc)
+                    {
+                        _logProvider.Log(string.Format("StartServer Error : \r\n {0}", exc.Message), LogLevel.Error);
+                    }
+                    finally
+                    {
+                        myClient.Close();
+                        myClient = null;
+                    }
                 }
             }
             catch (Exception ex)
