@@ -43,6 +43,7 @@ namespace BRIRARIA.Hardware.WinService
                 }
                 catch (Exception)
                 {
+                    soc.Close();
                     soc = null;
                 }
                 if (soc == null)
@@ -63,6 +64,7 @@ namespace BRIRARIA.Hardware.WinService
                         }
                         catch (Exception)
                         {
+                            soc.Close();
                             soc = null;
                         }
                     }
@@ -75,6 +77,8 @@ namespace BRIRARIA.Hardware.WinService
                 while (_continue)
                 {
                     receiveSocket = soc.Accept();
+                    try
+                    {
                     string command = null;
                     byte[] bytes;
                     HardwareThread findedThread = null;
@@ -82,6 +86,7 @@ namespace BRIRARIA.Hardware.WinService
                     {
                         bytes = new byte[1024];
                         var byteCount = receiveSocket.Receive(bytes);
+                        if (byteCount == 0) break;
                         command += Encoding.ASCII.GetString(bytes, 0, byteCount);
                         if (command.IndexOf("\0") <= -1) continue;
                         findedThread = FindRelatedThread(ipAddress);
@@ -116,10 +121,19 @@ namespace BRIRARIA.Hardware.WinService
                             else
                                 _logProvider.Log(
                                     string.Format("StartServer Error in Thread with IP : \r\n {0} ",
-                                        ipAddress, LogLevel.Error));
+                                        ipAddress), LogLevel.Error);
                         }
                     }
                     receiveSocket.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (Exception exc)
+                    {
+                        _logProvider.Log(string.Format("StartServer Error : \r\n {0}", exc.Message), LogLevel.Error);
+                    }
+                    finally
+                    {
+                        receiveSocket.Close();
+                    }
                 }
             }
             catch (Exception exc)
@@ -441,6 +455,15 @@ namespace BRIRARIA.Hardware.WinService
                 catch
                 {
                 }
+                try
+                {
+                    if (context == null && _continue && _tcpListenerStFace_120_160 != null && _tcpListenerStFace_120_160.IsListening)
+                        _tcpListenerStFace_120_160.BeginGetContext(ListenerCallback, _tcpListenerStFace_120_160);
+                    context?.Response.Close();
+                }
+                catch
+                {
+                }
             }
         }
         private void AddDeviceToList(HttpListenerContext context, string deviceSerial)
@@ -516,8 +539,9 @@ namespace BRIRARIA.Hardware.WinService
                             SendOk(ref context, _deviceText);
                             AddDeviceToList(context, serial);
                         }
-                        catch (Exception)
+                        catch (Exception exc)
                         {
+                            _logProvider.Log(string.Format("ProcessGet Error : \r\n {0} \t {1}", serial, exc.Message), LogLevel.Error);
                             context.Response.StatusCode = (int)HttpStatusCode.InternalServerError;
                         }
                     }
