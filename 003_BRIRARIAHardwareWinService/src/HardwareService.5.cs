@@ -178,7 +178,7 @@ namespace BRIRARIA.Hardware.WinService
             TCPIPConnection connection = null;
             StFaceZ clock = null;
 
-            if (!string.IsNullOrEmpty(ip) && ip.Trim().Length > 7)
+            if (!string.IsNullOrEmpty(ip) && ip.Trim().Length >= 7)
             {
                 connection = new TCPIPConnection(ip, port, readTimeout, writeTimeout) { WaitBeforeRead = MaxRecordsOfEachPacket };
                 clock = new StFaceZ(connection, _deviceId);
@@ -195,7 +195,7 @@ namespace BRIRARIA.Hardware.WinService
             if (nowTickCount > _lastReadDateTimeTickCount)
                 mustRefresh = nowTickCount - _lastReadDateTimeTickCount >= _nextRefreshTickCount;
             else if (nowTickCount < _lastReadDateTimeTickCount)
-                mustRefresh = int.MaxValue - _lastReadDateTimeTickCount + nowTickCount >= _nextRefreshTickCount;
+                mustRefresh = unchecked(nowTickCount - _lastReadDateTimeTickCount) >= _nextRefreshTickCount;
 
             if (mustRefresh)
                 _nextRefreshTickCount = (60 - DateTime.Now.Second) * 1000;
@@ -211,7 +211,7 @@ namespace BRIRARIA.Hardware.WinService
             if (nowTickCount > _lastReadDateTimeTickCountForAutomaticAdjustDateTime)
                 mustRefresh = nowTickCount - _lastReadDateTimeTickCountForAutomaticAdjustDateTime >= _nextRefreshTickCountForAutomaticAdjustDateTime;
             else if (nowTickCount < _lastReadDateTimeTickCountForAutomaticAdjustDateTime)
-                mustRefresh = int.MaxValue - _lastReadDateTimeTickCountForAutomaticAdjustDateTime + nowTickCount >= _nextRefreshTickCountForAutomaticAdjustDateTime;
+                mustRefresh = unchecked(nowTickCount - _lastReadDateTimeTickCountForAutomaticAdjustDateTime) >= _nextRefreshTickCountForAutomaticAdjustDateTime;
 
             if (mustRefresh)
                 _nextRefreshTickCountForAutomaticAdjustDateTime = 30 * 60 * 1000;
@@ -231,7 +231,7 @@ namespace BRIRARIA.Hardware.WinService
             if (nowTickCount > _lastReadDateTimeTickCount)
                 mustCheck = nowTickCount - _lastReadDateTimeTickCount >= CheckDateTimeTickCount;
             else if (nowTickCount < _lastReadDateTimeTickCount)
-                mustCheck = int.MaxValue - _lastReadDateTimeTickCount + nowTickCount >= CheckDateTimeTickCount;
+                mustCheck = unchecked(nowTickCount - _lastReadDateTimeTickCount) >= CheckDateTimeTickCount;
 
             return mustCheck;
         }
@@ -247,7 +247,7 @@ namespace BRIRARIA.Hardware.WinService
             if (nowTickCount > wkd.LastGetRecordTickCount)
                 mustDo = nowTickCount - wkd.LastGetRecordTickCount >= RunWinKartIdleTime;
             else if (nowTickCount < wkd.LastGetRecordTickCount)
-                mustDo = int.MaxValue - wkd.LastGetRecordTickCount + nowTickCount >= RunWinKartIdleTime;
+                mustDo = unchecked(nowTickCount - wkd.LastGetRecordTickCount) >= RunWinKartIdleTime;
 
             return mustDo;
         }
@@ -338,6 +338,8 @@ namespace BRIRARIA.Hardware.WinService
                     {
                         var lastProgress = 0;
                         wkd.WinKart.BeginSavingRecords();
+                        try
+                        {
 
                         var cnt = 0;
                         int f = -1, l = -1;
@@ -469,7 +471,11 @@ namespace BRIRARIA.Hardware.WinService
                             Thread.Sleep(MaxRecordsOfEachPacket);
                         }
 
-                        wkd.WinKart.EndSavingRecords();
+                        }
+                        finally
+                        {
+                            wkd.WinKart.EndSavingRecords();
+                        }
                     }
                 }
             }
@@ -908,7 +914,7 @@ namespace BRIRARIA.Hardware.WinService
             using (var db = new EOSDB(_appConnectionString))
             {
                 var clockRecords =
-                    db.ClockRecords.First(r => r.HardwareId == hardwareId && r.RecordId == clockRecord.ID &&
+                    db.ClockRecords.FirstOrDefault(r => r.HardwareId == hardwareId && r.RecordId == clockRecord.ID &&
                     r.RecordDateTime == clockRecord.DateTime);
                 if (clockRecords != null)
                 {
