@@ -269,10 +269,14 @@ namespace BRIRARIA.Hardware.WinService
                         Logout(rt.RemoteEndPoint);
                         break;
                     case SocketRecordType.ChangeConnString:
+                        if (!HasValidCipher(rt.RemoteEndPoint, sr.CipherData))
+                            return;
                         SaveAppConnectionString(sr.Data);
                         _logProvider.Log("change connString ended", LogLevel.Information);
                         break;
                     case SocketRecordType.SendValidWinKartsList:
+                        if (!HasValidCipher(rt.RemoteEndPoint, sr.CipherData))
+                            return;
                         StartSendingValidCards(sr.Data);
                         _logProvider.Log("sending valid cards started", LogLevel.Information);
                         break;
@@ -356,29 +360,42 @@ namespace BRIRARIA.Hardware.WinService
             }
         }
 
+        private bool HasValidCipher(string remoteEndPoint, string cipherData)
+        {
+            try
+            {
+                return cipherData == GetCipherData(remoteEndPoint);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
         private void StartSendingValidCards(string data)
         {
-            var eosub = EntityContextModel.CreateBrirariaServiceModel(LoadAppConnectionString());
-
-            var sendValidCardsJobses = eosub.SendValidCardsJobs.Where(jobItem => jobItem.Name == data).ToList();
-            if (sendValidCardsJobses.Count == 0)
+            using (var eosub = EntityContextModel.CreateBrirariaServiceModel(LoadAppConnectionString()))
             {
-                _logProvider.Log("Service cannot find valid cards", LogLevel.Information);
-                return;
-            }
+                var sendValidCardsJobses = eosub.SendValidCardsJobs.Where(jobItem => jobItem.Name == data).ToList();
+                if (sendValidCardsJobses.Count == 0)
+                {
+                    _logProvider.Log("Service cannot find valid cards", LogLevel.Information);
+                    return;
+                }
 
-            var sendValidCardsJobs = sendValidCardsJobses[0];
-            sendValidCardsJobs.SendJobsCardsList.Load();
-            sendValidCardsJobs.SendJobsCLocksList.Load();
+                var sendValidCardsJobs = sendValidCardsJobses[0];
+                sendValidCardsJobs.SendJobsCardsList.Load();
+                sendValidCardsJobs.SendJobsCLocksList.Load();
 
-            var winKarts = sendValidCardsJobs.SendJobsCardsList.Select(q => q.CardNumber).ToList();
-            var job = new HardwareJob(ThreadPriority.Highest, HardwareJobKind.SendValidWinKarts, winKarts, sendValidCardsJobs.CreateOn ?? DateTime.Now, sendValidCardsJobs.Status);
+                var winKarts = sendValidCardsJobs.SendJobsCardsList.Select(q => q.CardNumber).ToList();
+                var job = new HardwareJob(ThreadPriority.Highest, HardwareJobKind.SendValidWinKarts, winKarts, sendValidCardsJobs.CreateOn ?? DateTime.Now, sendValidCardsJobs.Status);
 
-            foreach (var hardwareThread in HardwareThreads)
-            {
-                var hwid = hardwareThread.HardwareId;
-                if (sendValidCardsJobs.SendJobsCLocksList.Any(clock => clock.HardwareId == hwid))
-                    hardwareThread.AddJob(job);
+                foreach (var hardwareThread in HardwareThreads)
+                {
+                    var hwid = hardwareThread.HardwareId;
+                    if (sendValidCardsJobs.SendJobsCLocksList.Any(clock => clock.HardwareId == hwid))
+                        hardwareThread.AddJob(job);
+                }
             }
 
             _logProvider.Log("send valid card list recived" + data, LogLevel.Information);
