@@ -269,6 +269,7 @@ namespace BRIRARIA.Hardware.WinService
         {
             try
             {
+                bool stopped = true;
                 await Task.Factory.StartNew(() =>
                 {
                     try
@@ -277,7 +278,7 @@ namespace BRIRARIA.Hardware.WinService
                     }
                     catch
                     {
-
+                        stopped = false;
                     }
 
                     try
@@ -286,13 +287,13 @@ namespace BRIRARIA.Hardware.WinService
                     }
                     catch
                     {
-
+                        stopped = false;
                     }
                 });
 
                 /* If everything is okay.
                  */
-                return true;
+                return stopped;
             }
             catch (Exception exc)
             {
@@ -441,6 +442,7 @@ namespace BRIRARIA.Hardware.WinService
                             }
                             catch (Exception)
                             {
+                                hardwareThread.AllowDispose = false;
                             }
                         }
 
@@ -453,7 +455,7 @@ namespace BRIRARIA.Hardware.WinService
                     if (needRemove &&
                         ret &&
                         HardwareThreads.Count > 0)
-                        HardwareThreads.RemoveAll(n => ((n.HardwareType == hardwareType) && (n.AllowDispose)));
+                        HardwareThreads.RemoveAll(n => ((n.HardwareType == hardwareType) && (n.IsClientMode == onlyForClientMode) && (n.AllowDispose)));
                 }
                 catch (Exception exc)
                 {
