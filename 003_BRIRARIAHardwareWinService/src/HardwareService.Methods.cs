@@ -99,6 +99,8 @@ namespace BRIRARIA.Hardware.WinService
             catch (Exception ex)
             {
                 var message = ex.Message;
+                _logProvider.Log(string.Format("RefreshWinKart Error : \r\n {0}", message),
+                    Facilities.Log.LogLevel.Error);
                 _hardwareGroupsWinkart.Clear();
             }
         }
@@ -295,7 +297,7 @@ namespace BRIRARIA.Hardware.WinService
 
         private bool StopingHardwareThreads()
         {
-            if (HardwareThreads.Count(i => !i.Started) == 0)
+            if (HardwareThreads.Count(i => i.Started) == 0)
                 return false;
 
             var nItems = 0;
