@@ -48,8 +48,9 @@ namespace BRIRARIA.Hardware.WinService
 
         public void AutoUpdate()
         {
-            var autoUpdateActivate = Convert.ToBoolean(GetConfigSavedValue(Key_ConfigAutoUpdate));
-            var hasMultiService = Convert.ToBoolean(GetConfigSavedValue(Key_ConfigHasMultiService));
+            bool autoUpdateActivate, hasMultiService;
+            bool.TryParse(Convert.ToString(GetConfigSavedValue(Key_ConfigAutoUpdate)), out autoUpdateActivate);
+            bool.TryParse(Convert.ToString(GetConfigSavedValue(Key_ConfigHasMultiService)), out hasMultiService);
 
             if (autoUpdateActivate && !hasMultiService)
             {
@@ -189,7 +190,7 @@ namespace BRIRARIA.Hardware.WinService
 
                 var hasPermissionUpdate = (bool)GetUpdateItemsFromDB(DownLoadTypeFromDB.HasPermissionUpdate);
                 var err = string.Empty;
-                if (hasPermissionUpdate) CallUpdater();
+                if (hasPermissionUpdate && allUpdatedFilesZipped) CallUpdater();
             }
             else
             {
@@ -351,7 +352,7 @@ namespace BRIRARIA.Hardware.WinService
             if (device != null)
             {
                 var deviceItems = device.Split(':');
-                if (deviceItems.Length > 0)
+                if (deviceItems.Length > 2)
                 {
                     activated = bool.Parse(deviceItems[1]);
                     port = int.Parse(deviceItems[2]);
@@ -374,11 +375,12 @@ namespace BRIRARIA.Hardware.WinService
                 brirariaFilesRK = servicesRK.OpenSubKey("BRIRARIA", true);
                 if (brirariaFilesRK == null)
                 {
-                    brirariaFilesRK = servicesRK.OpenSubKey("Wow6432Node", true);
-                    if (brirariaFilesRK == null)
+                    var wowRK = servicesRK.OpenSubKey("Wow6432Node", true);
+                    if (wowRK == null)
                         return String.Empty;
 
-                    brirariaFilesRK = brirariaFilesRK.OpenSubKey("BRIRARIA", true);
+                    using (wowRK)
+                        brirariaFilesRK = wowRK.OpenSubKey("BRIRARIA", true);
                     if (brirariaFilesRK == null)
                         return String.Empty;
                 }
@@ -514,7 +516,8 @@ namespace BRIRARIA.Hardware.WinService
             get
             {
                 int delay = MaxRecordsOfEachPacket;
-                int.TryParse(Properties.Settings.Default.NavyWebServiceDelayMinute, out delay);
+                if (!int.TryParse(Properties.Settings.Default.NavyWebServiceDelayMinute, out delay))
+                    delay = MaxRecordsOfEachPacket;
                 return delay;
             }
             set
