@@ -296,6 +296,8 @@ namespace BRIRARIA.Hardware.WinService
                         else if(liveRecordCount == 0)
                             _deleteOnceFace120_160 = true;
 
+                        ((StFaceZ)clock).ChangeDeviceAbility(true);
+
                     }
                     else
                         ((StFaceZ)clock).ChangeDeviceAbility(true);
@@ -395,7 +397,7 @@ namespace BRIRARIA.Hardware.WinService
                         int deleteRetry = 0;
                         do
                         {
-                            _deleteOnceEClock = ((EClock)(clock as EClock_E500)).DeleteDeviceRecords();
+                            _deleteOnceEClock = ((EClock)clock).DeleteDeviceRecords();
                             if (_deleteOnceEClock)
                                 SaveLastDeleteDateTime();
 
