@@ -101,7 +101,7 @@ namespace BRIRARIA.Utils
             get
             {
                 if (_navySetDateTimeLock == null)
-                    _navySetDateTimeLock = new object();
+                    System.Threading.Interlocked.CompareExchange(ref _navySetDateTimeLock, new object(), null);
                 return _navySetDateTimeLock;
             }
         }
@@ -338,6 +338,7 @@ namespace BRIRARIA.Utils
 
             DialogResult dialogResult = form.ShowDialog();
             value = textBox.Text.Trim();
+            form.Dispose();
             return dialogResult;
         }
         public static int RepeatCount(string str, char ch)
@@ -443,7 +444,10 @@ namespace BRIRARIA.Utils
         {
             string imageFileName = Path.Combine(imageFullPath, personCode + ".jpg");
             if (File.Exists(imageFileName))
-                return CopyImageToByteArray(System.Drawing.Image.FromFile(imageFileName));
+            {
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(imageFileName))
+                    return CopyImageToByteArray(image);
+            }
             return null;
         }
 
