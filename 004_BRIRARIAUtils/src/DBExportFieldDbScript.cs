@@ -119,7 +119,7 @@ namespace BRIRARIA.Utils
                                 ((System.Data.SqlClient.SqlCommand)command).Parameters.AddWithValue("@Time", clockRecord.DateTime.ToString("HH:mm"));
                             if (DbScriptItems.SqlScript.Contains("@DateTimeGregorian"))
                             {
-                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm"), System.Globalization.CultureInfo.InvariantCulture);
+                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                                 ((System.Data.SqlClient.SqlCommand)command).Parameters.AddWithValue("@DateTimeGregorian", gregorianDate);
                             }
                             break;
@@ -141,10 +141,11 @@ namespace BRIRARIA.Utils
                                 ((System.Data.Odbc.OdbcCommand)command).Parameters.AddWithValue("@Time", clockRecord.DateTime.ToString("HH:mm"));
                             if (DbScriptItems.SqlScript.Contains("@DateTimeGregorian"))
                             {
-                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm"), System.Globalization.CultureInfo.InvariantCulture);
+                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                                 ((System.Data.Odbc.OdbcCommand)command).Parameters.AddWithValue("@DateTimeGregorian", gregorianDate);
                             }
                             break;
+                        case ConnectionType.OLE:
                         case ConnectionType.Access:
                             if (DbScriptItems.SqlScript.Contains("@CardNo"))
                                 ((System.Data.OleDb.OleDbCommand)command).Parameters.AddWithValue("@CardNo", clockRecord.ID);
@@ -163,7 +164,7 @@ namespace BRIRARIA.Utils
                                 ((System.Data.OleDb.OleDbCommand)command).Parameters.AddWithValue("@Time", clockRecord.DateTime.ToString("HH:mm"));
                             if (DbScriptItems.SqlScript.Contains("@DateTimeGregorian"))
                             {
-                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm"), System.Globalization.CultureInfo.InvariantCulture);
+                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                                 ((System.Data.OleDb.OleDbCommand)command).Parameters.AddWithValue("@DateTimeGregorian", gregorianDate);
                             }
                             break;
@@ -185,11 +186,13 @@ namespace BRIRARIA.Utils
                                 ((System.Data.OracleClient.OracleCommand)command).Parameters.AddWithValue("@Time", clockRecord.DateTime.ToString("HH:mm"));
                             if (DbScriptItems.SqlScript.Contains("@DateTimeGregorian"))
                             {
-                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm"), System.Globalization.CultureInfo.InvariantCulture);
+                                DateTime gregorianDate = DateTime.Parse(clockRecord.DateTime.ToString("yyyy/MM/dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
                                 ((System.Data.OracleClient.OracleCommand)command).Parameters.AddWithValue("@DateTimeGregorian", gregorianDate);
                             }
                             break;
                     }
+                    if (command is System.Data.OleDb.OleDbCommand || command is System.Data.Odbc.OdbcCommand)
+                        OrderParametersByScript(command, DbScriptItems.SqlScript);
                     result = command.ExecuteScalar();
                 }
             }
@@ -206,6 +209,17 @@ namespace BRIRARIA.Utils
                 return string.Empty;
 
             return result.ToString();
+        }
+
+        private static void OrderParametersByScript(System.Data.Common.DbCommand command, string script)
+        {
+            var parameters = new System.Collections.Generic.List<System.Data.Common.DbParameter>();
+            foreach (System.Data.Common.DbParameter parameter in command.Parameters)
+                parameters.Add(parameter);
+            parameters.Sort((a, b) => script.IndexOf(a.ParameterName, StringComparison.Ordinal).CompareTo(script.IndexOf(b.ParameterName, StringComparison.Ordinal)));
+            command.Parameters.Clear();
+            foreach (var parameter in parameters)
+                command.Parameters.Add(parameter);
         }
 
         #endregion
