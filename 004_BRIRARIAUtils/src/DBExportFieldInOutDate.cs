@@ -162,7 +162,7 @@ namespace BRIRARIA.Utils
                 if (_dateType == DateType.Georgian)
                 {
                     string yearFormat = _dateFormat == DBExportDateFormat.yymmdd ? "yy" : "yyyy";
-                    return clockRecord.DateTime.ToString($"{yearFormat}{slash}MM{slash}dd");
+                    return clockRecord.DateTime.ToString($"{yearFormat}{slash}MM{slash}dd", CultureInfo.InvariantCulture);
                 }
                 else
                 {
