@@ -147,6 +147,10 @@ namespace BRIRARIA.Utils
                     return clockRecord.RawData;
 
                 case DBExportSpecialDataType.MVClockKey:
+                    if (!clockRecord.IsMission && !clockRecord.IsLeaveOfAbsence)
+                    {
+                        return 0;
+                    }
                     return clockRecord.AbsenceType + 1;
 
                 case DBExportSpecialDataType.IsFingerprint:
