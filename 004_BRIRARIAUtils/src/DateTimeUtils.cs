@@ -41,10 +41,10 @@ namespace BRIRARIA.Utils
                     case PersianDateFormat.yyyymmdd8:
                         return string.Format("{0:0000}{1:00}{2:00}", year, month, day);
                     case PersianDateFormat.yymmdd8:
-                        if (year > 1300) { year -= 1300; }
+                        year %= 100;
                         return string.Format("{0:00}/{1:00}/{2:00}", year, month, day);
                     case PersianDateFormat.yymmdd6:
-                        if (year > 1300) { year -= 1300; }
+                        year %= 100;
                         return string.Format("{0:00}{1:00}{2:00}", year, month, day);
                     case PersianDateFormat.mmdd5:
                         return string.Format("{0:00}/{1:00}", month, day);
@@ -152,7 +152,7 @@ namespace BRIRARIA.Utils
                     date = date.Trim().Insert(7, "/");
                 }
             }
-            else if (date.Trim().Length == 8 && Common.RepeatCount(date, '/') == 0)
+            else if (date.Trim().Length == 8 && Common.RepeatCount(date, '/') == 0 && Common.RepeatCount(date, '-') == 0)
             {
                 date = date.Trim().Insert(4, "/");
                 date = date.Trim().Insert(7, "/");
