@@ -107,7 +107,8 @@ namespace BRIRARIA.Utils.Hardware
                 case DataAccessLayer.Hardware.HardwareTypes.EClock:
                 case DataAccessLayer.Hardware.HardwareTypes.EClock_E500:
                     var verVal = 1;
-                    int.TryParse(hardware.LoginPassword, out verVal);
+                    if (!int.TryParse(hardware.LoginPassword, out verVal))
+                        verVal = 1;
 
                     return new BrirariaClocks.EClock_E500((BrirariaClocks.TCPIPConnection)connection, verVal, hardware.DeviceId);
                 case DataAccessLayer.Hardware.HardwareTypes.StClockH:
