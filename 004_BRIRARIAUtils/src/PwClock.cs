@@ -205,10 +205,14 @@ namespace BRIRARIA.Utils
                 pwStat.biosVer = new byte[3];
                 pwStat.grpCodes = new ushort[5];
 
-                _xDLL.sendTime(_cbf);
+                if (_xDLL.sendTime(_cbf) != 0)
+                {
+                    throw new Exception("SetDateTime failed");
+                }
             }
             catch
             {
+                throw;
             }
         }
         /// <summary>
@@ -298,7 +302,7 @@ namespace BRIRARIA.Utils
         {
             clk.Sequence = 'A';
             clk.RawData = string.Format("\x01\x01\x01{0}{1}{2}{3}A", clk.ID.ToString("D").PadLeft(10, '0'),
-                                        clk.DateTime.ToString("MMddhhmm"),
+                                        clk.DateTime.ToString("MMddHHmm"),
                                         clk.RecType1, clk.RecType2);
             clk.RawData += CreateChecksum(clk.RawData);
             clk.RawData = clk.RawData + "B";
