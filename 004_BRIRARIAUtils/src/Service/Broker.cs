@@ -120,6 +120,7 @@ namespace BRIRARIA.Utils.Service
         public override string ToString()
         {
             string currentDateTime = this.DateTime.ToString();
+            var previousCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             try  
             {
                 if (!System.Threading.Thread.CurrentThread.CurrentCulture.ToString().ToUpper().Equals("EN-US"))
@@ -129,6 +130,10 @@ namespace BRIRARIA.Utils.Service
             catch
             {
                 currentDateTime = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = previousCulture;
             }
 
             return this.PrepareString(currentDateTime);
