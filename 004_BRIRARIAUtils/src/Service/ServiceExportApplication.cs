@@ -117,7 +117,7 @@ namespace BRIRARIA.Utils.Service
                 if (!_userInRangeGetRecordFirstTime)
                     builder.Append("ClockRecordId > @ClockRecordId AND ");
                 #region "start date time"
-                if (_userStartDateTimeIsActive)
+                if (_userStartDateTimeIsActive || StartDateTimeIsActive)
                     builder.Append("RecordDateTime >= @StartRecordDateTime AND ");
                 #endregion
                 #region "end date time"
@@ -138,7 +138,7 @@ namespace BRIRARIA.Utils.Service
             builder.Append("HardwareId in (Select HardwareId ");
             builder.Append("   from ServiceExportApplicationHardware ");
             builder.Append("   where ApplicationId=@ApplicationId) ");
-            builder.Append("Order by HardwareId,HardwareAddress,RecordDateTime");
+            builder.Append("Order by ClockRecordId");
             return builder.ToString();
         }
 
