@@ -619,23 +619,30 @@ namespace BRIRARIA.Utils
                 {
                     throw new Exception("connection closed");
                 }
-                if (remania > (MaxMessageSize - reader.m_RxCount))
+                int offset = 0;
+                while (remania > 0)
                 {
-                    remania = (MaxMessageSize - reader.m_RxCount);
-                }
-                Array.Copy(reader.m_TmpBuffer, 0, reader.m_RxBuffer, reader.m_RxCount, remania);
-                reader.m_RxCount += remania;
-                int consumed;
-                while (reader.m_RxCount > 0)
-                {
-                    if (!reader.ParseBuffer(out consumed))
+                    int chunk = remania;
+                    if (chunk > (MaxMessageSize - reader.m_RxCount))
                     {
-                        throw new Exception("handle failed");
+                        chunk = (MaxMessageSize - reader.m_RxCount);
                     }
-                    if (consumed <= 0)
-                        break;
-                    reader.m_RxCount -= consumed;
-                    Array.Copy(reader.m_RxBuffer, consumed, reader.m_RxBuffer, 0, reader.m_RxCount);
+                    Array.Copy(reader.m_TmpBuffer, offset, reader.m_RxBuffer, reader.m_RxCount, chunk);
+                    reader.m_RxCount += chunk;
+                    offset += chunk;
+                    remania -= chunk;
+                    int consumed;
+                    while (reader.m_RxCount > 0)
+                    {
+                        if (!reader.ParseBuffer(out consumed))
+                        {
+                            throw new Exception("handle failed");
+                        }
+                        if (consumed <= 0)
+                            break;
+                        reader.m_RxCount -= consumed;
+                        Array.Copy(reader.m_RxBuffer, consumed, reader.m_RxBuffer, 0, reader.m_RxCount);
+                    }
                 }
                 reader.RestartAliveTimer();
                 reader.m_Stream.BeginRead(reader.m_TmpBuffer, 0, MaxMessageSize, new AsyncCallback(OnReceive), reader);
