@@ -24,7 +24,8 @@ namespace BRIRARIA.Utils
                 throw new FileNotFoundException("File path is null or empty ", filePath);
             }
 
-            if (!Directory.Exists(Path.GetDirectoryName(filePath)))
+            var directoryName = Path.GetDirectoryName(filePath);
+            if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
             {
                 throw new FileNotFoundException("Directory not found ", filePath);
             }
