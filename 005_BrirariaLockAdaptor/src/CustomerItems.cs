@@ -82,21 +82,28 @@ namespace Briraria.LockAdaptor
                     return String.Empty;
                 }
 
-                swKey = locMachine.OpenSubKey("BRIRARIA", true);
+                swKey = locMachine.OpenSubKey("BRIRARIA", false);
                 if (swKey == null)
                 {
-                    swKey = locMachine.OpenSubKey("Wow6432Node", true);
-                    if (swKey == null)
+                    RegistryKey wowKey = locMachine.OpenSubKey("Wow6432Node", false);
+                    if (wowKey == null)
                     {
                         return String.Empty;
                     }
 
-                    swKey = swKey.OpenSubKey("BRIRARIA", true);
+                    try
+                    {
+                        swKey = wowKey.OpenSubKey("BRIRARIA", false);
+                    }
+                    finally
+                    {
+                        wowKey.Close();
+                    }
                     if (swKey == null)
                     { return String.Empty; }
                 }
 
-                hwkey = swKey.OpenSubKey("BRIRARIAHardwareWinService", true);
+                hwkey = swKey.OpenSubKey("BRIRARIAHardwareWinService", false);
                 if (hwkey == null)
                 {
                     return String.Empty;
