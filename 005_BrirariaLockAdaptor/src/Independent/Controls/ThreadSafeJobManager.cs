@@ -16,7 +16,10 @@ namespace Briraria.LockAdaptor.Independent.Controls
 
         public void Dispose()
         {
-            _jobs.Clear();
+            lock (_jobsLock)
+            {
+                _jobs.Clear();
+            }
         }
 
         public void AddJob(T newJob)
