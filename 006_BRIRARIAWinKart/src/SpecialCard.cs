@@ -66,7 +66,7 @@ namespace BRIRARIA.WinKart
                 }
             }
             catch (Exception ex)
-            { var str = ex.Message; }
+            { var str = ex.Message; throw; }
             finally
             { sdr.Close(); }
 
