@@ -77,7 +77,7 @@ namespace App.FileTransfer
                 if (line[0] != '*') continue;
 
                 field = "";
-                for (index = 1; index < 48; index++)
+                for (index = 1; index < 48 && index < line.Length; index++)
                 {
                     field = field + line[index];
                     if (line[index] == '*') break;
@@ -88,7 +88,8 @@ namespace App.FileTransfer
                     return 2023;
                 }
                 text = encoding.GetBytes(field);
-                for (index = 0; index < 48; index++)
+                Array.Clear(record, length, 48);
+                for (index = 0; index < 48 && index < text.Length; index++)
                 {
                     record[length + index] = text[index];
                     if (text[index] == 42) break;
