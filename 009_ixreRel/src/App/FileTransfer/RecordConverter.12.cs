@@ -19,13 +19,13 @@ namespace App.FileTransfer
             String file_path;
             String file_ext;
             String dir_name;
-            String header = null;
+            String header = "";
             short retCode;
+
+            LinkParams = d;
 
             if (!FeatureFlags.FeatureFlags.IsFeatureEnabled(760))
             {
-                LinkParams = d;
-
                 retCode = ConvertRecords(m);
                 if (retCode != 0)
                 {
