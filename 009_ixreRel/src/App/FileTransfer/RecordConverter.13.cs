@@ -65,7 +65,7 @@ namespace App.FileTransfer
                 CurrentLine = line;
 
                 string title = "";
-                for (int i = 1; i < 64; i++)
+                for (int i = 1; i < 64 && i < line.Length; i++)
                 {
                     title += line[i];
                     if (line[i] == '*')
@@ -81,7 +81,7 @@ namespace App.FileTransfer
                 }
 
                 byte[] titleBytes = encoding.GetBytes(title);
-                for (int i = 0; i < 64; i++)
+                for (int i = 0; i < 64 && i < titleBytes.Length; i++)
                 {
                     record[i] = titleBytes[i];
                     if (titleBytes[i] == 42)
