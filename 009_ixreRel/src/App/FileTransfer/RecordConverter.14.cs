@@ -78,6 +78,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -94,6 +95,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -113,6 +115,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -125,6 +128,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -137,6 +141,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -152,6 +157,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -171,6 +177,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -186,6 +193,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -201,6 +209,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -213,6 +222,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -225,6 +235,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -237,6 +248,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -249,6 +261,7 @@ namespace App.FileTransfer
                         }
                         catch
                         {
+                            ReleaseResources();
                             ret = 2004;
                             return ret;
                         }
@@ -362,7 +375,7 @@ namespace App.FileTransfer
                 {
                     buffer = ((StreamReader)fgD9CiokaA).ReadLine();
                     if (buffer == null) break;
-                    if (buffer[0] == '#')
+                    if (buffer.Length > 0 && buffer[0] == '#')
                     {
                         string[] splitted;
                         splitted = buffer.Split('#');
