@@ -130,6 +130,7 @@ namespace App.FileTransfer
 					length = (ushort)(length + 9);
 					index = 0;
 				} catch {
+					status = 2004;
 					break;
 				}
 			}
