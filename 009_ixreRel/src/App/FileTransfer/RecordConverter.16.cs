@@ -269,7 +269,8 @@ namespace App.FileTransfer
 				}
 				catch
 				{
-					break;
+					ReleaseResources();
+					return 2004;
 				}
 			}
 
