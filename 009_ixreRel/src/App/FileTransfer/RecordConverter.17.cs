@@ -177,6 +177,8 @@ namespace App.FileTransfer
             }
             catch
             {
+                ReleaseResources();
+                return 2004;
             }
 
             if (length == 0)
@@ -218,6 +220,8 @@ namespace App.FileTransfer
         private short ReadMessageFile(string directory)
         {
             short result;
+            fileStream = null;
+            reader = null;
             try
             {
                 fileStream = new FileStream(directory + "msgs.dat", FileMode.Open);
@@ -262,6 +266,8 @@ namespace App.FileTransfer
             }
             catch
             {
+                ((Stream)fileStream)?.Close();
+                ((BinaryReader)reader)?.Close();
                 result = 2003;
             }
             return result;
