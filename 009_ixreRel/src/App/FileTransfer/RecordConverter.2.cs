@@ -93,6 +93,7 @@ namespace App.FileTransfer
 			link.blkLen = (ushort)(link.blkLen / align * align);
 
 			if (currentPosition > blockEnd) {
+				Shutdown();
 				return 2002;
 			}
 
