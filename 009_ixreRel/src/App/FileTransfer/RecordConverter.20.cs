@@ -26,6 +26,8 @@ namespace App.FileTransfer
 			string fileName = Path.GetFileName(path);
 			if (fileName.Length != 27)
 			{
+				reader.Close();
+				fileStream.Close();
 				return 2033;
 			}
 			string versionText = fileName.Substring(12, 1);
@@ -54,12 +56,20 @@ namespace App.FileTransfer
 			}
 			catch
 			{
+				reader.Close();
+				fileStream.Close();
 				return 2036;
 			}
 			length = (uint)fileStream.Length;
 			buffer = reader.ReadBytes((int)length);
+			if (buffer.Length < 32)
+			{
+				reader.Close();
+				fileStream.Close();
+				return 2022;
+			}
 			ushort dataLength = (ushort)((buffer[21] << 8) + buffer[20]);
-			if (dataLength > 420)
+			if (dataLength > 420 || dataLength + 32 > buffer.Length)
 			{
 				reader.Close();
 				fileStream.Close();
@@ -125,6 +135,8 @@ namespace App.FileTransfer
 			string fileName = Path.GetFileName(path);
 			if (fileName.Length != 27)
 			{
+				reader.Close();
+				fileStream.Close();
 				return 2033;
 			}
 			length = (uint)fileStream.Length;
