@@ -320,7 +320,7 @@ namespace App.FileTransfer
 					sent += size;
 					blockNumber++;
 
-					if (sent >= total)
+					if (sent >= total || lastBlock)
 					{
 						break;
 					}
@@ -349,7 +349,10 @@ namespace App.FileTransfer
 					}
 					else
 					{
-						result = LinkLimits.CurrentStatus;
+						if (result == 0)
+						{
+							result = LinkLimits.CurrentStatus;
+						}
 						ReportTransferStatus(5, 25, true, command);
 					}
 				}
