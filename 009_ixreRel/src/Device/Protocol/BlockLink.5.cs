@@ -65,7 +65,7 @@ namespace Device.Protocol
             }
 
             UInt16 value = 65535;
-            for (byte attempt = 1; attempt <= maxAttempts; attempt++)
+            for (int attempt = 1; attempt <= maxAttempts; attempt++)
             {
                 value = ReadStatusValue(address, arg1, arg2);
                 // A single attempt takes whatever the read left, with no success test and no
