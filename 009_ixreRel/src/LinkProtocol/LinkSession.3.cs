@@ -58,21 +58,25 @@ namespace LinkProtocol
 
                 if ((BlockWordB < BlockWordD) || (BlockWordB > BlockWordE))
                 {
+                    Shutdown();
                     return 2002;
                 }
 
                 if ((BlockWordC < BlockWordD) || (BlockWordC > BlockWordE))
                 {
+                    Shutdown();
                     return 2002;
                 }
 
                 if ((BlockWordB - BlockWordD) % ModeCode != 0u)
                 {
+                    Shutdown();
                     return 2002;
                 }
 
                 if ((BlockWordC - BlockWordD) % ModeCode != 0u)
                 {
+                    Shutdown();
                     return 2002;
                 }
 
