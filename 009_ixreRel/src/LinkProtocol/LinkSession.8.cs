@@ -33,10 +33,12 @@ namespace LinkProtocol
 			}
 			if (!base.CheckLinkParams(((LINK_PARAMS_TYPE)this.LinkParams).sysNo, false))
 			{
+				base.Shutdown();
 				return 1003;
 			}
 			if (!base.CheckChannelType(((LINK_PARAMS_TYPE)this.LinkParams).sysNo, true))
 			{
+				base.Shutdown();
 				return 1003;
 			}
 			this.hasPending = false;
@@ -86,10 +88,12 @@ namespace LinkProtocol
 			}
 			if (!base.CheckLinkParams(((LINK_PARAMS_TYPE)this.LinkParams).sysNo, false))
 			{
+				base.Shutdown();
 				return 1003;
 			}
 			if (!base.CheckChannelType(((LINK_PARAMS_TYPE)this.LinkParams).sysNo, true))
 			{
+				base.Shutdown();
 				return 1003;
 			}
 			this.SWIddsFEo3 = 0;
