@@ -116,12 +116,19 @@ internal partial class LinkSession : DateCodec
             {
               status=WriteLinkRecord(1,entryAddress,ModeCode,command);
             }
-            status=eABfIEbRH3(entryAddress,1,ref records,blockIndex,true);
+            if(status==0)
+            {
+              status=eABfIEbRH3(entryAddress,1,ref records,blockIndex,true);
+            }
             if(status!=0)
             {
               break;
             }
             blockIndex++;
+          }
+          if(status!=0)
+          {
+            break;
           }
           bytesRead+=length;
           if(!pagedMode)
