@@ -171,12 +171,19 @@ namespace LinkProtocol
 							result = WriteLinkRecord(1, recordOffset, ModeCode, PvR);
 						}
 
-						result = ReadBlockRecord(recordOffset, 1, ref Rec, blockIndex, true);
+						if (result == 0)
+						{
+							result = ReadBlockRecord(recordOffset, 1, ref Rec, blockIndex, true);
+						}
 						if (result != 0)
 						{
 							break;
 						}
 						blockIndex++;
+					}
+					if (result != 0)
+					{
+						break;
 					}
 
 					Ln = Ln + length;
