@@ -19,7 +19,7 @@ namespace LinkRecords
 
             try
             {
-                fileStream = new FileStream((string) inputPath, FileMode.Open);
+                fileStream = new FileStream((string) inputPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 reader = new BinaryReader((Stream) fileStream);
             }
             catch
