@@ -69,21 +69,25 @@ namespace LinkRecords
 
             if (!(firstAddress <= WordAt99 && WordAt99 <= lastAddress))
             {
+                ShutdownPort();
                 return 2002;
             }
 
             if (!(firstAddress <= WordAt103 && WordAt103 <= lastAddress))
             {
+                ShutdownPort();
                 return 2002;
             }
 
             if ((WordAt99 - firstAddress) % ByteAt94 != 0)
             {
+                ShutdownPort();
                 return 2002;
             }
 
             if ((WordAt103 - firstAddress) % ByteAt94 != 0)
             {
+                ShutdownPort();
                 return 2002;
             }
 
