@@ -129,11 +129,16 @@ namespace LinkRecords
 
 						if (pendingCount != 0)
 						{
-							BuildRecordFile(2, recordOffset, StateCode, recordKind);
+							status = BuildRecordFile(2, recordOffset, StateCode, recordKind);
 						}
 						else
 						{
-							BuildRecordFile(1, recordOffset, StateCode, recordKind);
+							status = BuildRecordFile(1, recordOffset, StateCode, recordKind);
+						}
+
+						if (status != 0)
+						{
+							break;
 						}
 
 						status = WriteRecords(recordOffset, 1, ref records, pendingCount, true);
@@ -143,6 +148,11 @@ namespace LinkRecords
 						}
 
 						pendingCount++;
+					}
+
+					if (status != 0)
+					{
+						break;
 					}
 
 					position += length;
