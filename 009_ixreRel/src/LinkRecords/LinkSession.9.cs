@@ -307,6 +307,9 @@ namespace LinkRecords
                         result = BuildRecordFile(2, position, StateCode, frameType);
                     }
 
+                    if (result != 0)
+                        break;
+
                     result = WriteRecords(position, 1, ref records, pendingCount, true);
 
                     if (result != 0)
@@ -318,6 +321,9 @@ namespace LinkRecords
                 transferred = transferred + length;
 
                 address += length;
+
+                if (result != 0)
+                    break;
             }
 
             if (ValidateLinkType())
