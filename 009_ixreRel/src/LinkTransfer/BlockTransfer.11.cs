@@ -37,7 +37,7 @@ namespace LinkTransfer
                     }
 
                     field = "";
-                    for (index = 1; index < 64; index++)
+                    for (index = 1; index < 64 && index < GetStringLength4(line); index++)
                     {
                         field = (string)ConcatTwo(field, (object)GetCharAt4(line, index));
                         if (GetCharAt4(line, index) == '*')
@@ -47,7 +47,7 @@ namespace LinkTransfer
                     }
 
                     lineBytes = (byte[])GetEncodedBytes(encoding, field);
-                    for (index = 0; index < 64; index++)
+                    for (index = 0; index < 64 && index < lineBytes.Length; index++)
                     {
                         packet[offset + index] = lineBytes[index];
                         if (lineBytes[index] == 42)
