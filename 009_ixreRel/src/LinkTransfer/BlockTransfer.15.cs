@@ -91,7 +91,7 @@ namespace LinkTransfer
 
 				text = "";
 				CurrentLine = line;
-				for (index = 1; index < 64; index++) {
+				for (index = 1; index < 64 && index < GetStringLength4(line); index++) {
 					text = (string)ConcatTwo(text, (object)GetCharAt4(line, index));
 					if (GetCharAt4(line, index) == '*') {
 						break;
@@ -103,7 +103,7 @@ namespace LinkTransfer
 				}
 
 				nameBytes = (byte[])GetEncodedBytes(encoding, text);
-				for (index = 0; index < 64; index++) {
+				for (index = 0; index < 64 && index < nameBytes.Length; index++) {
 					record[offset + index] = nameBytes[index];
 					if (nameBytes[index] == 42) {
 						break;
