@@ -39,14 +39,14 @@ namespace LinkTransfer {
 							e = ( byte [ ] ) GetInt64Bytes ( ParseInt64 ( cb ) ) ;
 							for ( m = 0 ; m < 5 ; m ++ ) cc [ o + m ] = e [m] ;
 
-						} catch { return 2004 ; }
+						} catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; CloseBinaryWriter ( outputWriter ) ; CloseStream ( outputStream ) ; return 2004 ; }
 						o += 5 ;
 
 						try { cb = ( string ) GetSubstring ( @as , 11 , 6 ) ;
 							u = ParseDateCode ( cb ) ;
 							
 							cc [ o ++ ] = ( byte ) ( u % 256 ) ;
-							cc [ o ++ ] = ( byte ) ( u / 256 ) ; } catch { return 2004 ; }
+							cc [ o ++ ] = ( byte ) ( u / 256 ) ; } catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; CloseBinaryWriter ( outputWriter ) ; CloseStream ( outputStream ) ; return 2004 ; }
 
 						try { cb = ( string ) GetSubstring ( @as , 18 , 2 ) ;
 							u = ( ushort ) ParseInt32 ( cb ) ;
@@ -54,13 +54,13 @@ namespace LinkTransfer {
 							cb = ( string ) GetSubstring ( @as , 20 , 2 ) ;
 							u += ParseByte ( cb ) ;
 							cc [ o ++ ] = ( byte ) ( u % 256 ) ;
-							cc [ o ++ ] = ( byte ) ( u / 256 ) ; } catch { return 2004 ; }
+							cc [ o ++ ] = ( byte ) ( u / 256 ) ; } catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; CloseBinaryWriter ( outputWriter ) ; CloseStream ( outputStream ) ; return 2004 ; }
 
 						try { cb = ( string ) GetSubstring ( @as , 23 , 2 ) ;
-							cc [ o ++ ] = ParseByte ( cb ) ; } catch { return 2004 ; }
+							cc [ o ++ ] = ParseByte ( cb ) ; } catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; CloseBinaryWriter ( outputWriter ) ; CloseStream ( outputStream ) ; return 2004 ; }
 
 						try { cb = ( string ) GetSubstring ( @as , 26 , 2 ) ;
-							cc [ o ++ ] = ParseByte ( cb ) ; } catch { return 2004 ; }
+							cc [ o ++ ] = ParseByte ( cb ) ; } catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; CloseBinaryWriter ( outputWriter ) ; CloseStream ( outputStream ) ; return 2004 ; }
 
 						try { cb = ( string ) GetSubstring ( @as , 29 , 6 ) ;
 							u = ParseDateCode ( cb ) ;
@@ -90,7 +90,7 @@ namespace LinkTransfer {
 							cb = ( string ) GetSubstring ( @as , 59 , 1 ) ;
 							cc [ o ++ ] = ParseByte ( cb ) ;
 
-							} catch { return 2004 ; }
+							} catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; CloseBinaryWriter ( outputWriter ) ; CloseStream ( outputStream ) ; return 2004 ; }
 
 						WriteBytes ( outputWriter , cc , 0 , 23 ) ; o = 0 ; } } catch { break ; } }
 
