@@ -178,6 +178,8 @@ namespace LinkTransfer
 			}
 			catch
 			{
+				ReleaseResources();
+				return 2004;
 			}
 
 			if (totalLength < 38)
