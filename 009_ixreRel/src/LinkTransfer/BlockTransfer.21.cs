@@ -178,7 +178,9 @@ namespace LinkTransfer
                 }
                 catch
                 {
-                    break;
+                    ReleaseResources();
+                    rc = 2004;
+                    return rc;
                 }
             }
 
@@ -229,6 +231,7 @@ namespace LinkTransfer
             Int16 result;
 
             byte[] o = new byte[10000];
+            outputStream = null;
             try
             {
                 outputStream = new FileStream(home_dir + "msgs.dat", FileMode.Open);
@@ -266,6 +269,7 @@ namespace LinkTransfer
             }
             catch
             {
+                if (outputStream != null) ((Stream)outputStream).Close();
                 result = 2003;
             }
             return result;
@@ -302,6 +306,7 @@ namespace LinkTransfer
             Int16 result;
 
             byte[] o = new byte[200];
+            outputStream = null;
             try
             {
                 outputStream = new FileStream(home_dir + "titrs.dat", FileMode.Open);
@@ -339,6 +344,7 @@ namespace LinkTransfer
             }
             catch
             {
+                if (outputStream != null) ((Stream)outputStream).Close();
                 result = 2003;
             }
             return result;
