@@ -157,7 +157,7 @@ namespace LinkTransfer
                                     b[mlen++]=Convert.ToByte(tp.Substring(6, 2));
                                 }catch{eIdx=20; break;}}
                         }
-                    }catch{}
+                    }catch{fail=2004; break;}
                 }
 
                 fsr.Close();
