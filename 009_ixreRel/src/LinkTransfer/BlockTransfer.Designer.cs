@@ -56,9 +56,15 @@ namespace LinkTransfer
                 return 2000;
             }
 
-            ((BinaryWriter)outputWriter).Write(data, 0, (int)length);
-            CloseBinaryWriter(outputWriter);
-            CloseStream(outputStream);
+            try
+            {
+                ((BinaryWriter)outputWriter).Write(data, 0, (int)length);
+            }
+            finally
+            {
+                CloseBinaryWriter(outputWriter);
+                CloseStream(outputStream);
+            }
             File.Delete(sourcePath);
             return 0;
         }
