@@ -303,6 +303,10 @@ namespace SerialDeviceLink
 					result = 2043;
 					break;
 				}
+				if (LinkState == 0)
+				{
+					break;
+				}
 			}
 			if (LinkState == 0)
 			{
