@@ -410,7 +410,7 @@ namespace TextCodec
         private void ShapeLetters(ref byte[] d, bool m)
         {
             short num;
-            byte[] array = new byte[30];
+            byte[] array = new byte[d.Length];
             if (m)
             {
                 for (num = 0; num < d.Length; num++)
@@ -536,7 +536,7 @@ namespace TextCodec
                 }
                 for (num = 0; num < d.Length - 1; num++)
                 {
-                    if (!CanJoin(array[num + 1]) || IsEncodedDigit(array[num]) || IsSymbol(array[num]) || array[num] == 32)
+                    if (!CanJoin(array[num + 1]) || IsEncodedDigit(array[num]) || (array[num] >= 48 && array[num] <= 57) || IsSymbol(array[num]) || array[num] == 32)
                     {
                         continue;
                     }
@@ -553,8 +553,8 @@ namespace TextCodec
         private void ReorderForDisplay(ref byte[] d, bool m)
         {
             short num;
-            byte[] reversed = new byte[20];
-            byte[] result = new byte[20];
+            byte[] reversed = new byte[d.Length];
+            byte[] result = new byte[d.Length];
             if (m)
             {
                 short length = (short)d.Length;
@@ -567,7 +567,7 @@ namespace TextCodec
                 for (num = 0; num < length; num++)
                 {
                     byte b = reversed[num];
-                    if (IsEncodedDigit(b) || (b >= 48 && b <= 57))
+                    if (b >= 48 && b <= 57)
                     {
                         digits.WriteByte(b);
                         continue;
@@ -626,7 +626,7 @@ namespace TextCodec
                             value = b;
                             break;
                         default:
-                            if (b == 141 || b == 142 || (b >= 144 && b <= 175) || (b >= 224 && b <= 254))
+                            if (b == 140 || b == 141 || b == 142 || (b >= 144 && b <= 175) || (b >= 224 && b <= 254))
                             {
                                 value = b;
                             }
