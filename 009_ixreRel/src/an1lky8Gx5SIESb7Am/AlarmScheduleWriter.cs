@@ -101,6 +101,10 @@ namespace an1lky8Gx5SIESb7Am
                     currentDay = day;
                     slot = 0;
                 }
+                if (slot >= 10)
+                {
+                    continue;
+                }
                 short pos = (short) (2 + (day * 50) + (slot * 5));
                 slots[pos] = (byte) (d[i].start / 60);
                 slots[pos + 1] = (byte) (d[i].start % 60);
