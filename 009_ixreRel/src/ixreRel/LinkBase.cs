@@ -395,6 +395,8 @@ namespace ixreRel
 			catch (Exception err)
 			{
 				Console.WriteLine(err.ToString());
+				link_status=link_err;
+				return(link_err);
 			}
 			return (0);
 		}
@@ -424,9 +426,11 @@ namespace ixreRel
 				try
 				{
 					cbf.xTCP.Send((byte[])TX_buf,0,size_of_pak,SocketFlags.None);
+					link_status=LINK_OK;
 				}
 				catch
 				{
+					link_status=2007;
 				}
 			}
 		}
@@ -969,6 +973,7 @@ namespace ixreRel
 				if(bytes>0)
 				{
 					RX_buf=udpClient.Receive(ref RemoteIpEndPoint);
+					bytes=(short)RX_buf.Length;
 					break;
 				}
 			}
@@ -1050,6 +1055,8 @@ namespace ixreRel
 		}
 		public void get_pw1410_frame()
 		{
+			if(cbf.chType==10&&link_status==2007)
+				return;
 			link_status=LINK_OK;
 			if(cbf.chType==10)
 				wait_GPRS_FRAME(cbf.timeout);
@@ -1140,7 +1147,8 @@ namespace ixreRel
 				if(link_status==0 && RX_hdr.errNo==0)
 					break;
 
-				send_this_frame();
+				if(i<maxRetry)
+					send_this_frame();
 			}
 			if(link_status!=0)
 				return(0xffff);
@@ -1169,6 +1177,8 @@ namespace ixreRel
 				return(link_to);
 			if(link_status==link_err)
 				return(link_err);
+			if(link_status==2007)
+				return(2007);
 			return(LINK_OK);
 		}
 		// solar / christian date conversion
@@ -1248,7 +1258,10 @@ namespace ixreRel
 			else
 				yy=(byte)(res.y-1300);
 			new_shToMil(ref yy,ref res.m,ref res.d);
-			res.y=(short)(2000+yy);
+			if(res.y<1400&&yy>=76)
+				res.y=(short)(1900+yy);
+			else
+				res.y=(short)(2000+yy);
 			return(res);
 		}
 		public NetTypes.DATE_TYPE christ_to_solar(NetTypes.DATE_TYPE mDate)
