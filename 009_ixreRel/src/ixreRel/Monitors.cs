@@ -111,8 +111,8 @@ namespace ixreRel
 
 			open_MEDIA();
 
-			if( !setBaud(cbf.sysNo,false) ) return 1003;
-			if( !initConnect(cbf.sysNo,true) ) return 1003;	
+			if( !setBaud(cbf.sysNo,false) ) { close_MEDIA(); return 1003; }
+			if( !initConnect(cbf.sysNo,true) ) { close_MEDIA(); return 1003; }
 
 
 			// Switching off passes 0 for offSecs.
@@ -131,8 +131,8 @@ namespace ixreRel
 
 			open_MEDIA();
 
-			if( !setBaud(cbf.sysNo,false) ) return 1003;
-			if( !initConnect(cbf.sysNo,true) ) return 1003;	
+			if( !setBaud(cbf.sysNo,false) ) { close_MEDIA(); return 1003; }
+			if( !initConnect(cbf.sysNo,true) ) { close_MEDIA(); return 1003; }
 
 
 			ret=set_onLine(true,offSecs );
@@ -331,7 +331,7 @@ namespace ixreRel
 
 			if(chkFrmNoF) 
 			{
-				eId=RX_buf[7]+RX_buf[8]*256u+RX_buf[9]*256u*256u+RX_buf[9]*256u*256u*256u;
+				eId=RX_buf[7]+RX_buf[8]*256u+RX_buf[9]*256u*256u+RX_buf[10]*256u*256u*256u;
 
 				// The frame number is matched with its low byte at 5 and its high byte at 6, the
 				// order in which sendOnLineCommands writes cmdID.
