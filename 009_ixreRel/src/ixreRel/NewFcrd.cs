@@ -62,7 +62,7 @@ namespace ixreRel
                         break;
                     else
                     {
-                        if ((line[0] != ' ') &&
+                        if ((line.Length > 0) && (line[0] != ' ') &&
                             (line[0] != '/'))
                         {
                             try
@@ -72,6 +72,8 @@ namespace ixreRel
                             }
                             catch
                             {
+                                textReader.Close();
+                                fileStream.Close();
                                 return 2004;
                             }
 
@@ -84,6 +86,8 @@ namespace ixreRel
                                 }
                                 catch
                                 {
+                                    textReader.Close();
+                                    fileStream.Close();
                                     return 2004;
                                 }
                             }
@@ -220,7 +224,7 @@ namespace ixreRel
             UInt32 tmp_done = 0;
             for (frmNo = 1; (frmNo <= noOfFrame); frmNo++)
             {
-                if (frmNo == noOfFrame)
+                if ((frmNo == noOfFrame) && (rest > 0))
                     i = rest;
                 else
                     i = cbf.blkLen;
@@ -447,7 +451,7 @@ namespace ixreRel
             {
                 if (frmNo == noOfFrame)
                 {
-                    i = rest;
+                    i = (rest > 0) ? rest : bytesPerFrm;
                     eoBlk = true;
                 }
                 else
@@ -474,10 +478,16 @@ namespace ixreRel
             open_MEDIA();
             {
                 if (!setBaud(cbf.sysNo, false))
+                {
+                    close_MEDIA();
                     return 1003;
+                }
 
                 if (!initConnect(cbf.sysNo, true))
+                {
+                    close_MEDIA();
                     return 1003;
+                }
             }
 
             short result;
@@ -525,10 +535,16 @@ namespace ixreRel
             open_MEDIA();
             {
                 if (!setBaud(cbf.sysNo, false))
+                {
+                    close_MEDIA();
                     return 1003;
+                }
 
                 if (!initConnect(cbf.sysNo, true))
+                {
+                    close_MEDIA();
                     return 1003;
+                }
             }
 
             short result = clearItem(subCmd);
