@@ -306,8 +306,8 @@ namespace ixreRel
 		{
 			short i;
 			byte check_sum = 0;
-			for (i = 0; i < 13; i++) check_sum += RX_buf[ix + i];
-			if (check_sum != RX_buf[ix + 13]) return false;
+			for (i = 0; i < pw1410_ioRec_len - 1; i++) check_sum += RX_buf[ix + i];
+			if (check_sum != RX_buf[ix + pw1410_ioRec_len - 1]) return false;
 
 			ioReader1 = 1;
 			almosana = 0;
@@ -375,7 +375,12 @@ namespace ixreRel
 			{
 				if (make1410IoRecord(ux))
 				{
-					if (cbf.textFormat != TEXT_FMT_NONE) saveInTextFile(closeFileF);
+					if (cbf.textFormat != TEXT_FMT_NONE)
+					{
+						zlinkErrorNo = L_NO_ERROR;
+						saveInTextFile(closeFileF);
+						if (zlinkErrorNo != L_NO_ERROR) return zlinkErrorNo;
+					}
 					if (cbf.saveInStructF)
 					{
 						i = put_in_STRUCT(ref recs, (ushort)(records + x));
@@ -416,8 +421,8 @@ namespace ixreRel
 
 			open_MEDIA();
 
-			if (!setBaud(cbf.sysNo, NO_DTR)) return 1003;
-			if (!initConnect(cbf.sysNo, YES_DTR)) return 1003;
+			if (!setBaud(cbf.sysNo, NO_DTR)) { close_MEDIA(); return 1003; }
+			if (!initConnect(cbf.sysNo, YES_DTR)) { close_MEDIA(); return 1003; }
 
 			i = get_pw1410_NEW_status();
 			if (i != L_NO_ERROR)
@@ -447,11 +452,11 @@ namespace ixreRel
 			}
 			cbf.blkLen = (ushort)((cbf.blkLen / pw1410_ioRec_len) * pw1410_ioRec_len);
 
-			if ((pw1410_head < pw1410_ioBuf_top) || (pw1410_head > pw1410_ioBuf_end)) return 2002;
-			if ((pw1410_tail < pw1410_ioBuf_top) || (pw1410_tail > pw1410_ioBuf_end)) return 2002;
+			if ((pw1410_head < pw1410_ioBuf_top) || (pw1410_head > pw1410_ioBuf_end)) { close_MEDIA(); return 2002; }
+			if ((pw1410_tail < pw1410_ioBuf_top) || (pw1410_tail > pw1410_ioBuf_end)) { close_MEDIA(); return 2002; }
 
-			if (((pw1410_head - pw1410_ioBuf_top) % pw1410_ioRec_len) != 0) return 2002;
-			if (((pw1410_tail - pw1410_ioBuf_top) % pw1410_ioRec_len) != 0) return 2002;
+			if (((pw1410_head - pw1410_ioBuf_top) % pw1410_ioRec_len) != 0) { close_MEDIA(); return 2002; }
+			if (((pw1410_tail - pw1410_ioBuf_top) % pw1410_ioRec_len) != 0) { close_MEDIA(); return 2002; }
 
 			i = open_bones_file(fPath, ".b14");
 			if (i != L_NO_ERROR)
@@ -677,7 +682,7 @@ namespace ixreRel
 								if (recoveryRecs == 0) i = write_IN_bones(1, yy,
 									   pw1410_ioRec_len);
 								else i = write_IN_bones(2, yy, pw1410_ioRec_len);
-								i = save_pw1410_text(yy, 1, ref recs, recoveryRecs, true);
+								if (i == 0) i = save_pw1410_text(yy, 1, ref recs, recoveryRecs, true);
 								if (i != 0)
 								{
 									break;
@@ -790,6 +795,7 @@ namespace ixreRel
 				recoveryF = true;
 				ret_val = get_pw1410_image(cbf0, fPath, ref records,
 					ref bonesFN, tbBox, ref recs, gateNo);
+				recoveryF = false;
 			}
 			return ret_val;
 		}
@@ -1612,8 +1618,8 @@ namespace ixreRel
 
 			open_MEDIA();
 
-			if (!setBaud(cbf.sysNo, NO_DTR)) return 1003;
-			if (!initConnect(cbf.sysNo, YES_DTR)) return 1003;
+			if (!setBaud(cbf.sysNo, NO_DTR)) { close_MEDIA(); return 1003; }
+			if (!initConnect(cbf.sysNo, YES_DTR)) { close_MEDIA(); return 1003; }
 
 			doingDump = true;
 			getDataId = 8;
@@ -1867,7 +1873,7 @@ namespace ixreRel
 							if (recoveryRecs == 0) rslt = write_IN_bones(1, ndx,
 								   pw1410_ioRec_len);
 							else rslt = write_IN_bones(2, ndx, pw1410_ioRec_len);
-							rslt = save_pw1410_text(ndx, 1, ref recs, recoveryRecs, true);
+							if (rslt == 0) rslt = save_pw1410_text(ndx, 1, ref recs, recoveryRecs, true);
 							if (rslt != 0)
 							{
 								break;
@@ -2069,6 +2075,7 @@ namespace ixreRel
 			switch (hdr[0])
 			{ // event record type
 				case rcType14: pw1410_ioRec_len = 14; break; // pw1410type form format 1
+				case J_RC_TYPE15:
 				case 20: pw1410_ioRec_len = 20; break; // pw1410type form format 2
 				default:
 					binReader.Close();
