@@ -377,12 +377,6 @@ namespace ixreRel
 			byte kII;
 			ushort sum;
 
-			// The body is two leading bytes plus five bytes per card. With 19 cards, 2 + 19*5 =
-			// 97.
-			body=97;
-			bytes=0;
-			frame_B_header(ref bytes, body, CMD_KDT, 1);
-			TX_buf[bytes+0]=96; // 8 card + manager
 			byte maxCards;
 			// sysId 1 sends 19 cards and any other sysId sends 21. kCards must hold that many
 			// entries.
@@ -390,6 +384,13 @@ namespace ixreRel
 				maxCards=19;
 			else
 				maxCards=21;
+
+			// The body is two leading bytes plus five bytes per card. With 19 cards, 2 + 19*5 =
+			// 97.
+			body=(short)(2+maxCards*5);
+			bytes=0;
+			frame_B_header(ref bytes, body, CMD_KDT, 1);
+			TX_buf[bytes+0]=96; // 8 card + manager
 
 			TX_buf[bytes+1]=maxCards;
 			for(kII=0;kII<maxCards;kII++)
@@ -437,7 +438,7 @@ namespace ixreRel
 			else
 				maxCards=21;
 
-			for(i=0;i<maxCards;i++)
+			for(i=0;i<maxCards && i<map14xxIndex.Length;i++)
 			{
 				index = map14xxIndex[i];
 
