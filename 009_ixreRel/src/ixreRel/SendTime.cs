@@ -107,8 +107,8 @@ namespace ixreRel
             open_MEDIA();
 
             // ---Build Connection---
-            if (!setBaud(cbf.sysNo, false)) return 1003;
-            if (!initConnect(cbf.sysNo, true)) return 1003;
+            if (!setBaud(cbf.sysNo, false)) { close_MEDIA(); return 1003; }
+            if (!initConnect(cbf.sysNo, true)) { close_MEDIA(); return 1003; }
             
             time_frame();
             send_this_frame();
@@ -146,8 +146,8 @@ namespace ixreRel
             open_MEDIA();
 
             // ---Build Connection---
-            if (!setBaud(cbf.sysNo, false)) return 1003;
-            if (!initConnect(cbf.sysNo, true)) return 1003;
+            if (!setBaud(cbf.sysNo, false)) { close_MEDIA(); return 1003; }
+            if (!initConnect(cbf.sysNo, true)) { close_MEDIA(); return 1003; }
 
             gprs_hours_frame(startHH, endHH);
             send_this_frame();
@@ -182,8 +182,8 @@ namespace ixreRel
             open_MEDIA();
 
             // ---Build Connection---
-            if (!setBaud(cbf.sysNo, false)) return 1003;
-            if (!initConnect(cbf.sysNo, true)) return 1003;
+            if (!setBaud(cbf.sysNo, false)) { close_MEDIA(); return 1003; }
+            if (!initConnect(cbf.sysNo, true)) { close_MEDIA(); return 1003; }
 
             disconnect_gprs_frame();
             send_this_frame();
