@@ -43,7 +43,7 @@ namespace ixreRel
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool VerifyMarkerBytes(byte[] data)
         {
-            return data[25] == 170 || data[26] == 85;
+            return data[25] == 170 && data[26] == 85;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -90,7 +90,7 @@ namespace ixreRel
             templates = 0;
             try
             {
-                stream = new FileStream(fpFile, FileMode.Open);
+                stream = new FileStream(fpFile, FileMode.Open, FileAccess.Read);
                 reader = new BinaryReader(stream);
                 fileLength = (uint)GetStreamLength(stream);
                 if (fileLength < 423u)
@@ -135,7 +135,7 @@ namespace ixreRel
                         blockCount++;
                     for (int index = 0; index < blockCount; index++)
                     {
-                        if (index == blockCount - 1)
+                        if (index == blockCount - 1 && remainder != 0)
                             blockSize = remainder;
                         byte[] buffer = (byte[])ReadBytes(reader, blockSize);
                         UpdateCrc(buffer, blockSize, ref crc);
