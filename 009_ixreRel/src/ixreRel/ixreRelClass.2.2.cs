@@ -133,7 +133,7 @@ namespace ixreRel
         public short set_auto_send_records(NetTypes.LINK_PARAMS_TYPE cbf, byte valid, ushort sendRecsSecs, byte sendRecsTry, byte[] serverIp, ushort serverPort, ushort devicePort, ushort startMin, ushort endMin)
         {
             short result = 0;
-            ushort totalSecs = (ushort)(sendRecsSecs * sendRecsTry);
+            int totalSecs = sendRecsSecs * sendRecsTry;
             if (totalSecs < 1200)
             {
                 return 2053;
