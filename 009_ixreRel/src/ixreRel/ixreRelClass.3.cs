@@ -271,9 +271,9 @@ namespace ixreRel
         public short set_auto_send_records(LINK_PARAMS_TYPE cbf, byte valid, ushort sendRecsSecs, byte sendRecsTry, byte[] serverIp, ushort serverPort, ushort devicePort, ushort startMin, ushort endMin)
         {
             short retVal;
-            ushort aux;
+            int aux;
 
-            aux = (ushort)(sendRecsSecs * sendRecsTry);
+            aux = sendRecsSecs * sendRecsTry;
             if (aux >= 1200)
             {
                 LoadLinkStatus(cbf);
