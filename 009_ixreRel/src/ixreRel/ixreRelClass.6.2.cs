@@ -153,7 +153,7 @@ namespace ixreRel
 							return 2022;
 						}
 						dataCount = 0;
-						state = 4;
+						state = (byte)(dataLength == 0 ? 5 : 4);
 					}
 					break;
 				case 4:
