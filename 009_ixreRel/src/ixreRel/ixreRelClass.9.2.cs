@@ -54,6 +54,8 @@ namespace ixreRel
                 return result;
             }
 
+            try
+            {
             HeaderArray = (byte[])ReadBytesFrom(br, 32);
 
             var offset = 0;
@@ -80,7 +82,7 @@ namespace ixreRel
                 BuildCrcTable();
                 dataLength = HeaderArray[0] + ((UInt32)HeaderArray[1] << 8) + ((UInt32)HeaderArray[2] << 16) + ((UInt32)HeaderArray[3] << 24);
 
-                if (dataLength <= fpFileSize)
+                if (dataLength <= fpFileSize - 32)
                 {
                     crc = 0;
                     link_errors = 0;
@@ -116,8 +118,12 @@ namespace ixreRel
                 }
             }
 
-            CloseStream(fs);
-            CloseReader(br);
+            }
+            finally
+            {
+                CloseStream(fs);
+                CloseReader(br);
+            }
             result = link_errors;
             return result;
         }
@@ -166,6 +172,8 @@ namespace ixreRel
             }
 
             lastIdF = false;
+            try
+            {
             for (byte count = 0; count < step; count++)
             {
                 headerArray = (byte[])ReadBytesFrom(br, 5);
@@ -189,8 +197,12 @@ namespace ixreRel
                     break;
             }
 
-            CloseStream(fs);
-            CloseReader(br);
+            }
+            finally
+            {
+                CloseStream(fs);
+                CloseReader(br);
+            }
             result = error_link;
             return result;
         }
