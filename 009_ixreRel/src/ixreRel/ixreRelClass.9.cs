@@ -187,6 +187,7 @@ namespace ixreRel
                 offset += recLen;
             }
 
+            online_pars.hwType = hw.hwType;
             make_push_records_ack(ref ack, ref ackLen, online_data);
 
             return 0;
