@@ -66,10 +66,14 @@ namespace PeygirIOReader
                             IOs_list.Add(IO);
                     }
 
+                    objCZKEM.Disconnect();
                     return IOs_list;
                 }
                 else
+                {
+                    objCZKEM.Disconnect();
                     return null;
+                }
             }
             else
             {
