@@ -36,7 +36,7 @@ namespace Zenmefen.IFaceHttpServer
                         AttLogs = new List<IFaceAttlog>(),
                         UserId = int.Parse(Regex.Match(part, @"(?<=USER\sPIN=)\d+", RegexOptions.IgnoreCase).Value)
                     };
-                    var matches = Regex.Match(part, @"(?<=NAME=)[^\s]+", RegexOptions.IgnoreCase);
+                    var matches = Regex.Match(part, @"(?<=NAME=)[^\t\r\n]+", RegexOptions.IgnoreCase);
                     if (!string.IsNullOrEmpty(matches.Value)) user.Username = matches.Value;
 
                     matches = Regex.Match(part, @"(?<=Passwd=)[^\s]+", RegexOptions.IgnoreCase);
