@@ -8,6 +8,7 @@
 using System.Collections;
 using System.ComponentModel;
 using System.Configuration.Install;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
@@ -57,9 +58,14 @@ namespace BRIRARIA.Hardware.WinService
             string serverName = _databaseSettingForm.ServerName;
             string userName = _databaseSettingForm.UserName;
             string password = _databaseSettingForm.Password;
-            conString = "Data Source=" + serverName + ";Persist Security Info=True;User ID=" + userName + ";Password=" + password + "";
+            var builder = new DbConnectionStringBuilder();
+            builder["Data Source"] = serverName;
+            builder["Persist Security Info"] = "True";
+            builder["User ID"] = userName;
+            builder["Password"] = password;
             if (!string.IsNullOrEmpty(dbName))
-                conString += ";Initial Catalog=" + dbName;
+                builder["Initial Catalog"] = dbName;
+            conString = builder.ConnectionString;
 
             return conString;
         }
