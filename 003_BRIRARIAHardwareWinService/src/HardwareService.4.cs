@@ -499,8 +499,19 @@ namespace BRIRARIA.Hardware.WinService
                     return;
                 }
 
-                int sent = socket.Send(Common.StringToByteArray("55aa00a900000000000000000000a80100"));
-                int size = socket.Receive(RecieveBuffer);
+                int sent, size;
+                try
+                {
+                    sent = socket.Send(Common.StringToByteArray("55aa00a900000000000000000000a80100"));
+                    size = socket.Receive(RecieveBuffer);
+                }
+                catch (SocketException ex)
+                {
+                    _logProvider.Log($"AcceptRecord Error : \r\n {ex.Message}", LogLevel.Error);
+                    socket.Close();
+                    _tcpListenerHysoon.BeginAcceptSocket(new AsyncCallback(AcceptRecordHysoon), null);
+                    return;
+                }
 
                 if (size != 0)
                 {
