@@ -121,6 +121,7 @@ namespace BRIRARIA.Utils
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
 
                 return string.Empty;
