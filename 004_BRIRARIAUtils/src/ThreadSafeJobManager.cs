@@ -34,7 +34,10 @@ namespace BRIRARIA.Utils
         /// </summary>
         public void Dispose()
         {
-            _jobs.Clear();
+            lock (_jobsLock)
+            {
+                _jobs.Clear();
+            }
         }
 
         /// <summary>
