@@ -390,6 +390,7 @@ namespace BRIRARIA.Hardware.WinService
                     }
                     else
                     {
+                        ZkConnector.Disconnect();
                         throw new BrirariaClocks.InvalidRecordException("Can't get device DateTime");
                     }
 
