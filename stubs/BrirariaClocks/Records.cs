@@ -1,6 +1,6 @@
 // Stand-in for the record classes of the clock vendor's device library BrirariaClocks (not in the repository,
 // served by no registry). Members and formats are the ones the project's callers use:
-// - RawData ("\x01\x01\x01" + ID(10) + MMddhhmm + RecType1 + RecType2(2) + Sequence + XOR checksum + "B") is the layout
+// - RawData ("\x01\x01\x01" + ID(10) + MMddHHmm + RecType1 + RecType2(2) + Sequence + XOR checksum + "B") is the layout
 //   the service builds itself (003 HardwareService.2.cs UpdateRawData, 004 PwClock.UpdateRawData); Parse reads it back.
 // - RecType1: bit 0 leave of absence, bit 1 mission, bit 2 fingerprint, bits 4-7 absence type;
 //   RecType2: bit 1 in/out present, bit 0 in (003 HardwareService.2.cs CreateRecType1And2).
@@ -58,7 +58,7 @@ namespace BrirariaClocks
             RecType1 = flags.ToString("D").PadLeft(2, '0');
             RecType2 = mods.ToString("D").PadLeft(2, '0');
             Sequence = 'A';
-            RawData = "\x01\x01\x01" + ID.ToString("D").PadLeft(10, '0') + DateTime.ToString("MMddhhmm", CultureInfo.InvariantCulture)
+            RawData = "\x01\x01\x01" + ID.ToString("D").PadLeft(10, '0') + DateTime.ToString("MMddHHmm", CultureInfo.InvariantCulture)
                       + RecType1 + RecType2 + Sequence;
             RawData += Checksum(RawData, 3, RawData.Length - 3);
             RawData += "B";
