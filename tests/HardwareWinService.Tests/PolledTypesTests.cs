@@ -43,5 +43,6 @@ public class PolledTypesTests : IClassFixture<PolledTypesFixture>
 
         Assert.Equal(new long[] { 2001, 2002 }, records.Select(r => r.RecordId));
         Assert.Equal(new DateTime(2024, 3, 1, 17, 5, 0), records[1].RecordDateTime);
+        Assert.Contains("03011705", records[1].RecordRawData);
     }
 }

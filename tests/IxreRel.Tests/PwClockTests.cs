@@ -54,6 +54,18 @@ namespace IxreRel.Tests
         }
 
         [Fact]
+        public void AClockNamedOnlyByItsDnsAddressIsReached()
+        {
+            var row = new Dal.Hardware { HardwareType = Dal.HardwareTypes.PwClock, DeviceId = 3 };
+            row.Connections.Add(new Dal.TCPIPConnection(null, server.Port)
+            {
+                ConnectionType = Dal.ConnectionType.TCPIP, DnsAddress = "localhost", ReadTimeout = 1000, WriteTimeout = 1000
+            });
+
+            Assert.True(((BRIRARIA.Utils.PwClock)HardwareFactory.CreateHardware(row)).TestConnection(false, false));
+        }
+
+        [Fact]
         public void SetsTheClockToThePcTime()
         {
             clock.Now = new DateTime(2020, 1, 1, 0, 0, 0);
