@@ -15,6 +15,7 @@ public class PersianDateTests
         Assert.Equal("14020512", Mordad12Of1402.ToPersianDateString(PersianDateFormat.yyyymmdd8));
         Assert.Equal("97/12/29", Esfand29Of1397.ToPersianDateString(PersianDateFormat.yymmdd8));
         Assert.Equal("971229", Esfand29Of1397.ToPersianDateString(PersianDateFormat.yymmdd6));
+        Assert.Equal("02/05/12", Mordad12Of1402.ToPersianDateString(PersianDateFormat.yymmdd8));
         Assert.Equal("12/29", Esfand29Of1397.ToPersianDateString(PersianDateFormat.mmdd5));
         Assert.Equal("1229", Esfand29Of1397.ToPersianDateString(PersianDateFormat.mmdd4));
         // the names WinKart and the service use
@@ -31,6 +32,7 @@ public class PersianDateTests
         Assert.Equal(Mordad12Of1402, DateTimeUtils.PersianToDateTime("14020512", "08:30"));
         Assert.Equal(Mordad12Of1402.Date, DateTimeUtils.PersianToDateTime("1402-05-12", ""));
         Assert.Equal(Esfand29Of1397, DateTimeUtils.PersianToDateTime("97/12/29", "17:05:09"));
+        Assert.Equal(Esfand29Of1397, DateTimeUtils.PersianToDateTime("97-12-29", "17:05:09"));
         Assert.Equal(Esfand29Of1397, DateTimeUtils.PersianToDateTime(1397, "12/29", "17:05:09"));
         Assert.Equal(TimeSpan.FromMinutes(90), DateTimeUtils.SubtractPersianDateTime("1402/05/12", "10:00", "1402/05/12", "08:30"));
     }
