@@ -386,7 +386,7 @@ namespace AckSupport
 
         public short RunLinkSession(ixreRel.NetTypes.LINK_PARAMS_TYPE d, bool m, ref ixreRel.NetTypes.PW_STATUS_TYPE o)
         {
-            byte y;
+            int y;
             bool t;
             short ac;
 

@@ -1137,7 +1137,7 @@ namespace ixreRel
 		}
 		public ushort RETRY_get_PW_ack(bool chkF,byte maxRetry,ushort cmd,byte subCmd,byte frmNo)
 		{
-			byte i;
+			int i;
 			ushort chksum=0xffff;
 			for(i=1;i<=maxRetry;i++)
 			{

@@ -236,7 +236,7 @@ namespace ixreRel
 			// Returns 0 with stat filled, 1004 for an error frame, 1003 when setting the baud rate
 			// or connecting fails, and 1001 when no valid reply comes within maxRetry attempts,
 			// checksum failures included.
-			byte out_ct;
+			int out_ct;
 			bool badId=false;
 			short i=0;
 

@@ -327,7 +327,7 @@ namespace tixm0OyScTZK7adsJ7
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public short ExchangeStatus(ixreRel.NetTypes.LINK_PARAMS_TYPE linkParams, bool primary, ref ixreRel.NetTypes.PW_STATUS_TYPE status)
         {
-            byte attempt;
+            int attempt;
             bool shortReply = false;
             short result;
 

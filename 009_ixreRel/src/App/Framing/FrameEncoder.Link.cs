@@ -366,7 +366,7 @@ namespace App.Framing
                 LinkState = 2040;
                 return sum;
             }
-            for (byte attempt = 1; attempt <= maxRetry; attempt++)
+            for (int attempt = 1; attempt <= maxRetry; attempt++)
             {
                 sum = ReadAck(command, subCommand, frameNo);
                 if (maxRetry == 1 || (LinkState == 0 && Channel2.Mode == 0))
