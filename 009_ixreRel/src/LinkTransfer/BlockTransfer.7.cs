@@ -331,7 +331,7 @@ namespace LinkTransfer
                     blockIndex++;
                 }
 
-                if (result != 0 || position >= totalLength)
+                if (result != 0 || position >= totalLength || isLast)
                 {
                     break;
                 }
