@@ -359,7 +359,8 @@ namespace LinkTransfer
                     }
                     else
                     {
-                        result = Channel2.Mode;
+                        if (result == 0)
+                            result = Channel2.Mode;
                         WriteTrailer(5, 25, true, command);
                     }
                 }
