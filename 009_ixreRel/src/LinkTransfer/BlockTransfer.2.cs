@@ -137,6 +137,7 @@ namespace LinkTransfer
 
       if (Offset > EndOffset)
       {
+        ShutdownPort();
         return 2002;
       }
 

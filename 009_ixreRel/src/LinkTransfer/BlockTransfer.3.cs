@@ -98,6 +98,7 @@ namespace LinkTransfer
 
 			if (Offset > EndOffset)
 			{
+				ShutdownPort();
 				return 2002;
 			}
 
