@@ -59,7 +59,7 @@ namespace LinkTransfer
                 if (GetCharAt4(line, 0) == ' ' || GetCharAt4(line, 0) == '/') continue;
                 if (GetCharAt4(line, 0) != '*') continue;
                 field = "";
-                for (index = 1; index < 48; index++)
+                for (index = 1; index < 48 && index < GetStringLength4(line); index++)
                 {
                     field = (string) ConcatTwo(field, GetCharAt4(line, index));
                     if (GetCharAt4(line, index) == '*') break;
@@ -70,7 +70,7 @@ namespace LinkTransfer
                     result = 2023; return result;
                 }
                 encoded = (byte[]) GetEncodedBytes(encoding, field);
-                for (index = 0; index < 48; index++)
+                for (index = 0; index < 48 && index < encoded.Length; index++)
                 {
                     record[length + index] = encoded[index];
                     if (encoded[index] == 42) break;
