@@ -70,6 +70,7 @@ namespace LinkTransfer
                     result = 2023; return result;
                 }
                 encoded = (byte[]) GetEncodedBytes(encoding, field);
+                System.Array.Clear(record, length, 48);
                 for (index = 0; index < 48 && index < encoded.Length; index++)
                 {
                     record[length + index] = encoded[index];
