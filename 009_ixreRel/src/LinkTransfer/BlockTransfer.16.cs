@@ -118,7 +118,7 @@ namespace LinkTransfer {
 				outputWriter = new System . IO . BinaryWriter ( ( System . IO . Stream ) outputStream ); } catch { CloseReader ( sourceReader ) ; CloseStream ( sourceStream ) ; return 2000 ; }
 
 			be = 0 ; o = 0 ; bh = 0 ; while ( true ) { try { @as = ( string ) ReadLineFrom ( sourceReader ) ; if ( @as == null ) break ;
-					if ( GetCharAt4 ( @as , 0 ) != '#' ) continue ;
+					if ( GetStringLength4 ( @as ) == 0 || GetCharAt4 ( @as , 0 ) != '#' ) continue ;
 
 					var a = @as . Split ( '#' ) ; if ( a . Count ( ) < 4 ) continue ;
 					byte b = ParseByte ( a [ 1 ] ) ;
