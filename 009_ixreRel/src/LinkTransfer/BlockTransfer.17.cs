@@ -97,6 +97,7 @@ namespace LinkTransfer
           dataLength += 9;
         }
       } catch {
+        status = 2004;
       }
       if (dataLength == 0) {
         ReleaseResources();

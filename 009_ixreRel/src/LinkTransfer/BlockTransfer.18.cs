@@ -175,6 +175,7 @@ namespace LinkTransfer
                 }
                 catch
                 {
+                    status = 2004;
                     break;
                 }
             }

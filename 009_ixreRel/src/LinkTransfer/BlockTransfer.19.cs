@@ -148,6 +148,7 @@ namespace LinkTransfer
             }
             catch
             {
+                status = 2004;
             }
 
             if (bytesWritten == 0u)

@@ -120,6 +120,7 @@ namespace App.FileTransfer
 				}
 				catch
 				{
+					result = 2004;
 					break;
 				}
 			}
