@@ -231,7 +231,7 @@ namespace LinkTransfer
                 return 2036;
             }
             ushort dataLength = (ushort)((data[21] << 8) + data[20]);
-            if (dataLength > 420)
+            if (dataLength > 420 || dataLength + 32 > size)
                 return 2022;
             ushort sum = 0;
             for (int i = 0; i < dataLength + 32; i++)
