@@ -58,21 +58,25 @@ namespace LinkProtocol
 
             if (!(startCode <= SessionEndTime && SessionEndTime <= endCode))
             {
+                Shutdown();
                 return 2002;
             }
 
             if (!(startCode <= SessionDuration && SessionDuration <= endCode))
             {
+                Shutdown();
                 return 2002;
             }
 
             if ((SessionEndTime - startCode) % AckTimeoutTicks != 0u)
             {
+                Shutdown();
                 return 2002;
             }
 
             if ((SessionDuration - startCode) % AckTimeoutTicks != 0u)
             {
+                Shutdown();
                 return 2002;
             }
 
