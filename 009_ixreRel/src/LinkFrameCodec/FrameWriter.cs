@@ -483,6 +483,7 @@ namespace LinkFrameCodec
 
             if (!ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false))
             {
+                ShutdownPort();
                 return 1003;
             }
 
@@ -546,6 +547,7 @@ namespace LinkFrameCodec
 
             if (!ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false))
             {
+                ShutdownPort();
                 return 1003;
             }
 

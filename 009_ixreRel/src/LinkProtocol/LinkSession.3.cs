@@ -30,11 +30,13 @@ namespace LinkProtocol
 
                 if (!CheckLinkParams(((LINK_PARAMS_TYPE)LinkParams).sysNo, false))
                 {
+                    Shutdown();
                     return 1003;
                 }
 
                 if (!CheckChannelType(((LINK_PARAMS_TYPE)LinkParams).sysNo, true))
                 {
+                    Shutdown();
                     return 1003;
                 }
 

@@ -29,11 +29,13 @@ namespace LinkProtocol
 
             if (!CheckLinkParams(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false))
             {
+                Shutdown();
                 return 1003;
             }
 
             if (!CheckChannelType(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true))
             {
+                Shutdown();
                 return 1003;
             }
 

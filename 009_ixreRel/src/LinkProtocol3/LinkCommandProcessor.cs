@@ -164,6 +164,7 @@ namespace LinkProtocol3
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
             if (isFree == false)
             {
+                ShutdownPort();
                 return 1003;
             }
 
@@ -224,7 +225,7 @@ namespace LinkProtocol3
             if (bIsFree == false) return 2017;
 
             bIsFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
-            if (bIsFree == false) return 1003;
+            if (bIsFree == false) { ShutdownPort(); return 1003; }
 
             bIsFree = IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true);
             if (bIsFree == false) return 1003;
@@ -310,7 +311,7 @@ namespace LinkProtocol3
             if (bIsFree == false) return 2017;
 
             bIsFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
-            if (bIsFree == false) return 1003;
+            if (bIsFree == false) { ShutdownPort(); return 1003; }
 
             bIsFree = IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true);
             if (bIsFree == false) return 1003;
@@ -372,7 +373,7 @@ namespace LinkProtocol3
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
-            if (isFree == false) return 1003;
+            if (isFree == false) { ShutdownPort(); return 1003; }
 
             isFree = IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true);
             if (isFree == false) return 1003;
@@ -470,7 +471,7 @@ namespace LinkProtocol3
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
-            if (isFree == false) return 1003;
+            if (isFree == false) { ShutdownPort(); return 1003; }
 
             isFree = IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true);
             if (isFree == false) return 1003;
@@ -541,7 +542,7 @@ namespace LinkProtocol3
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
-            if (isFree == false) return 1003;
+            if (isFree == false) { ShutdownPort(); return 1003; }
 
             isFree = IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true);
             if (isFree == false) return 1003;
@@ -599,7 +600,7 @@ namespace LinkProtocol3
             if (isFree == false) return 2017;
 
             isFree = ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false);
-            if (isFree == false) return 1003;
+            if (isFree == false) { ShutdownPort(); return 1003; }
 
             isFree = IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, true);
             if (isFree == false) return 1003;

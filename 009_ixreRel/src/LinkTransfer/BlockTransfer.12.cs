@@ -72,6 +72,7 @@ namespace LinkTransfer
 
             if (!ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE)LinkParams).sysNo, false))
             {
+                ShutdownPort();
                 return 1003;
             }
 

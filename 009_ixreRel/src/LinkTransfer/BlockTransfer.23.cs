@@ -122,6 +122,7 @@ namespace LinkTransfer
 			}
 			if (!ConfigureSerial(((LINK_PARAMS_TYPE)LinkParams).sysNo, false))
 			{
+				ShutdownPort();
 				return 1003;
 			}
 			if (!IsChannelActive(((LINK_PARAMS_TYPE)LinkParams).sysNo, true))

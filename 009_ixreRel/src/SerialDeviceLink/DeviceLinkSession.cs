@@ -286,6 +286,7 @@ namespace SerialDeviceLink
 			}
 			if (!ConfigureSerial(LinkParams.sysNo, false))
 			{
+				ShutdownPort();
 				return 1003;
 			}
 			if (!IsChannelActive(LinkParams.sysNo, true))

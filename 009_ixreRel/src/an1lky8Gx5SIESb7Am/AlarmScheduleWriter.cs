@@ -196,6 +196,7 @@ namespace an1lky8Gx5SIESb7Am
             }
             if (!ConfigureSerial(((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).sysNo, false))
             {
+                ShutdownPort();
                 return 1003;
             }
             if (!IsChannelActive(((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).sysNo, true))

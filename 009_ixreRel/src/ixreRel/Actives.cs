@@ -128,8 +128,8 @@ namespace ixreRel
             open_MEDIA();
 
             // ---Build Connection---
-            if (!setBaud(cbf.sysNo, false)) return 1003;
-            if (!initConnect(cbf.sysNo, true)) return 1003;
+            if (!setBaud(cbf.sysNo, false)) { close_MEDIA(); return 1003; }
+            if (!initConnect(cbf.sysNo, true)) { close_MEDIA(); return 1003; }
 
             activesFrame(actives);
             send_this_frame();

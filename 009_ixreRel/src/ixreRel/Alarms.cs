@@ -151,9 +151,9 @@ internal class Alarms:LinkBase {
    cbf=cbf0;
    open_MEDIA();
    if (!setBaud(cbf.sysNo,false))
-     return NetTypes.STS_CONN_PROBLEM;
+     { close_MEDIA(); return NetTypes.STS_CONN_PROBLEM; }
    else if (!initConnect(cbf.sysNo, true))
-      return NetTypes.STS_CONN_PROBLEM;
+      { close_MEDIA(); return NetTypes.STS_CONN_PROBLEM; }
    else {
       alarmsFrame(alarms);
       send_this_frame();	

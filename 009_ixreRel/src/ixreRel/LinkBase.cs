@@ -1167,9 +1167,9 @@ namespace ixreRel
 		{
 			open_MEDIA();
 			if(!setBaud(cbf.sysNo,false))
-				return(1003);
+				{ close_MEDIA(); return(1003); }
 			if(!initConnect(cbf.sysNo,true))
-				return(1003);
+				{ close_MEDIA(); return(1003); }
 			send_this_frame();
 			RETRY_get_PW_ack(true,cbf.maxRetry,cmd,0,1);
 			close_MEDIA();

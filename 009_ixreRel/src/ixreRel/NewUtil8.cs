@@ -613,8 +613,8 @@ namespace ixreRel
 
 			open_MEDIA();
 
-			if (!setBaud(cbf.sysNo, NO_DTR)) return 1003;
-			if (!initConnect(cbf.sysNo, YES_DTR)) return 1003;
+			if (!setBaud(cbf.sysNo, NO_DTR)) { close_MEDIA(); return 1003; }
+			if (!initConnect(cbf.sysNo, YES_DTR)) { close_MEDIA(); return 1003; }
 
 			i = get_pw1410_NEW_status();
 			if (i != L_NO_ERROR)
@@ -1657,8 +1657,8 @@ namespace ixreRel
 
 			open_MEDIA();
 
-			if (!setBaud(cbf.sysNo, NO_DTR)) return 1003;
-			if (!initConnect(cbf.sysNo, YES_DTR)) return 1003;
+			if (!setBaud(cbf.sysNo, NO_DTR)) { close_MEDIA(); return 1003; }
+			if (!initConnect(cbf.sysNo, YES_DTR)) { close_MEDIA(); return 1003; }
 
 			recoveryF = false;
 			blkGotF = 0;
@@ -1706,8 +1706,8 @@ namespace ixreRel
 
 				open_MEDIA();
 
-				if (!setBaud(cbf.sysNo, NO_DTR)) return 1003;
-				if (!initConnect(cbf.sysNo, YES_DTR)) return 1003;
+				if (!setBaud(cbf.sysNo, NO_DTR)) { close_MEDIA(); return 1003; }
+				if (!initConnect(cbf.sysNo, YES_DTR)) { close_MEDIA(); return 1003; }
 
 				blkGotF = 0;
 				doingDump = false;
