@@ -160,7 +160,10 @@ namespace LinkProtocol
                         {
                             result = WriteLinkRecord(2, slotOffset, ModeCode, recordType);
                         }
-                        result = eABfIEbRH3(slotOffset, 1, ref records, blockIndex, true);
+                        if (result == 0)
+                        {
+                            result = eABfIEbRH3(slotOffset, 1, ref records, blockIndex, true);
+                        }
                         if (result != 0)
                         {
                             break;
