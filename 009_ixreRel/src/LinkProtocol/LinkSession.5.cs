@@ -175,6 +175,10 @@ namespace LinkProtocol
                 {
                     result = WriteLinkRecord(block, recordOffset, length, recordType);
                 }
+                if (result != 0)
+                {
+                    break;
+                }
                 bytesSent += length;
                 if (pagedMode)
                 {
