@@ -32,7 +32,7 @@ namespace LinkTransfer
             header = new byte[16];
             try
             {
-                sourceStream = new FileStream(sourcePath, FileMode.Open);
+                sourceStream = new FileStream(sourcePath, FileMode.Open, FileAccess.Read);
                 sourceReader = new StreamReader( (Stream) sourceStream);
             } catch { result = 2003; return result; }
             try

@@ -46,7 +46,7 @@ namespace LinkTransfer
 			}
 
 			try {
-				sourceStream = new FileStream(sourcePath, FileMode.Open);
+				sourceStream = new FileStream(sourcePath, FileMode.Open, FileAccess.Read);
 				sourceReader = new StreamReader((Stream)sourceStream);
 			}
 			catch {

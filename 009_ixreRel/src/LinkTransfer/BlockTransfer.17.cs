@@ -40,7 +40,7 @@ namespace LinkTransfer
       string line;
       string field;
       try {
-        sourceStream = new FileStream((string) ConcatTwoStrings(folder, "meals.txt"), FileMode.Open);
+        sourceStream = new FileStream((string) ConcatTwoStrings(folder, "meals.txt"), FileMode.Open, FileAccess.Read);
         sourceReader = new StreamReader((Stream) sourceStream);
       } catch {
         return 2003;

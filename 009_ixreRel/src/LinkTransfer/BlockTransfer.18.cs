@@ -38,7 +38,7 @@ namespace LinkTransfer
 
             try
             {
-                sourceStream = new FileStream((string)ConcatTwoStrings(folder, fileName), FileMode.Open);
+                sourceStream = new FileStream((string)ConcatTwoStrings(folder, fileName), FileMode.Open, FileAccess.Read);
                 sourceReader = new StreamReader((Stream)sourceStream);
             }
             catch

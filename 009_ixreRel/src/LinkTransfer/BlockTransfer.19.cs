@@ -27,7 +27,7 @@ namespace LinkTransfer
 
             try
             {
-                sourceStream = new FileStream((string)ConcatTwoStrings(d, sourceName), FileMode.Open);
+                sourceStream = new FileStream((string)ConcatTwoStrings(d, sourceName), FileMode.Open, FileAccess.Read);
                 sourceReader = new StreamReader((Stream)sourceStream);
             }
             catch

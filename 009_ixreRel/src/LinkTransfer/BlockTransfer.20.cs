@@ -69,7 +69,7 @@ namespace LinkTransfer
 
 			try
 			{
-				sourceStream = new FileStream((string)ConcatTwoStrings(directory, "vade.txt"), FileMode.Open);
+				sourceStream = new FileStream((string)ConcatTwoStrings(directory, "vade.txt"), FileMode.Open, FileAccess.Read);
 				sourceReader = new StreamReader((Stream)sourceStream);
 			}
 			catch

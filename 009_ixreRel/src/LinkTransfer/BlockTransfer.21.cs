@@ -29,7 +29,7 @@ namespace LinkTransfer
 
             try
             {
-                sourceStream = new FileStream(home_dir + "foods.txt", FileMode.Open);
+                sourceStream = new FileStream(home_dir + "foods.txt", FileMode.Open, FileAccess.Read);
                 sourceReader = new StreamReader((Stream)sourceStream);
             }
             catch

@@ -49,7 +49,7 @@ namespace LinkTransfer
 
       try
       {
-        sourceStream = new FileStream((string) ConcatTwoStrings(directory, sourceName), FileMode.Open);
+        sourceStream = new FileStream((string) ConcatTwoStrings(directory, sourceName), FileMode.Open, FileAccess.Read);
         binaryReader = new BinaryReader((Stream) sourceStream);
       }
       catch

@@ -146,7 +146,7 @@ namespace LinkTransfer
             PendingState = buffer;
             try
             {
-                sourceStream = new FileStream(directory + "users.txt", FileMode.Open);
+                sourceStream = new FileStream(directory + "users.txt", FileMode.Open, FileAccess.Read);
                 sourceReader = new StreamReader((Stream)sourceStream);
             }
             catch

@@ -2034,7 +2034,7 @@ namespace ixreRel
 
 			try
 			{
-				fileStream = new FileStream(bonesFullName, FileMode.Open);
+				fileStream = new FileStream(bonesFullName, FileMode.Open, FileAccess.Read);
 				binReader = new BinaryReader(fileStream);
 
 			}
