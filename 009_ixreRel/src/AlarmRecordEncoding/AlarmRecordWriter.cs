@@ -94,6 +94,10 @@ namespace AlarmRecordEncoding
 					lastDay = day;
 					slot = 0;
 				}
+				if (slot >= 10)
+				{
+					continue;
+				}
 				short entryOffset = (short)(2 + day * 50 + slot * RecordSize);
 				table[entryOffset] = (byte)(records[index].start / 60);
 				table[entryOffset + 1] = (byte)(records[index].start % 60);

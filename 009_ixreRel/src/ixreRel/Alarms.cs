@@ -81,6 +81,7 @@ internal class Alarms:LinkBase {
           cnt000=dow;
           stchu=0;
         }
+        if(stchu>=10) continue;
         ix=(short)(2+ dow*50 + stchu*5);
         s[ix+0]=(byte) (alarms[counter].start / 60);
         s[ix+1]=(byte) (alarms[counter].start % 60);
