@@ -17,7 +17,7 @@ namespace KeyCardEncoder
             Buffer2[offset] = 18;
             Buffer2[offset + 1] = 52;
             byte count = (byte)(LinkParams.sysId == 1 ? 19 : 21);
-            for (byte i = 0; i < count; i++)
+            for (byte i = 0; i < count && i < slots.Length; i++)
             {
                 int position = offset + 2 + slots[i] * 5;
                 Buffer2[position] = (byte)(cards[i].card >> 24);
