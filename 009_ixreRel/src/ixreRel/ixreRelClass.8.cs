@@ -61,7 +61,7 @@ namespace ixreRel
                             }
                             dataLength = (short)(frameLength - 16);
                             dataIndex = 0;
-                            state = 4;
+                            state = (byte)(dataLength == 0 ? 5 : 4);
                         }
                         break;
                     case 4:
