@@ -124,7 +124,7 @@ namespace ixreRel
             {
                 BuildCrcTable();
                 uint dataLength = header[0] + ((uint)header[1] << 8) + ((uint)header[2] << 16) + ((uint)header[3] << 24);
-                if (dataLength <= fileLength)
+                if (dataLength <= fileLength - 32)
                 {
                     crc = 0;
                     status = 0;
