@@ -371,7 +371,8 @@ namespace App.Framing
                 sum = ReadAck(command, subCommand, frameNo);
                 if (maxRetry == 1 || (LinkState == 0 && Channel2.Mode == 0))
                     break;
-                ApplyLinkParams();
+                if (attempt < maxRetry)
+                    ApplyLinkParams();
             }
             if (LinkState != 0)
                 return 0xFFFF;
