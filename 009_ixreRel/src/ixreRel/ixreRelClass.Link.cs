@@ -38,7 +38,7 @@ namespace ixreRel
         private short sendPCB2(LinkCommandProcessor p, LINK_PARAMS_TYPE lp, ushort seconds) { return p.ValidateLinkResponse(lp, seconds); }
         private short sendPCB31(LinkCommandProcessor p, LINK_PARAMS_TYPE lp, byte op) { return p.BuildBalanceMessage(lp, op); }
         private short sendPCB32(LinkCommandProcessor p, LINK_PARAMS_TYPE lp, byte op) { return p.BuildTransferMessage(lp, op); }
-        private short sendPCB4(an1lky8Gx5SIESb7Am.AlarmRecordSender p, LINK_PARAMS_TYPE lp, ALARM_RECORD_TYPE[] alarms) { return p.UploadAlarms(lp, alarms); }
+        private short sendPCB4(AlarmSchedule.AlarmRecordSender p, LINK_PARAMS_TYPE lp, ALARM_RECORD_TYPE[] alarms) { return p.UploadAlarms(lp, alarms); }
         private short sendPCB5(LinkProtocol.RecordWriter p, LINK_PARAMS_TYPE lp, ACTIVE_RECORD_TYPE[] actives) { return p.ExecuteLink(lp, actives); }
 
         private short SendBlockFile(BlockTransfer t, LINK_PARAMS_TYPE lp, string path, byte kind) { return t.ResolveFirmwareCode(lp, path, kind); }

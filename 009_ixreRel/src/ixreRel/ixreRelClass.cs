@@ -268,13 +268,13 @@ namespace ixreRel
         public short sendAlarms(LINK_PARAMS_TYPE cbf0, ALARM_RECORD_TYPE[] alarms)
         {
             short res = 0;
-            an1lky8Gx5SIESb7Am.AlarmRecordSender xNetEnc;
+            AlarmSchedule.AlarmRecordSender xNetEnc;
             short result;
 
             res = 0;
             LoadLinkStatus(cbf0);
 
-            xNetEnc = new an1lky8Gx5SIESb7Am.AlarmRecordSender(deviceAddress);
+            xNetEnc = new AlarmSchedule.AlarmRecordSender(deviceAddress);
             applyState(xNetEnc, CurrentState);
 
             res = sendPCB4(xNetEnc, linkParams, alarms);

@@ -1,4 +1,4 @@
-namespace an1lky8Gx5SIESb7Am
+namespace AlarmSchedule
 {
     using System.Runtime.CompilerServices;
 
