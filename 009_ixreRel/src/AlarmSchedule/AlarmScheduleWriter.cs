@@ -20,10 +20,10 @@ namespace AlarmSchedule
                 return;
             }
             ushort count = (ushort) d.Length;
-            short length = (short) (4 + (count * 5));
+            short length = (short) (4 + (count * RecordSize));
             short offset = 0;
-            WriteHeader(ref offset, length, 0x20, 1);
-            ((byte[]) Buffer2)[BaseOffset + 12] = 1;
+            WriteHeader(ref offset, length, AlarmCommand, 1);
+            ((byte[]) Buffer2)[BaseOffset + FlagOffset] = 1;
             ((byte[]) Buffer2)[offset] = 0x60;
             ((byte[]) Buffer2)[offset + 1] = 0x61;
             ((byte[]) Buffer2)[offset + 2] = (byte) (count % 0x100);
@@ -37,7 +37,7 @@ namespace AlarmSchedule
             }
             for (ushort i = 0; i < count; i++)
             {
-                int pos = offset + 4 + (i * 5);
+                int pos = offset + 4 + (i * RecordSize);
                 ((byte[]) Buffer2)[pos] = d[i].dOWk;
                 ((byte[]) Buffer2)[pos + 1] = (byte) (d[i].start % 0x100);
                 ((byte[]) Buffer2)[pos + 2] = (byte) (d[i].start / 0x100);
@@ -72,11 +72,11 @@ namespace AlarmSchedule
             // 7 days with 10 entries of 5 bytes each
             for (ushort i = 0; i < 70; i++)
             {
-                slots[2 + (i * 5)] = 0;
-                slots[2 + (i * 5) + 1] = 0;
-                slots[2 + (i * 5) + 2] = 0;
-                slots[2 + (i * 5) + 3] = 0;
-                slots[2 + (i * 5) + 4] = 0;
+                slots[2 + (i * RecordSize)] = 0;
+                slots[2 + (i * RecordSize) + 1] = 0;
+                slots[2 + (i * RecordSize) + 2] = 0;
+                slots[2 + (i * RecordSize) + 3] = 0;
+                slots[2 + (i * RecordSize) + 4] = 0;
             }
 
             byte slot = 0;
@@ -105,7 +105,7 @@ namespace AlarmSchedule
                 {
                     continue;
                 }
-                short pos = (short) (2 + (day * 50) + (slot * 5));
+                short pos = (short) (2 + (day * 50) + (slot * RecordSize));
                 slots[pos] = (byte) (d[i].start / 60);
                 slots[pos + 1] = (byte) (d[i].start % 60);
                 byte hours = (byte) (d[i].len / 3600);
@@ -119,7 +119,7 @@ namespace AlarmSchedule
             }
 
             short length = 282;
-            WriteBody(0x20, length, ref frameOffset);
+            WriteBody(AlarmCommand, length, ref frameOffset);
             short src = 0;
             ((byte[]) Buffer2)[frameOffset] = slots[src];
             ((byte[]) Buffer2)[frameOffset + 1] = slots[src + 1];
@@ -205,7 +205,7 @@ namespace AlarmSchedule
             }
             WriteSchedule(alarms);
             ApplyLinkParams();
-            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).maxRetry, 0x20, 0, 1);
+            TransmitFrame(true, ((ixreRel.NetTypes.LINK_PARAMS_TYPE) LinkParams).maxRetry, AlarmCommand, 0, 1);
             ShutdownPort();
             return LinkState;
         }
