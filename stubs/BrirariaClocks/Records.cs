@@ -1,9 +1,9 @@
 // Stand-in for the record classes of the clock vendor's device library BrirariaClocks (not in the repository,
 // served by no registry). Members and formats are the ones the project's callers use:
 // - RawData ("\x01\x01\x01" + ID(10) + MMddHHmm + RecType1 + RecType2(2) + Sequence + XOR checksum + "B") is the layout
-//   the service builds itself (003 HardwareService.2.cs UpdateRawData, 004 PwClock.UpdateRawData); Parse reads it back.
+//   the service builds itself (003 HardwareService.ClientMode.cs UpdateRawData, 004 PwClock.UpdateRawData); Parse reads it back.
 // - RecType1: bit 0 leave of absence, bit 1 mission, bit 2 fingerprint, bits 4-7 absence type;
-//   RecType2: bit 1 in/out present, bit 0 in (003 HardwareService.2.cs CreateRecType1And2).
+//   RecType2: bit 1 in/out present, bit 0 in (003 HardwareService.ClientMode.cs CreateRecType1And2).
 // - A StFace dump is the attendance body a push terminal posts: one line per record,
 //   "<id> <yyyy-MM-dd HH:mm:ss> <status> [<verify>]" (blank or tab separated; status 0 in, 1 out; verify 1 finger,
 //   4 card, 15 face), as part 011 parses it.

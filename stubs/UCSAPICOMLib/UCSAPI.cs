@@ -1,5 +1,5 @@
 // Stand-in for the Virdi terminal SDK's COM library UCSAPICOMLib: the server that Virdi terminals connect to, with the
-// members and events part 003's Virdi code uses (HardwareService.3.cs / .4.cs). Terminals are stubs/ClockStandIn
+// members and events part 003's Virdi code uses (HardwareService.PushServers.cs / .PushRecords.cs). Terminals are stubs/ClockStandIn
 // processes started with --push <host>:<port>; the server talks to them with that text-line protocol
 // (ClockStandIn/Program.cs): it asks each terminal's ID (DEVICEID), reports it connected (with the terminal's IP in
 // reversed byte order, as the service's GetIPFromReveseFormat expects) and asking for the time, then polls its
