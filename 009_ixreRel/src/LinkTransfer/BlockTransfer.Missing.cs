@@ -1,6 +1,6 @@
 /*
  * Members of BlockTransfer that its other pieces call and the part does not hold: the one-line wrappers over
- * String, Convert, BitConverter, Path and the readers and writers (as in FrameEncoder.7), and the file steps
+ * String, Convert, BitConverter, Path and the readers and writers (as in FrameEncoder.RuntimeWrappers), and the file steps
  * written from their callers and from the same steps of RecordConverter, the version-B copy of this class.
  */
 using System;
