@@ -717,9 +717,9 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         private void Initialize() {
             // The child collections are created here so that the Connections, ReadSchedules and
             // ParkingSetting getters and their Assign calls never meet a null field.
-            this._connections = new EntitySet<Connection>();
-            this._readSchedule = new EntitySet<HardwareReadSchedule>();
-            this._parkingSetting = new EntitySet<HardwareParkingSetting>();
+            this._connections = new EntitySet<Connection>(c => c.Hardware = this, c => c.Hardware = null);
+            this._readSchedule = new EntitySet<HardwareReadSchedule>(s => s.Hardware = this, s => s.Hardware = null);
+            this._parkingSetting = new EntitySet<HardwareParkingSetting>(p => p.Hardware = this, p => p.Hardware = null);
             // Resetting to an empty EntityRef leaves HasLoadedOrAssignedValue false, so
             // HardwareGroupId can still be changed freely until a group is attached.
             this._hardwareGroup = default(EntityRef<HardwareGroup>);

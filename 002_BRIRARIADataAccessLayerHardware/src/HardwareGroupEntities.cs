@@ -201,7 +201,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
 
         public DBExport()
         {
-            this._fields = new EntitySet<DBExportField>();
+            this._fields = new EntitySet<DBExportField>(f => f.DBExport = this, f => f.DBExport = null);
             this._hardwareGroup = default(EntityRef<HardwareGroup>);
         }
     }
@@ -1265,9 +1265,9 @@ namespace BRIRARIA.DataAccessLayer.Hardware
 
         public HardwareGroup()
         {
-            this._hardwares = new EntitySet<Hardware>();
-            this._winKarts = new EntitySet<WinKart>();
-            this._dbExports = new EntitySet<DBExport>();
+            this._hardwares = new EntitySet<Hardware>(h => h.HardwareGroup = this, h => h.HardwareGroup = null);
+            this._winKarts = new EntitySet<WinKart>(w => w.HardwareGroup = this, w => w.HardwareGroup = null);
+            this._dbExports = new EntitySet<DBExport>(e => e.HardwareGroup = this, e => e.HardwareGroup = null);
         }
     }
 }

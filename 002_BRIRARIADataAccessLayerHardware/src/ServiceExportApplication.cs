@@ -185,7 +185,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// </summary>
         public ServiceExportApplication()
         {
-            this._applicationHardwares = new EntitySet<ServiceExportApplicationHardware>();
+            this._applicationHardwares = new EntitySet<ServiceExportApplicationHardware>(h => h.Application = this, h => h.Application = null);
         }
     }
 }

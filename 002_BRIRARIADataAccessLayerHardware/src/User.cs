@@ -234,7 +234,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
         /// </summary>
         public User()
         {
-            this._userHardwares = new EntitySet<UserHardware>();
+            this._userHardwares = new EntitySet<UserHardware>(h => h.User = this, h => h.User = null);
         }
 
 

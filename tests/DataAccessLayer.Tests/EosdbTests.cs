@@ -14,6 +14,8 @@ using HardwareGroup = BRIRARIA.DataAccessLayer.Hardware.HardwareGroup;
 using User = BRIRARIA.DataAccessLayer.Hardware.User;
 using ClockRecord = BRIRARIA.DataAccessLayer.Hardware.ClockRecord;
 using TCPIPConnection = BRIRARIA.DataAccessLayer.Hardware.TCPIPConnection;
+using ServiceExportApplication = BRIRARIA.DataAccessLayer.Hardware.ServiceExportApplication;
+using ServiceExportApplicationHardware = BRIRARIA.DataAccessLayer.Hardware.ServiceExportApplicationHardware;
 
 // Creates EOSDB on the SQL Server stand-in that tests/run starts, the way part 003's DBInstaller does: CREATE DATABASE
 // against master, then the embedded sql.txt of BRIRARIADataAccessLayer as one batch through SqlConnection.
@@ -61,6 +63,20 @@ public class EosdbTests
             foreach (var set in typeof(EOSDBEntities).GetProperties().Where(p => p.PropertyType.IsGenericType &&
                          p.PropertyType.GetGenericTypeDefinition() == typeof(ObjectSet<>)))
                 foreach (var row in (IEnumerable)set.GetValue(entities)) break;
+    }
+
+    [Fact]
+    public void ExportApplicationsHardwareAddedToItsListIsSavedWithIt()
+    {
+        var application = new ServiceExportApplication { ApplicationName = "export", Login = "export", IsActive = true };
+        application.ApplicationHardwares.Add(new ServiceExportApplicationHardware { HardwareId = 7 });
+        using (var db = new EOSDB(EosdbFixture.Eosdb))
+        {
+            db.ServiceExportApplications.InsertOnSubmit(application);
+            db.SubmitChanges();
+        }
+        using (var db = new EOSDB(EosdbFixture.Eosdb))
+            Assert.Equal(7, db.GetServiceExportApplication(application.ApplicationId).ApplicationHardwares.Single().HardwareId);
     }
 
     [Fact]
