@@ -13,7 +13,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
 	public class LogHistory
 	{
 		
-		private int _LogId;
+		private long _LogId;
 		
 		private int _UserId;
 		
@@ -26,7 +26,7 @@ namespace BRIRARIA.DataAccessLayer.Hardware
 		/// by AutoSync.
 		/// </summary>
 		[Column(Storage="_LogId", AutoSync=AutoSync.OnInsert, DbType="bigint NOT NULL IDENTITY", IsPrimaryKey=true, IsDbGenerated=true)]
-		public int LogId
+		public long LogId
 		{
 			get
 			{
