@@ -82,8 +82,6 @@ namespace BRIRARIA.Hardware.WinService
                                 using (var responseStream = new StreamReader(context.Request.InputStream,
                                                                              context.Request.ContentEncoding))
                                 {
-                                    isClockRecordExists = true;
-
                                     string contextInputStream = responseStream.ReadToEnd();
 
                                     List<BrirariaClocks.Record> records =
@@ -91,6 +89,7 @@ namespace BRIRARIA.Hardware.WinService
 
                                     foreach (BrirariaClocks.ClockRecord r in records)
                                     {
+                                        isClockRecordExists = true;
                                         foreach (ClockRecordWithStatus item in recordList.Where(c => c.isDumped != true))
                                         {
                                             if ((!(item.clockRecord.ID == 0 || item.clockRecord.ID != r.ID)) &&
