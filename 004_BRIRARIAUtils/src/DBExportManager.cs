@@ -1406,7 +1406,7 @@ namespace BRIRARIA.Utils
 
             try
             {
-                if (command.ExecuteNonQuery() != 1)
+                if (command.ExecuteNonQuery() == 0)
                 {
                     command.ExecuteNonQuery();
                 }
