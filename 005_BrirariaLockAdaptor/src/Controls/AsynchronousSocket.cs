@@ -286,24 +286,24 @@ namespace Briraria.LockAdaptor.Controls
             _asyncOpDone.Set();
             _workingThread.Join();
 
-            foreach (var clientSocket in _clients)
-            {
-                try
-                {
-                    if (clientSocket.Socket.Connected)
-                    {
-                        clientSocket.Socket.Shutdown(SocketShutdown.Both);
-                    }
-                    clientSocket.Socket.Close();
-                }
-                catch (Exception exception)
-                {
-                    RaiseError(exception, null, "L02");
-                }
-            }
-
             lock (_clientsLock)
             {
+                foreach (var clientSocket in _clients)
+                {
+                    try
+                    {
+                        if (clientSocket.Socket.Connected)
+                        {
+                            clientSocket.Socket.Shutdown(SocketShutdown.Both);
+                        }
+                        clientSocket.Socket.Close();
+                    }
+                    catch (Exception exception)
+                    {
+                        RaiseError(exception, null, "L02");
+                    }
+                }
+
                 _clients.Clear();
             }
 
