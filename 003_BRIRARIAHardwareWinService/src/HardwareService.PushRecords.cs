@@ -201,7 +201,7 @@ namespace BRIRARIA.Hardware.WinService
                             }
 
                             bool isWaitForConsumeRecordByThread_IN_CASE_OF_GET = true;
-                            while (_continue && isWaitForConsumeRecordByThread_IN_CASE_OF_GET)
+                            while (_continue && hardwareThread.Started && isWaitForConsumeRecordByThread_IN_CASE_OF_GET)
                             {
                                 try
                                 {
