@@ -472,6 +472,7 @@ namespace BRIRARIA.Hardware.WinService
                                 UpdateSettingDetail = updateSettingDetail,
                                 UpdateSettingDetailHistory = updateSettingDetailHistory
                             })
+                        .OrderByDescending(postAndMeta => postAndMeta.UpdateSettingDetailHistory.Id)
                         .FirstOrDefault(
                             postAndMeta =>
                                 postAndMeta.UpdateSettingDetail.HardwareId == _hardwareId && postAndMeta.UpdateSettingDetail.Id ==
