@@ -956,6 +956,8 @@ namespace BRIRARIA.Utils
                 }
 
                 brirariaDb.SubmitChanges();
+                _loaded = true;
+                HasChanges = false;
                 return true;
             }
         }

@@ -1,7 +1,9 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using EOSDB = BRIRARIA.DataAccessLayer.Hardware.EOSDB;
 using BRIRARIA.Utils;
 using BrirariaClocks;
 using Xunit;
@@ -56,6 +58,9 @@ public class DBExportTests
             settings.AddField(field);
         }
         Assert.True(settings.Save(eosdb));
+        Assert.True(settings.Save(eosdb));   // saved again, the group's settings stay one row
+        using (var db = new EOSDB(eosdb))
+            Assert.Equal(1, db.DBExports.Count(e => e.HardwareGroupId == 5));
 
         var export = new DBExportManager { HardwareGroupsId = 5 };
         Assert.True(export.Load(eosdb, false));
