@@ -96,6 +96,13 @@ namespace LockAdaptor.Tests
         }
 
         [Fact]
+        public void ListenerSocket_NotListening_IsReportedNotAlive()
+        {
+            string message;
+            Assert.False(new Briraria.LockAdaptor.Controls.AsynchronousSocket().IsListenerSocketAlive(out message));
+        }
+
+        [Fact]
         public void ActivationScreen_Opens_AndNetworkActivationIsRefused()
         {
             Exception failure = null;

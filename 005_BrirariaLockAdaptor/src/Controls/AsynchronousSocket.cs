@@ -251,7 +251,7 @@ namespace Briraria.LockAdaptor.Controls
             errMessage = string.Empty;
             try
             {
-                errMessage = string.Format("IsListenerSocketAlive()->(_socket != null) -> {0} , _socket.IsBound -> {1}\r\n", _socket != null, _socket.IsBound);
+                errMessage = string.Format("IsListenerSocketAlive()->(_socket != null) -> {0} , _socket.IsBound -> {1}\r\n", _socket != null, _socket?.IsBound);
 
                 return _socket != null && _socket.IsBound;
             }
@@ -420,6 +420,10 @@ namespace Briraria.LockAdaptor.Controls
                 while (_continue)
                 {
                     _asyncOpDone.Reset();
+                    if (!_continue)
+                    {
+                        break;
+                    }
                     _socket.BeginAccept(AcceptCallback, _socket);
                     _asyncOpDone.WaitOne();
                 }
@@ -498,7 +502,10 @@ namespace Briraria.LockAdaptor.Controls
                 while (_continue)
                 {
                     _asyncOpDone.Reset();
-
+                    if (!_continue)
+                    {
+                        break;
+                    }
 
                     _socket.BeginReceive(socketData.Buffer, 0, socketData.Buffer.Length, SocketFlags.None, ReceiveCallback, socketData);
                     _asyncOpDone.WaitOne();
