@@ -5,7 +5,7 @@ using ixreRel;
 
 namespace App.FileTransfer
 {
-    internal partial class RecordConverter : BlockTransfer.Transport
+    internal partial class RecordConverter : BlockTransfer.DateCodec
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private short ConvertGuestFile(string directory, byte format)
