@@ -1299,13 +1299,12 @@ End";
                         }
                         lastIoData.IoType = myReader.GetString(3)[0];
                         found = true;
-                        return true;
                     }
                 }
                 myReader.NextResult();
                 if (myReader.HasRows)
                 {
-                    string year = _recPersianDateTime13.Substring(0, _has1400Compatibility ? 4 : 2);
+                    string year = _recPersianDateTime13.Substring(0, _has1400Compatibility ? 5 : 3);
                     while (myReader.Read())
                     {
                         string dt = year + myReader.GetString(0).Trim();
