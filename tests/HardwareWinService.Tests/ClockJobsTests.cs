@@ -8,9 +8,10 @@ using BRIRARIA.Hardware.WinService;
 using BRIRARIA.Utils.Service;
 using ClockStandIn;
 using Xunit;
+using EntityContextModel = BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.EntityContextModel;
 using User = BRIRARIA.DataAccessLayer.Hardware.User;
 
-// Clocks for the service's clock jobs, each a ClockStandIn: one for the auto-recovery, two StShine clocks with their own
+// Clocks for the service's clock jobs, each a ClockStandIn: one for the auto-recovery, two StShine clocks (one an StElite) with their own
 // firmware update in the window, and one of each type whose records the thread deletes at the set time (now); an update
 // of the service (a newer version, its zip) in Settings, started as WinService.OnStart starts it.
 public class ClockJobsFixture : ServiceFixture
@@ -48,13 +49,23 @@ public class ClockJobsFixture : ServiceFixture
 
         for (var i = 0; i < 2; i++)
         {
-            var data = new ClockData { Serial = "60" + i, Model = "StShine", Firmware = "2.1" };
+            var elite = i == 1;   // an StElite clock, last updated to version 20 after an earlier update to 30
+            var data = new ClockData { Serial = elite ? "12510001" : "60" + i, Model = "StShine", Firmware = "2.1" };
             var id = Add(db, group, "Updated" + i, HardwareTypes.StShine, data);
-            var setting = new HardwareUpdateSetting { HardwareTypesName = "STSHINE", UpdateStartTime = "00:00", UpdateEndTime = "23:59",
+            var setting = new HardwareUpdateSetting { HardwareTypesName = elite ? "StElite_S1" : "STSHINE", UpdateStartTime = "00:00", UpdateEndTime = "23:59",
                 UpdateFileName = "program.bin", UpdateFileBytes = new byte[1000], LastFirmwareVersion = 30, Status = true, HardwareSelectedCount = 1 };
             db.HardwareUpdateSettings.InsertOnSubmit(setting);
             db.SubmitChanges();
-            db.HardwareUpdateSetting_Details.InsertOnSubmit(new HardwareUpdateSetting_Detail { HardwareUpdateSetting_Id = setting.Id, HardwareId = id });
+            var detail = new HardwareUpdateSetting_Detail { HardwareUpdateSetting_Id = setting.Id, HardwareId = id };
+            db.HardwareUpdateSetting_Details.InsertOnSubmit(detail);
+            db.SubmitChanges();
+            using (var entities = EntityContextModel.CreateBrirariaServiceModel(Eosdb))
+                foreach (var used in elite ? new[] { 30, 20 } : new int[0])
+                {
+                    entities.HardwareUpdateSetting_Detail_History.AddObject(new BRIRARIA.DataAccessLayer.Hardware.Entity_Framework.HardwareUpdateSetting_Detail_History
+                        { HardwareUpdateSetting_Id = setting.Id, HardwareUpdateSettingDetail_Id = detail.Id, HardwareId = id, UsedFirmwareVersion = used, LastUpdateDateTime = DateTime.Now.AddDays(-used), Status = true });
+                    entities.SaveChanges();
+                }
             UpdatedClocks[id] = data;
             UpdateSettingOf[id] = setting.Id;
         }
@@ -127,10 +138,10 @@ public class ClockJobsTests : IClassFixture<ClockJobsFixture>
         {
             using (var db = new EOSDB(ServiceFixture.Eosdb))
                 return db.HardwareUpdateSetting_Detail_Histories.ToList();
-        }, h => h.Count >= 2);
+        }, h => h.Count >= 4);
 
         Assert.All(_fixture.UpdatedClocks.Values, c => Assert.Equal(1000, c.Upgrades["program"]));
-        Assert.Equal(_fixture.UpdateSettingOf.OrderBy(s => s.Key), history.Select(h => new KeyValuePair<int, int>(h.HardwareId, h.HardwareUpdateSetting_Id)).OrderBy(s => s.Key));
+        Assert.Equal(_fixture.UpdateSettingOf.OrderBy(s => s.Key), history.OrderBy(h => h.Id).Skip(2).Select(h => new KeyValuePair<int, int>(h.HardwareId, h.HardwareUpdateSetting_Id)).OrderBy(s => s.Key));
         Assert.All(history, h => Assert.True(h.Status));
     }
 
