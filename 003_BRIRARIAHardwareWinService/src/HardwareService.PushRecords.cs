@@ -647,8 +647,7 @@ namespace BRIRARIA.Hardware.WinService
                             {
                                 try
                                 {
-                                    if (m_clock.Connected)
-                                        serial = m_clock.GetSerial();
+                                    serial = m_clock.Connected ? m_clock.GetSerial() : string.Empty;
                                 }
                                 catch (Exception ex)
                                 {
