@@ -133,6 +133,31 @@ public class WinKartIispFixture : OutputsFixture
     }
 }
 
+// IISP of WinKart's year database 1402 (2024/03/01 is 1402/12/11): card 2002's punch of 08:00 in ClockDmp is an exit, its
+// IOInfo entry begun at 09:00 is later, so the last IO is a begin and its record of 17:00 (of no IO type) an exit; card
+// 2003's IOInfo entry of 07:00 is earlier than its exit punch of 08:00, so its record of 17:00 is an entry.
+public class WinKartIoInfoFixture : WinKartIispFixture
+{
+    protected override void Define(EOSDB db, HardwareGroup group)
+    {
+        base.Define(db, group);
+        Clock.Clock.Records[1].IO = "none";
+        Clock.Clock.Records.Add(new ClockStandIn.ClockRecord { Id = 2003, Time = new DateTime(2024, 3, 1, 17, 0, 0) });
+        Execute(Eosdb.Replace("EOSDB", "master"), "IF DB_ID('OutputsWinKart_1402') IS NOT NULL DROP DATABASE OutputsWinKart_1402");
+        Execute(Eosdb.Replace("EOSDB", "master"), "Create Database OutputsWinKart_1402");
+        Execute(WinKartDb, "Update [System] Set NumYears = 1, Years = '1402';" +
+                           "Create Table WorkGrp(CODE numeric(4), CALCODE numeric(4), IntelligentType numeric(1), GROUPTYPE numeric(1), IOPairing numeric(1), LastExitEndDay numeric(4));" +
+                           "Insert Into ClockDmp(KARTNO, CLOCKDATE, CLOCKTIME, PERNO, REC, TRANSFERED, IO_TYPE) Values('2002', '1402/12/11', '08:00', '7', 1, 0, '2'), ('2003', '1402/12/11', '08:00', '8', 2, 0, '2')");
+        Execute(WinKartDb.Replace("OutputsWinKart", "OutputsWinKart_1402"),
+            "Create Table PrjRule(PERNO char(10), WORKGROUP numeric(4), KARTNO char(10), KartNo2 char(10), BEGINDATE char(5), ENDDATE char(5));" +
+            "Insert Into PrjRule(PERNO, KARTNO, BEGINDATE, ENDDATE) Values('7', '2002', '01/01', '12/29'), ('8', '2003', '01/01', '12/29');" +
+            "Create Table IOInfo(PERNO char(10), BEGINDATE char(5), BEGINTIME char(5), ENDDATE char(5), ENDTIME char(5));" +
+            "Insert Into IOInfo(PERNO, BEGINDATE, BEGINTIME) Values('7', '12/11', '09:00'), ('8', '12/11', '07:00');" +
+            "Create Table CalItem(CalCode numeric(4), HOLIDAY numeric(1), " +
+            string.Join(", ", new[] { "DBEGIN", "DEND", "EBEGIN", "EEND", "END" }.Select(c => $"{c}DATE char(5), {c}TIME char(5)")) + ")");
+    }
+}
+
 // The Navy web service at CallWebServiceAfterDumpRecordAddress of App.config, called for a record of the last minutes.
 public class NavyFixture : OutputsFixture
 {
@@ -249,6 +274,18 @@ public class WinKartIispTests : IClassFixture<WinKartIispFixture>
 
         Assert.Equal(new[] { "2001 08:00 1", "2002 17:00 1" },
             OutputsFixture.Rows(WinKartIispFixture.WinKartDb, "Select KARTNO, CLOCKTIME, IO_TYPE From ClockDmp Order By KARTNO"));
+    }
+}
+
+public class WinKartIoInfoTests : IClassFixture<WinKartIoInfoFixture>
+{
+    [Fact]
+    public void TheLaterOfTheLastPunchAndTheIoInfoEntryDecidesTheIoTypeOfARecord()
+    {
+        var rows = ServiceFixture.WaitFor(() => OutputsFixture.Rows(WinKartIispFixture.WinKartDb,
+            "Select KARTNO, CLOCKTIME, IO_TYPE From ClockDmp Order By KARTNO, CLOCKTIME"), r => r.Count >= 5);
+
+        Assert.Equal(new[] { "2001 08:00 1", "2002 08:00 2", "2002 17:00 2", "2003 08:00 2", "2003 17:00 1" }, rows);
     }
 }
 
